@@ -1,0 +1,7 @@
+/// <summary>
+/// Groups for analytics events.
+/// </summary>
+public enum AnalyticGroup
+{
+    LOBBY
+}

@@ -1,0 +1,42 @@
+namespace AnimationOrTween
+{
+    /// <summary>
+    /// Reverse and Forward are signed opposites; Toggle is 0.
+    /// </summary>
+    public enum Direction
+    {
+        Reverse = -1,
+        Toggle = 0,
+        Forward = 1
+    }
+
+    public enum DisableCondition
+    {
+        DisableAfterReverse = -1,
+        DoNotDisable = 0,
+        DisableAfterForward = 1
+    }
+
+    public enum EnableCondition
+    {
+        DoNothing = 0,
+        EnableThenPlay = 1
+    }
+
+    /// <summary>
+    /// UI events that can start a tween or animation.
+    /// </summary>
+    public enum Trigger
+    {
+        OnClick,
+        OnHover,
+        OnPress,
+        OnHoverTrue,
+        OnHoverFalse,
+        OnPressTrue,
+        OnPressFalse,
+        OnActivate,
+        OnActivateTrue,
+        OnActivateFalse
+    }
+}

@@ -1,0 +1,7 @@
+namespace CalvoTra.DuelingBlades.Challengers
+{
+    /// <summary>
+    /// Raised when a dialog session ends.
+    /// </summary>
+    public delegate void OnFinishedDialogSession();
+}

@@ -1,0 +1,10 @@
+namespace CalvoTra.DuelingBlades.Missions
+{
+    /// <summary>
+    /// Raises OnUpdateMissionCacheEvent when mission data changes.
+    /// </summary>
+    public interface MissionService
+    {
+        event UpdateMissionCacheEvent OnUpdateMissionCacheEvent;
+    }
+}

@@ -1,0 +1,7 @@
+namespace CalvoTra.DuelingBlades.Missions
+{
+    /// <summary>
+    /// Mission list tabs.
+    /// </summary>
+    public enum MissionTabType { CURRENT, COMPLETED }
+}

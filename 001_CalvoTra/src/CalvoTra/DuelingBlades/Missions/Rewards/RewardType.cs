@@ -1,0 +1,10 @@
+namespace CalvoTra.DuelingBlades.Missions.Rewards
+{
+    /// <summary>
+    /// Kinds of mission reward.
+    /// </summary>
+    public enum RewardType
+    {
+        GOLD, XP
+    }
+}

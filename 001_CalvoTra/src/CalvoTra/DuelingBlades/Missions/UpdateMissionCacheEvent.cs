@@ -1,0 +1,7 @@
+namespace CalvoTra.DuelingBlades.Missions
+{
+    /// <summary>
+    /// Takes no arguments; listeners must read the missions themselves.
+    /// </summary>
+    public delegate void UpdateMissionCacheEvent();
+}

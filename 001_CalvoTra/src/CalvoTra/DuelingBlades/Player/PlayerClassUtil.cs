@@ -1,0 +1,115 @@
+using System;
+using CalvoTra.DuelingBlades.DataContainers;
+using CalvoTra.DuelingBlades.Player.Creation;
+using CalvoTra.DuelingBlades.Creature.Animation;
+using CalvoTra.DuelingBlades.Player.Items;
+using CalvoTra.DuelingBlades.Utils;
+using CalvoTra.DuelingBlades.Items;
+using CalvoTra.DuelingBlades.Player;
+using CalvoTra.DuelingBlades.Skills;
+using CalvoTra.UnityCommons.Network.Buffer;
+using CalvoTra.UnityCommons.Util;
+using UnityEngine;
+
+namespace CalvoTra.DuelingBlades.Player
+{
+    /// <summary>
+    /// Helpers for the class tree and for turning class enum names into display text and back.
+    /// </summary>
+    public class PlayerClassUtil
+    {
+        public PlayerClassUtil()
+        {
+        }
+
+        /// <summary>
+        /// Each class maps to its direct parent; NOVICE is its own parent, and unknown classes log
+        /// an error and fall back to NOVICE.
+        /// </summary>
+        public static PlayerClass GetPlayerClassParent(PlayerClass playerClass)
+        {
+            switch (playerClass)
+            {
+            case PlayerClass.NOVICE:
+                return PlayerClass.NOVICE;
+            case PlayerClass.WARRIOR:
+                return PlayerClass.NOVICE;
+            case PlayerClass.THIEF:
+                return PlayerClass.NOVICE;
+            case PlayerClass.ARCHER:
+                return PlayerClass.NOVICE;
+            case PlayerClass.KNIGHT:
+                return PlayerClass.WARRIOR;
+            case PlayerClass.SAMURAI:
+                return PlayerClass.WARRIOR;
+            case PlayerClass.ROGUE:
+                return PlayerClass.THIEF;
+            case PlayerClass.NINJA:
+                return PlayerClass.THIEF;
+            case PlayerClass.HUNTER:
+                return PlayerClass.ARCHER;
+            case PlayerClass.MUSKETEER:
+                return PlayerClass.ARCHER;
+            default:
+                Debug.LogError("Unhandled GetPlayerClassParent for class: " + playerClass);
+                return PlayerClass.NOVICE;
+            }
+        }
+
+        /// <summary>
+        /// Enum name split on underscores, each word formatted by FormatFirstUpperCaseOnly and
+        /// joined by spaces.
+        /// </summary>
+        public static string GetDisplayedName(PlayerClass playerClass)
+        {
+            string[] split = playerClass.ToString().Split('_');
+
+            string text = StringUtil.FormatFirstUpperCaseOnly(split[0]);
+            for (int i  = 1; i < split.Length; i++)
+            {
+                text += " " + StringUtil.FormatFirstUpperCaseOnly(split[i]);
+            }
+            return text;
+        }
+
+        /// <summary>
+        /// Inverse of GetDisplayedName: spaces become underscores and parsing ignores case. An
+        /// unknown name makes Enum.Parse throw.
+        /// </summary>
+        public static PlayerClass GetClassFromDisplayedName(string playerClassDisplayedName)
+        {
+            string stringEnum = playerClassDisplayedName.Replace(' ', '_');
+            return (PlayerClass) Enum.Parse(typeof(PlayerClass), stringEnum, true);
+        }
+
+        /// <summary>
+        /// True when classToCheck equals classTree or has it as an ancestor, walking parent links
+        /// upward.
+        /// </summary>
+        public static bool IsClassInTree(PlayerClass classTree, PlayerClass classToCheck)
+        {
+            PlayerClass parentClass = GetPlayerClassParent(classToCheck);
+
+            if (classToCheck == classTree)
+            {
+                return true;
+            }
+
+            if (parentClass == classTree)
+            {
+                return true;
+            }
+
+            // NOVICE is its own parent, so recursion from NOVICE repeats with NOVICE; this check
+            // only ends the walk for a class whose parent is UNDEFINED.
+            if (parentClass == PlayerClass.UNDEFINED)
+            {
+                return false;
+            }
+            else
+            {
+                return IsClassInTree(classTree, parentClass);
+            }
+        }
+    }
+}

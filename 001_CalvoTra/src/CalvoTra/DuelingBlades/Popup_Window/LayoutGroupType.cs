@@ -1,0 +1,10 @@
+namespace CalvoTra.DuelingBlades.Popup_Window
+{
+	/// <summary>
+	/// Kinds of layout group in a popup template.
+	/// </summary>
+	public enum LayoutGroupType
+	{
+		MESSAGE, BUTTON, SLIDER, TOGGLE_BUTTON
+	}
+}

@@ -1,0 +1,29 @@
+using CalvoTra.DuelingBlades.Network;
+using CalvoTra.UnityCommons.Network;
+using CalvoTra.UnityCommons.Network.Buffer;
+using CalvoTra.UnityCommons.Network.Client;
+
+namespace CalvoTra.DuelingBlades.Quest.CM
+{
+    /// <summary>
+    /// Asks the server to start the quest fight using diamonds. The message has no payload.
+    /// </summary>
+    public class CM_QUEST_ENCOUNTER_WITH_DIAMONDS : ClientPacketImpl<CM_QUEST_ENCOUNTER_WITH_DIAMONDS_TEMPLATE>
+    {
+        public CM_QUEST_ENCOUNTER_WITH_DIAMONDS(PacketId packetId, ByteBuffer writeBuffer, IProtocol protocol, CM_QUEST_ENCOUNTER_WITH_DIAMONDS_TEMPLATE packetTemplate)
+            : base(packetId, writeBuffer, protocol, packetTemplate)
+        {
+        }
+
+        protected override void writeMe(CM_QUEST_ENCOUNTER_WITH_DIAMONDS_TEMPLATE packetTemplate)
+        {
+        }
+    }
+
+    public class CM_QUEST_ENCOUNTER_WITH_DIAMONDS_TEMPLATE : IClientPacketTemplate
+    {
+        public CM_QUEST_ENCOUNTER_WITH_DIAMONDS_TEMPLATE()
+        {
+        }
+    }
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class DisableForMobileHelper {
+    public static void disableForMobile(MonoBehaviour monoBehaviourObject) {
+    }
+}

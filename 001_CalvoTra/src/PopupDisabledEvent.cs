@@ -1,0 +1,4 @@
+/// <summary>
+/// Raised after a popup is disabled.
+/// </summary>
+public delegate void PopupDisabledEvent();

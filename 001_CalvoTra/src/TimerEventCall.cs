@@ -1,0 +1,4 @@
+/// <summary>
+/// Called when a timer fires.
+/// </summary>
+public delegate void TimerEventCall();
