@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using CalvoTra.DuelingBlades.BattleRoom;
 using CalvoTra.DuelingBlades.BattleRoom.ActionChoosingGUI;
 using CalvoTra.DuelingBlades.Config;
-using CalvoTra.DuelingBlades.Data.Characters;
 using CalvoTra.DuelingBlades.GUIUtility.Tooltip;
 using CalvoTra.DuelingBlades.Injection;
 using CalvoTra.DuelingBlades.Skills;

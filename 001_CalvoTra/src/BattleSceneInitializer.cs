@@ -5,32 +5,21 @@ using CalvoTra.DuelingBlades.BattleRoom;
 using CalvoTra.DuelingBlades.BattleRoom.AttackFan;
 using CalvoTra.DuelingBlades.BattleRoom.PacketData;
 using CalvoTra.DuelingBlades.Creature;
-using CalvoTra.DuelingBlades.Equipment;
 using CalvoTra.DuelingBlades.Items;
 using CalvoTra.DuelingBlades.Player;
 using CalvoTra.DuelingBlades.Player.Animation;
-using CalvoTra.DuelingBlades.Player.Connection;
 using CalvoTra.DuelingBlades.Player.Control;
 using CalvoTra.DuelingBlades.Player.Items;
-using CalvoTra.DuelingBlades.PlayFabCommons;
 using CalvoTra.DuelingBlades.Injection;
 using CalvoTra.DuelingBlades.Npc;
 using CalvoTra.DuelingBlades.LoadLevelUtility;
 using CalvoTra.UnityCommons.Analytics;
 using CalvoTra.UnityCommons.Util.Loading;
 using CalvoTra.Duelingblades.Network;
-using PlayFab.Json;
-using CalvoTra.UnityCommons.Util.Json;
-using CalvoTra.UnityCommons.Util.Json.Adapters;
 using CalvoTra.DuelingBlades.BattleLobby;
 using CalvoTra.DuelingBlades.Challengers;
 using CalvoTra.UnityCommons.Util;
-using CalvoTra.DuelingBlades.Challengers.Schema;
 using CalvoTra.DuelingBlades.Popup_Window;
-using P31RestKit.MiniJSON;
-using CalvoTra.DuelingBlades.Util.RewardsInfo;
-using CalvoTra.DuelingBlades.NetworkAuthentication;
-using CalvoTra.DuelingBlades.AppStateInitialization;
 
 public class BattleSceneInitializer : MonoBehaviour {
 

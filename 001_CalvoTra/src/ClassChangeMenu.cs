@@ -4,7 +4,6 @@ using CalvoTra.DuelingBlades.Injection;
 using CalvoTra.DuelingBlades.Player;
 using CalvoTra.DuelingBlades.Popup_Window;
 using CalvoTra.UnityCommons.Util.ClickHandler;
-using CalvoTra.UnityCommons.Util.Audio;
 using UnityEngine;
 using System;
 

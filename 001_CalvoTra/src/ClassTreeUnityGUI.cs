@@ -8,7 +8,6 @@ using CalvoTra.DuelingBlades.Network.ResponseService;
 using CalvoTra.DuelingBlades.Player;
 using CalvoTra.DuelingBlades.Popup_Window;
 using CalvoTra.UnityCommons.Util.Loading;
-using CalvoTra.DuelingBlades.Util;
 
 [ExecuteInEditMode]
 public class ClassTreeUnityGUI : MonoBehaviour {

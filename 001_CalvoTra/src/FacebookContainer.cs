@@ -1,5 +1,4 @@
 using UnityEngine;
-using EasyFacebook;
 using CalvoTra.DuelingBlades.Facebook;
 using CalvoTra.DuelingBlades.Config;
 using CalvoTra.DuelingBlades.Popup_Window;

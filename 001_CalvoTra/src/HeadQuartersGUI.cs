@@ -1,10 +1,7 @@
 using System;
 using System.Collections.Generic;
-using CalvoTra.DuelingBlades.Dbo.Headquarters;
 using CalvoTra.DuelingBlades.MainMenu.gui;
-using CalvoTra.DuelingBlades.MainMenu.gui.leaderboard;
 using CalvoTra.DuelingBlades.MainMenu.gui.Missions;
-using CalvoTra.DuelingBlades.MainMenu.gui.Renderer;
 using CalvoTra.DuelingBlades.Missions;
 using CalvoTra.DuelingBlades.Missions.Rewards;
 using CalvoTra.DuelingBlades.Popup_Window;

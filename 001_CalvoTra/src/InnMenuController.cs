@@ -8,7 +8,6 @@ using CalvoTra.DuelingBlades.Popup_Window;
 using CalvoTra.DuelingBlades.Popup_Window.Options;
 using CalvoTra.DuelingBlades.Rank;
 using CalvoTra.DuelingBlades.Tutorial.MainMenu;
-using CalvoTra.DuelingBlades.Util;
 using CalvoTra.Duelingblades.Network;
 using CalvoTra.UnityCommons.Analytics;
 using UnityEngine;

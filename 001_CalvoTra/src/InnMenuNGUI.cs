@@ -3,8 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
-using CalvoTra.DuelingBlades.Caches;
-using CalvoTra.DuelingBlades.Configuration;
 using CalvoTra.DuelingBlades.Inn;
 using CalvoTra.DuelingBlades.Inn.gui;
 using CalvoTra.DuelingBlades.Inn.gui.ActionHandler;

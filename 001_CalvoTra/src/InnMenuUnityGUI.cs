@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using valteren = CalvoTra.DuelingBlades.Injection.DuelingBladesInjector;
 using CalvoTra.UnityCommons.Util;
 using db = CalvoTra.DuelingBlades;
-using CalvoTra.Remote;
 using CalvoTra.DuelingBlades.Inn.gui.SliderItems;
 using CalvoTra.DuelingBlades.GUIUtility.Tooltip;
 using UnityEngine;
@@ -14,7 +13,6 @@ using CalvoTra.DuelingBlades.Inn.gui;
 using CalvoTra.DuelingBlades.Inn.gui.ActionHandler;
 using CalvoTra.DuelingBlades.Player;
 using CalvoTra.DuelingBlades.Inn.gui.DropItemHandlers;
-using CalvoTra.DuelingBlades.Configuration;
 
 /// <summary>
 /// IMGUI screen for the inn: a tab frame on the left (equip, skills, stats) and a side menu on the

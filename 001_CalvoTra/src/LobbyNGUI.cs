@@ -5,7 +5,6 @@ using UnityEngine;
 using CalvoTra.UnityCommons.Util;
 using CalvoTra.DuelingBlades.Player;
 using CalvoTra.DuelingBlades.Player.PacketData;
-using CalvoTra.DuelingBlades.Log;
 using CalvoTra.DuelingBlades.BattleLobby;
 using CalvoTra.DuelingBlades.BattleLobby.GUI;
 

@@ -8,7 +8,6 @@ using CalvoTra.DuelingBlades.GUIUtility.Tooltip;
 using CalvoTra.DuelingBlades.Injection;
 using CalvoTra.DuelingBlades.Player;
 using CalvoTra.DuelingBlades.Player.PacketData;
-using CalvoTra.DuelingBlades.Util;
 using CalvoTra.UnityCommons.Network;
 using UnityEngine;
 

@@ -1,8 +1,5 @@
 using CalvoTra.DuelingBlades.Challengers;
-using CalvoTra.DuelingBlades.CharacterScreen;
 using CalvoTra.DuelingBlades.Injection;
-using CalvoTra.DuelingBlades.Battle;
-using CalvoTra.DuelingBlades.Models;
 using CalvoTra.DuelingBlades.Popup_Window;
 using CalvoTra.DuelingBlades.Config;
 using CalvoTra.DuelingBlades.Tutorial.MainMenu;
@@ -11,7 +8,6 @@ using UnityEngine;
 using CalvoTra.DuelingBlades.Player;
 using CalvoTra.DuelingBlades.Tutorial;
 using CalvoTra.DuelingBlades.Friends;
-using CalvoTra.UnityCommons.Utils;
 
 /// <summary>
 /// Runs in edit mode too, so the bar can be laid out in the editor; Start sets connector, so it

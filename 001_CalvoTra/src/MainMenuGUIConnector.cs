@@ -1,14 +1,12 @@
 using CalvoTra.Duelingblades.Network;
 using CalvoTra.DuelingBlades.Challengers;
 using CalvoTra.DuelingBlades.Config;
-using CalvoTra.DuelingBlades.Equipment;
 using CalvoTra.DuelingBlades.Inn.gui;
 using CalvoTra.DuelingBlades.MainMenu;
 using CalvoTra.DuelingBlades.Player;
 using CalvoTra.DuelingBlades.Popup_Window;
 using CalvoTra.DuelingBlades.Popup_Window.Options.Buttons;
 using CalvoTra.DuelingBlades.Shutdown;
-using CalvoTra.DuelingBlades.Store;
 using CalvoTra.DuelingBlades.Tutorial.MainMenu;
 using CalvoTra.UnityCommons.Util;
 using UnityEngine;

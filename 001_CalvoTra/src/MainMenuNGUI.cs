@@ -1,4 +1,3 @@
-using P31.WebServices.Promos;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -6,17 +5,12 @@ using CalvoTra.Duelingblades.Network;
 using CalvoTra.DuelingBlades.Challengers;
 using CalvoTra.DuelingBlades.Config;
 using CalvoTra.DuelingBlades.Injection;
-using CalvoTra.DuelingBlades.Player.Skills;
 using CalvoTra.DuelingBlades.Player.Items;
-using CalvoTra.DuelingBlades.Player.Monitoring.RankManagers;
 using CalvoTra.DuelingBlades.Popup_Window;
 using CalvoTra.DuelingBlades.Friends;
 using CalvoTra.DuelingBlades.Player;
 using CalvoTra.DuelingBlades.Popup_Window.Options.Buttons;
-using CalvoTra.DuelingBlades.Utils;
-using CalvoTra.UnityCommons.Analytics.Unity;
 using UnityEngine;
-using CalvoTra.DuelingBlades.Logging;
 using CalvoTra.Duelingblades.Friends;
 using CalvoTra.DuelingBlades.Shutdown;
 using CalvoTra.DuelingBlades.MainMenu;
@@ -25,10 +19,6 @@ using CalvoTra.DuelingBlades.GUIUtility.Tooltip;
 using CalvoTra.UnityCommons.Analytics;
 using CalvoTra.UnityCommons.Util;
 using CalvoTra.DuelingBlades.Facebook;
-using CalvoTra.DuelingBlades.GUIUtility.PowerTooltips;
-using CalvoTra.Supersonic;
-using CalvoTra.DuelingBlades.Sounds;
-using CalvoTra.DuelingBlades.Scene;
 
 public class MainMenuNGUI : MonoBehaviour {
 

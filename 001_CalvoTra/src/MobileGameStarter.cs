@@ -6,23 +6,18 @@ using System.Security.Cryptography;
 using CalvoTra.DuelingBlades.Config;
 using CalvoTra.DuelingBlades.Player;
 using CalvoTra.DuelingBlades.StartupPage;
-using CalvoTra.UnityCommons.Network.Handle;
 using CalvoTra.DuelingBlades.Popup_Window;
 using CalvoTra.DuelingBlades.Popup_Window.Options;
-using CalvoTra.DuelingBlades.Popup_Window.RankingReward;
-using CalvoTra.DuelingBlades.StoreTab;
 using CalvoTra.UnityCommons.Util.Loading;
 using CalvoTra.UnityCommons.Util;
 using CalvoTra.DuelingBlades.LoadLevelUtility;
-using CalvoTra.DuelingBlades.StartupPage.TaskFactory;
 using CalvoTra.DuelingBlades.Facebook;
 using System.Collections.Generic;
 using CalvoTra.DuelingBlades.Injection;
 using CalvoTra.DuelingBlades.DataContainers;
 using CalvoTra.DuelingBlades.Misc;
-using CalvoTra.Duelingblades.Misc;
+using CalvoTra.DuelingBlades.Misc;
 using CalvoTra.Duelingblades.Network;
-using CalvoTra.DuelingBlades.Network.Task;
 
 public class MobileGameStarter : MonoBehaviour, MobileGameUpdateHandler
 {

@@ -6,8 +6,6 @@ using HutongGames.PlayMaker;
 using CalvoTra.DuelingBlades.Injection;
 using CalvoTra.DuelingBlades.BattleRoom;
 using CalvoTra.DuelingBlades.BattleRoom.AttackFan;
-using CalvoTra.DuelingBlades.BattleRoom.Skills;
-using CalvoTra.DuelingBlades.BattleRoom.Action;
 using CalvoTra.DuelingBlades.GUIUtility;
 using CalvoTra.DuelingBlades.Player;
 using CalvoTra.DuelingBlades.Player.Animation;

@@ -12,7 +12,6 @@ using CalvoTra.DuelingBlades.Popup_Window;
 using CalvoTra.DuelingBlades.Items;
 using CalvoTra.DuelingBlades.Facebook;
 using CalvoTra.Duelingblades.Network;
-using CalvoTra.DuelingBlades.Player.Stats;
 using UnityEngine;
 
 public class PlayerCreationGUIConnector : GUIController

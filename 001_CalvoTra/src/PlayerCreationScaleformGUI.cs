@@ -5,7 +5,6 @@ using System.Collections.Generic;
 using CalvoTra.DuelingBlades.Player;
 using CalvoTra.DuelingBlades.Player.Items;
 using CalvoTra.DuelingBlades.Player.Creation;
-using CalvoTra.DuelingBlades.UI;
 
 /// <summary>
 /// Implements the same PlayerCreationGUI contract as the NGUI screen. The option changes here

@@ -3,9 +3,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using CalvoTra.DuelingBlades.DataContainers;
 using CalvoTra.DuelingBlades.Injection;
-using CalvoTra.DuelingBlades.Material;
-using CalvoTra.DuelingBlades.DarkWoodsScroll.Managers;
-using CalvoTra.DuelingBlades.DarkWoodsScroll.Model;
 using CalvoTra.DuelingBlades.Popup_Window;
 using CalvoTra.DuelingBlades.Popup_Window.Options;
 

@@ -1,8 +1,6 @@
 using CalvoTra.DuelingBlades.Injection;
-using CalvoTra.DuelingBlades.Network.Cs;
 using CalvoTra.DuelingBlades.Popup_Window;
 using CalvoTra.DuelingBlades.Popup_Window.Options;
-using CalvoTra.DuelingBlades.Translation;
 using CalvoTra.UnityCommons.Network;
 using CalvoTra.UnityCommons.Network.Server;
 using CalvoTra.UnityCommons.Util.Loading;

@@ -1,6 +1,5 @@
 using CalvoTra.DuelingBlades.Injection;
 using CalvoTra.DuelingBlades.Items;
-using CalvoTra.DuelingBlades.Loaders;
 using CalvoTra.DuelingBlades.Network;
 using CalvoTra.DuelingBlades.Player;
 using CalvoTra.DuelingBlades.Player.Items;

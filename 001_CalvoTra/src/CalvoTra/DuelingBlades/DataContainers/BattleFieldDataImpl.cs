@@ -3,8 +3,6 @@ using System.Linq;
 using System.Collections.Generic;
 using CalvoTra.DuelingBlades.BattleRoom;
 using CalvoTra.UnityCommons.XML;
-using CalvoTra.DuelingBlades.GameManager;
-using CalvoTra.DuelingBlades.GUI.Menus;
 using UnityEngine;
 
 namespace CalvoTra.DuelingBlades.DataContainers

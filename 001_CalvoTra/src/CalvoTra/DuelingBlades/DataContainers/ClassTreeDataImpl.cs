@@ -4,7 +4,6 @@ namespace CalvoTra.DuelingBlades.DataContainers
 
     using CalvoTra.DuelingBlades.ClassTree;
     using CalvoTra.DuelingBlades.Player;
-    using CalvoTra.DuelingBlades.Services;
     using CalvoTra.UnityCommons.XML;
 
     using UnityEngine;

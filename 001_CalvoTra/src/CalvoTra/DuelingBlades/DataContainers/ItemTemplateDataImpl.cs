@@ -6,7 +6,6 @@ namespace CalvoTra.DuelingBlades.DataContainers
     using CalvoTra.DuelingBlades.Items;
     using CalvoTra.DuelingBlades.Player;
     using CalvoTra.DuelingBlades.Player.Items;
-    using CalvoTra.DuelingBlades.Services;
     using CalvoTra.UnityCommons.XML;
 
     using UnityEngine;

@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using CalvoTra.UnityCommons.Exceptions;
 using CalvoTra.DuelingBlades.Facebook.OpenGraph;
 using CalvoTra.DuelingBlades.Config;
 

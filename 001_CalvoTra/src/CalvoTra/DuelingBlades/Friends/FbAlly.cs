@@ -2,7 +2,7 @@ using CalvoTra.DuelingBlades.Config;
 using CalvoTra.DuelingBlades.Network;
 using CalvoTra.DuelingBlades.Player.PacketData;
 using CalvoTra.UnityCommons.Network.Buffer;
-using CalvoTra.UnityCommons.Util.DateUtil;
+using static CalvoTra.UnityCommons.Util.DateUtil;
 
 namespace CalvoTra.Duelingblades.Friends
 {

@@ -4,7 +4,6 @@ using System.Linq;
 using CalvoTra.Duelingblades.Friends;
 using CalvoTra.DuelingBlades.Notifications;
 using CalvoTra.DuelingBlades.Player.PacketData;
-using CalvoTra.UnityCommons.Util.DateUtil;
 using UnityEngine;
 using Random = System.Random;
 

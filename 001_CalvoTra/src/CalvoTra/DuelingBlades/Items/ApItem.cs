@@ -1,8 +1,5 @@
-using CalvoTra.DuelingBlades.Network.NetEvent;
 using CalvoTra.DuelingBlades.Player;
-using CalvoTra.DuelingBlades.Popup_Window.Data;
 using CalvoTra.UnityCommons.Analytics;
-using CalvoTra.UnityCommons.IOC;
 
 namespace CalvoTra.DuelingBlades.Items
 {

@@ -1,4 +1,3 @@
-using CalvoTra.DuelingBlades.Popup_Window.Data;
 using CalvoTra.UnityCommons.Analytics;
 using PlayerItems = CalvoTra.DuelingBlades.Player.Items;
 

@@ -3,8 +3,6 @@ using UnityEngine;
 using CalvoTra.UnityCommons.Util.Loading;
 using CalvoTra.DuelingBlades.Player;
 using CalvoTra.DuelingBlades.Popup_Window;
-using CalvoTra.UnityCommons.Scaleform;
-using CalvoTra.DuelingBlades.Creature.Handlers;
 
 namespace CalvoTra.DuelingBlades.LoadLevelUtility
 {

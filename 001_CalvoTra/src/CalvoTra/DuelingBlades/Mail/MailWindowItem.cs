@@ -2,7 +2,6 @@ using CalvoTra.DuelingBlades.Friends;
 using CalvoTra.DuelingBlades.Mail.ActionHandlers;
 using CalvoTra.DuelingBlades.Network.ResponseService;
 using CalvoTra.DuelingBlades.Popup_Window;
-using CalvoTra.DuelingBlades.Profile;
 using CalvoTra.UnityCommons.Util.Window;
 using UnityEngine;
 

@@ -5,7 +5,6 @@ using CalvoTra.DuelingBlades.Mail.PacketData;
 using CalvoTra.Duelingblades.Network;
 using CalvoTra.DuelingBlades.Player;
 using CalvoTra.DuelingBlades.Popup_Window;
-using CalvoTra.DuelingBlades.Profile;
 using CalvoTra.UnityCommons.Util.Window;
 using UnityEngine;
 

@@ -1,5 +1,4 @@
 using System;
-using CalvoTra.UnityCommons.Cipher;
 using CalvoTra.UnityCommons.Network.Buffer;
 using CalvoTra.UnityCommons.Network.Server;
 

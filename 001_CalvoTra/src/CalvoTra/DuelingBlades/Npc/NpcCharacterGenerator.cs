@@ -1,5 +1,4 @@
 using System;
-using CalvoTra.DuelingBlades.HUD;
 using CalvoTra.DuelingBlades.Injection;
 using CalvoTra.DuelingBlades.Player;
 using CalvoTra.DuelingBlades.Player.Creation;

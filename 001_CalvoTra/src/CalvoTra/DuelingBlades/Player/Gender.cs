@@ -1,6 +1,3 @@
-using CalvoTra.DuelingBlades.Arena;
-using CalvoTra.DuelingBlades.Arena.AiBattle;
-using CalvoTra.DuelingBlades.Battle;
 using CalvoTra.DuelingBlades.Creature;
 using CalvoTra.DuelingBlades.Items;
 using CalvoTra.DuelingBlades.Player.Action;

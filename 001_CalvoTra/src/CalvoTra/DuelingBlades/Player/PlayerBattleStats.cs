@@ -1,7 +1,6 @@
 using CalvoTra.DuelingBlades.DataContainers;
 using CalvoTra.DuelingBlades.Player.Creation;
 using CalvoTra.DuelingBlades.Player.Items;
-using CalvoTra.DuelingBlades.Utils;
 using CalvoTra.DuelingBlades.Player.PacketData;
 using CalvoTra.DuelingBlades.Items;
 using CalvoTra.DuelingBlades.Skills;

@@ -1,9 +1,7 @@
 using System;
 using CalvoTra.DuelingBlades.DataContainers;
 using CalvoTra.DuelingBlades.Player.Creation;
-using CalvoTra.DuelingBlades.Creature.Animation;
 using CalvoTra.DuelingBlades.Player.Items;
-using CalvoTra.DuelingBlades.Utils;
 using CalvoTra.DuelingBlades.Items;
 using CalvoTra.DuelingBlades.Player;
 using CalvoTra.DuelingBlades.Skills;

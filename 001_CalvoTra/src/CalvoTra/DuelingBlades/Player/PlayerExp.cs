@@ -1,4 +1,3 @@
-using CalvoTra.DuelingBlades.Utils;
 
 namespace CalvoTra.DuelingBlades.Player
 {

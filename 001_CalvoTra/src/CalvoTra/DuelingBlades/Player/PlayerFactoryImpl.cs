@@ -1,10 +1,7 @@
 using System.Collections.Generic;
-using CalvoTra.DuelingBlades.AppController;
 using CalvoTra.DuelingBlades.Creature;
 using CalvoTra.DuelingBlades.DataContainers;
-using CalvoTra.DuelingBlades.Items.AppearanceItemProviders;
 using CalvoTra.DuelingBlades.Items.PacketData;
-using CalvoTra.DuelingBlades.Logging;
 using CalvoTra.DuelingBlades.Player.Creation;
 using CalvoTra.DuelingBlades.Player.Items;
 using CalvoTra.DuelingBlades.Player.PacketData;

@@ -1,11 +1,7 @@
 using System.Linq;
 using CalvoTra.DuelingBlades.Account;
-using CalvoTra.DuelingBlades.Analytics;
-using CalvoTra.DuelingBlades.Avatar;
-using CalvoTra.DuelingBlades.Battle;
 using CalvoTra.DuelingBlades.Config;
 using CalvoTra.DuelingBlades.DataContainers;
-using CalvoTra.DuelingBlades.ExternalAPIs;
 using CalvoTra.DuelingBlades.Facebook;
 using CalvoTra.DuelingBlades.Friends;
 using CalvoTra.DuelingBlades.Missions;

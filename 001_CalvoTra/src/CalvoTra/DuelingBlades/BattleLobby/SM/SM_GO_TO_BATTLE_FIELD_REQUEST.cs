@@ -3,8 +3,6 @@ using CalvoTra.DuelingBlades.BattleRoom;
 using CalvoTra.DuelingBlades.Config;
 using CalvoTra.DuelingBlades.DataContainers;
 using CalvoTra.DuelingBlades.Injection;
-using CalvoTra.DuelingBlades.TimeTypeSteps;
-using CalvoTra.DuelingBlades.Util;
 using CalvoTra.Duelingblades.Network;
 using CalvoTra.UnityCommons.Network.Buffer;
 using CalvoTra.UnityCommons.Network.Server;

@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 using CalvoTra.Duelingblades.BattleLobby;
-using CalvoTra.Duelingblades.BattleLobby.Gui;
+using CalvoTra.DuelingBlades.BattleLobby.GUI;
 using CalvoTra.DuelingBlades.BattleLobby;
 using CalvoTra.DuelingBlades.BattleRoom.PacketData;
 using CalvoTra.DuelingBlades.Creature;
@@ -9,8 +9,6 @@ using CalvoTra.DuelingBlades.LoadLevelUtility;
 using CalvoTra.DuelingBlades.Player;
 using CalvoTra.DuelingBlades.Player.Animation;
 using CalvoTra.DuelingBlades.Player.PacketData;
-using CalvoTra.DuelingBlades.Preconditions;
-using CalvoTra.DuelingBlades.PvpPlayerStats;
 using CalvoTra.UnityCommons.Network.Server;
 using CalvoTra.UnityCommons.Util;
 using CalvoTra.UnityCommons.Util.Loading;

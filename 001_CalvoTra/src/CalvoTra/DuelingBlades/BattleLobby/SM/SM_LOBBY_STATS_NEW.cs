@@ -2,7 +2,6 @@ using CalvoTra.DuelingBlades.Network;
 using CalvoTra.UnityCommons.Network;
 using CalvoTra.UnityCommons.Network.Buffer;
 using CalvoTra.UnityCommons.Network.Server;
-using CalvoTra.UnityCommons.Network.Packet;
 
 namespace CalvoTra.Duelingblades.BattleLobby.SM
 {

@@ -2,10 +2,9 @@ using CalvoTra.DuelingBlades.Network;
 using CalvoTra.UnityCommons.Network;
 using CalvoTra.UnityCommons.Network.Buffer;
 using CalvoTra.UnityCommons.Network.Server;
-using CalvoTra.UnityCommons.Network.Packet;
 using CalvoTra.DuelingBlades.BattleLobby;
 using CalvoTra.DuelingBlades.BattleLobby.CM;
-using CalvoTra.DuelingBlades.BattleLobby.SM;
+using CalvoTra.Duelingblades.BattleLobby.SM;
 
 namespace CalvoTra.Duelingblades.BattleLobby.SM
 {

@@ -1,8 +1,7 @@
-using CalvoTra.Duelingblades.BattleLobby.Gui;
+using CalvoTra.DuelingBlades.BattleLobby.GUI;
 using CalvoTra.DuelingBlades.BattleLobby;
 using CalvoTra.DuelingBlades.GUIUtility;
 using CalvoTra.DuelingBlades.Injection;
-using CalvoTra.DuelingBlades.Preconditions;
 using CalvoTra.UnityCommons.Network.Server;
 using UnityEngine;
 

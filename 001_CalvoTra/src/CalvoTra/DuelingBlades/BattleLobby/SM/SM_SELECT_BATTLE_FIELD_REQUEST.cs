@@ -1,4 +1,4 @@
-using CalvoTra.Duelingblades.BattleLobby.Gui;
+using CalvoTra.DuelingBlades.BattleLobby.GUI;
 using CalvoTra.DuelingBlades.BattleLobby;
 using CalvoTra.DuelingBlades.Injection;
 

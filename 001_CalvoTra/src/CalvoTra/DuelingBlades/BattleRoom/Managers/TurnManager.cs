@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
-using CalvoTra.DuelingBlades.Action;
 using CalvoTra.DuelingBlades.Player.Action;
 using CalvoTra.DuelingBlades.Skills.Effects;
 using CalvoTra.UnityCommons.Analytics;

@@ -1,7 +1,6 @@
 using CalvoTra.DuelingBlades.Network;
 using CalvoTra.DuelingBlades.Player.Action;
 using CalvoTra.UnityCommons.Network.Buffer;
-using CalvoTra.UnityCommons.Network.ClientServer;
 using UnityEngine;
 
 namespace CalvoTra.DuelingBlades.BattleRoom.PacketData {

@@ -1,7 +1,6 @@
 using CalvoTra.DuelingBlades.BattleRoom;
 using CalvoTra.DuelingBlades.Injection;
 using CalvoTra.DuelingBlades.Popup_Window;
-using CalvoTra.DuelingBlades.ProtocolIdManaging;
 using CalvoTra.UnityCommons.Network.Server;
 using UnityEngine;
 

@@ -1,5 +1,4 @@
 using CalvoTra.DuelingBlades.BattleLobby.CM;
-using CalvoTra.DuelingBlades.Dungeon;
 using CalvoTra.DuelingBlades.Network;
 using CalvoTra.DuelingBlades.Player.PacketData;
 using CalvoTra.UnityCommons.Network;

@@ -1,5 +1,4 @@
 using CalvoTra.DuelingBlades.BattleLobby.CM;
-using CalvoTra.DuelingBlades.Dungeon;
 using CalvoTra.DuelingBlades.Network;
 using CalvoTra.UnityCommons.Network;
 using CalvoTra.UnityCommons.Network.Buffer;

@@ -2,7 +2,6 @@ using CalvoTra.DuelingBlades.GameCenter.PacketData;
 using CalvoTra.DuelingBlades.Network;
 using CalvoTra.UnityCommons.Network;
 using CalvoTra.UnityCommons.Network.Buffer;
-using CalvoTra.UnityCommons.Serialization;
 using CalvoTra.UnityCommons.Network.Server;
 
 namespace CalvoTra.DuelingBlades.GameCenter.SM {

@@ -1,6 +1,5 @@
 using CalvoTra.DuelingBlades.GUIUtility;
 using CalvoTra.DuelingBlades.Inn.gui.ActionHandler;
-using CalvoTra.DuelingBlades.Inn.gui.Elements.Slider;
 using CalvoTra.DuelingBlades.Items;
 using CalvoTra.DuelingBlades.Player;
 using CalvoTra.DuelingBlades.Player.Items;

@@ -1,6 +1,5 @@
 using UnityEngine;
 using CalvoTra.DuelingBlades;
-using CalvoTra.DuelingBlades.Loaders;
 using CalvoTra.DuelingBlades.Network;
 using CalvoTra.UnityCommons.Network.Server;
 using CalvoTra.DuelingBlades.Injection;

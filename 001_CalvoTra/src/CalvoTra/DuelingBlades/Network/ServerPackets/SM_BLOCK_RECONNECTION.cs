@@ -1,5 +1,4 @@
 using Ionic.Zlib;
-using CalvoTra.UnityCommons.Exceptions;
 using CalvoTra.UnityCommons.Network;
 using CalvoTra.UnityCommons.Network.Server;
 using CalvoTra.UnityCommons.Network.Buffer;

@@ -7,7 +7,6 @@ using CalvoTra.DuelingBlades.Injection;
 using CalvoTra.DuelingBlades.LoadLevelUtility;
 using CalvoTra.DuelingBlades.MainMenu;
 using CalvoTra.DuelingBlades.Player.Animation;
-using CalvoTra.DuelingBlades.Player.CM;
 using CalvoTra.DuelingBlades.Popup_Window;
 using CalvoTra.DuelingBlades.StartupPage;
 using CalvoTra.DuelingBlades.StartupPage.CM;

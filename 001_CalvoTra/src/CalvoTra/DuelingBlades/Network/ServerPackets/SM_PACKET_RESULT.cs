@@ -1,8 +1,5 @@
 using Ionic.Zlib;
 using UnityEngine;
-using CalvoTra.DuelingBlades.Common.GameDataStructures;
-using CalvoTra.DuelingBlades.Common.Enums;
-using CalvoTra.UnityCommons.Exceptions;
 using CalvoTra.UnityCommons.Network;
 using CalvoTra.UnityCommons.Network.Server;
 using CalvoTra.UnityCommons.Network.Buffer;

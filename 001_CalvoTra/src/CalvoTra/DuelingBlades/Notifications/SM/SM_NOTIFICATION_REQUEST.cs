@@ -1,5 +1,4 @@
 using CalvoTra.DuelingBlades.Injection;
-using CalvoTra.UnityCommons.Network.Cs;
 using UnityEngine;
 using CalvoTra.UnityCommons.Network.Server;
 using CalvoTra.DuelingBlades.Notifications;

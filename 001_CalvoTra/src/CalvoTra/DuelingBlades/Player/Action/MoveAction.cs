@@ -4,7 +4,6 @@ using CalvoTra.DuelingBlades.Skills;
 using CalvoTra.DuelingBlades.Skills.Effects;
 using UnityEngine;
 using CalvoTra.DuelingBlades.Skills.PacketData;
-using CalvoTra.UnityCommons.GUI.Message;
 
 namespace CalvoTra.DuelingBlades.Player.Action
 {

@@ -1,4 +1,3 @@
-using CalvoTra.DuelingBlades.Player.PacketData.SM;
 
 namespace CalvoTra.DuelingBlades.Player.Creation {
 	/// <summary>

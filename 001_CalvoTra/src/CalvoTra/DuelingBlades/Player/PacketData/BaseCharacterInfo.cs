@@ -1,10 +1,8 @@
-using CalvoTra.DuelingBlades.Inventory.PacketData;
 using CalvoTra.DuelingBlades.Items.PacketData;
 using CalvoTra.DuelingBlades.Network;
 using CalvoTra.DuelingBlades.Player.PacketData;
 using CalvoTra.DuelingBlades.Skills.PacketData;
 using CalvoTra.UnityCommons.Network.Buffer;
-using CalvoTra.DuelingBlades.Logging;
 
 namespace CalvoTra.DuelingBlades.Player.PacketData
 {

@@ -1,5 +1,4 @@
 using System;
-using CalvoTra.DuelingBlades.Inventory.PacketData;
 using CalvoTra.DuelingBlades.Items.PacketData;
 using CalvoTra.DuelingBlades.Network;
 using CalvoTra.DuelingBlades.Player.PacketData;

@@ -1,11 +1,9 @@
 using CalvoTra.UnityCommons.Network.Server;
 using CalvoTra.UnityCommons.Network;
 using CalvoTra.UnityCommons.Network.Buffer;
-using CalvoTra.UnityCommons.Network.Exception;
 using CalvoTra.UnityCommons.Util;
-using CalvoTra.Duelingblades.Quest.CM;
+using CalvoTra.DuelingBlades.Quest.CM;
 using CalvoTra.DuelingBlades.Network;
-using CalvoTra.DuelingBlades.Render.Attack;
 using CalvoTra.DuelingBlades.Quest;
 
 namespace CalvoTra.Duelingblades.Quest.SM

@@ -1,10 +1,7 @@
 using CalvoTra.DuelingBlades.Network;
 using CalvoTra.DuelingBlades.Rank.PacketData;
-using CalvoTra.DuelingBlades.Shutdown.PacketData;
-using CalvoTra.Network.URLLib;
 using CalvoTra.UnityCommons.Network.Buffer;
 using CalvoTra.UnityCommons.Network.Server;
-using CalvoTra.UnityCommons.System;
 
 namespace CalvoTra.Duelingblades.Rank.SM {
     public class SM_LEADERBOARD_INFO : ServerPacketImpl {

@@ -1,9 +1,6 @@
 using CalvoTra.DuelingBlades.Network;
-using CalvoTra.DuelingBlades.Shutdown.PacketData;
-using CalvoTra.Network.URLLib;
 using CalvoTra.UnityCommons.Network.Buffer;
 using CalvoTra.UnityCommons.Network.Server;
-using CalvoTra.UnityCommons.System;
 
 namespace CalvoTra.DuelingBlades.Shutdown.SM {
     /// <summary>

@@ -4,7 +4,6 @@ using CalvoTra.UnityCommons.Network.Server;
 using CalvoTra.DuelingBlades.Network;
 using CalvoTra.UnityCommons.Network.Buffer;
 using Ionic.Zip;
-using CalvoTra.UnityCommons.Resource;
 
 namespace CalvoTra.Duelingblades.Skills.SM {
 	public class SM_FRIENDSTER_PURCHASE_INFO : ServerPacketImpl {

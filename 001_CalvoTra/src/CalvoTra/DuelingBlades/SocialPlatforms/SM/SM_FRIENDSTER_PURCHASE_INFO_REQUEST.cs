@@ -1,4 +1,4 @@
-using Calvotra.Duelingblades.Skills.SM;
+using CalvoTra.Duelingblades.Skills.SM;
 using CalvoTra.DuelingBlades.Injection;
 using CalvoTra.DuelingBlades.Facebook;
 using CalvoTra.UnityCommons.Network.Server;

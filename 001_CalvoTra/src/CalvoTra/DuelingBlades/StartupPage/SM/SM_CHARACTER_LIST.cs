@@ -1,5 +1,4 @@
 using CalvoTra.DuelingBlades.Player.PacketData;
-using CalvoTra.DuelingBlades.Player.PacketWrappers;
 using CalvoTra.UnityCommons.Network;
 using CalvoTra.UnityCommons.Network.Buffer;
 using CalvoTra.UnityCommons.Network.Server;

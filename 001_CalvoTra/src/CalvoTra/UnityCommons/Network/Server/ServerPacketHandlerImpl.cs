@@ -1,6 +1,5 @@
 using System.Diagnostics.CodeAnalysis;
 using CalvoTra.DuelingBlades;
-using CalvoTra.DuelingBlades.Main;
 using CalvoTra.DuelingBlades.Network;
 using CalvoTra.UnityCommons.Network.Buffer;
 using CalvoTra.UnityCommons.Network.Client;

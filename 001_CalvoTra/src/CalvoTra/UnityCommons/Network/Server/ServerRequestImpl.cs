@@ -1,4 +1,3 @@
-using CalvoTra.DuelingBlades.Main;
 using UnityEngine;
 
 namespace CalvoTra.UnityCommons.Network.Server

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using CalvoTra.DuelingBlades.Main;
 using CalvoTra.DuelingBlades.Network;
 using CalvoTra.DuelingBlades.Network.Server;
 using UnityEngine;

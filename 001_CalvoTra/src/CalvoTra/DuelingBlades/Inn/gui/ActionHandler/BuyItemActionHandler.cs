@@ -1,17 +1,11 @@
-using CalvoTra.Commons.Messages;
 using CalvoTra.Duelingblades.Network;
 using CalvoTra.DuelingBlades.Config;
-using CalvoTra.DuelingBlades.Facebook.GooglePlus;
 using CalvoTra.DuelingBlades.Facebook.OpenGraph;
-using CalvoTra.DuelingBlades.Facebook.WSA;
-using CalvoTra.DuelingBlades.Game_State;
 using CalvoTra.DuelingBlades.Injection;
 using CalvoTra.DuelingBlades.Items.Buy;
-using CalvoTra.DuelingBlades.Network.Messages;
 using CalvoTra.DuelingBlades.Network.ResponseService;
 using CalvoTra.DuelingBlades.Player;
 using CalvoTra.DuelingBlades.Popup_Window.Options;
-using CalvoTra.DuelingBlades.Popup_Window.View;
 using CalvoTra.UnityCommons.Analytics;
 using System;
 using CalvoTra.DuelingBlades.Facebook;

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using CalvoTra.Duelingblades.Network;
 using CalvoTra.DuelingBlades.Items;
-using CalvoTra.DuelingBlades.Network.Messages;
 using CalvoTra.DuelingBlades.Network.ResponseService;
 using CalvoTra.DuelingBlades.Player;
 using UnityEngine;

@@ -4,14 +4,11 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Text;
-using CalvoTra.DuelingBlades.Coliseum;
 using CalvoTra.DuelingBlades.Config;
-using CalvoTra.DuelingBlades.Data;
 using CalvoTra.DuelingBlades.Inn.SliderItems;
 using CalvoTra.DuelingBlades.Items;
 using CalvoTra.DuelingBlades.Player;
 using CalvoTra.DuelingBlades.Skills;
-using CalvoTra.DuelingBlades.Util;
 using UnityEngine;
 
 #endregion

@@ -1,6 +1,4 @@
 using db = CalvoTra.DuelingBlades;
-using CalvoTra.Remote;
-using SimpleJSON;
 using CalvoTra.UnityCommons.Util.ClickHandler;
 using CalvoTra.DuelingBlades.Items;
 using CalvoTra.DuelingBlades.Inn.gui.ActionHandler;

@@ -1,5 +1,4 @@
 using valteren = CalvoTra.DuelingBlades.Injection.DuelingBladesInjector;
-using CalvoTra.Players;
 using db = CalvoTra.DuelingBlades;
 using CalvoTra.UnityCommons.Util;
 using CalvoTra.UnityCommons.Util.Window;

@@ -2,8 +2,6 @@ using System.Collections.Generic;
 using CalvoTra.DuelingBlades.Inn.gui;
 using CalvoTra.DuelingBlades.Inn.gui.DropItemHandlers;
 using CalvoTra.DuelingBlades.Player;
-using CalvoTra.DuelingBlades.Utilities;
-using CalvoTra.UnityCommons.DesignPatterns;
 using CalvoTra.UnityCommons.Util.Window;
 using UnityEngine;
 

@@ -1,7 +1,6 @@
 using CalvoTra.UnityCommons.Network;
 using CalvoTra.UnityCommons.Network.Client;
 using CalvoTra.UnityCommons.Network.Buffer;
-using CalvoTra.UnityCommons.Network.Sockets;
 using CalvoTra.DuelingBlades.Network;
 
 namespace CalvoTra.DuelingBlades.Purchase.GooglePlay.CM{

@@ -1,7 +1,6 @@
 using CalvoTra.UnityCommons.Network.Server;
 using CalvoTra.UnityCommons.Network;
 using CalvoTra.UnityCommons.Network.Buffer;
-using CalvoTra.UnityCommons.Network.Exception;
 using CalvoTra.UnityCommons.Util;
 using CalvoTra.DuelingBlades.Network;
 

@@ -1,5 +1,4 @@
 using CalvoTra.DuelingBlades.BattleRoom.PacketData;
-using CalvoTra.DuelingBlades.Battle;
 using CalvoTra.DuelingBlades.Tutorial.Click;
 using UnityEngine;
 
