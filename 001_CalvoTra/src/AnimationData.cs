@@ -4,7 +4,7 @@ using CalvoTra.DuelingBlades.Player.Animation;
 using CalvoTra.UnityCommons.XML;
 using UnityEngine;
 
-public interface AnimationTemplateData : IXMLData
+public partial interface AnimationTemplateData : IXMLData
 {
     /// <summary>
     /// Get common animations for all <see cref="PlayerClass"/>.

@@ -3,13 +3,9 @@ using CalvoTra.DuelingBlades.Player;
 using CalvoTra.DuelingBlades.Player.Animation;
 
 /// <summary>
-/// Animation templates: common ones, per class, and per skill.
+/// Animation templates: the count of parsed nodes (the getters are in AnimationData.cs).
 /// </summary>
-public interface AnimationTemplateData
+public partial interface AnimationTemplateData
 {
-    List<CommonAnimationTemplate> GetCommonAnimationTemplates();
-    List<CommonAnimationTemplate> GetCommonClassAnimationTemplates(PlayerClass playerClass);
-    IEnumerable<SkillAnimationTemplate> GetSkillAnimationTemplate(PlayerClass playerClass, int skillId);
-
     int Count();
 }

@@ -215,12 +215,12 @@ public class BattleFieldSceneController : GUIController
             mainCameraCache.SetActiveRecursively(false);
             battleRoomHud.DisplayResultsInfo(WinnerId, timedOut, rewardInfo);
 
-            BattleResultStates battleResult = BattleResultStatusUtil.GetBattleResult(WinnerId,
+            CalvoTra.DuelingBlades.BattleRoom.BattleResultStates battleResult = BattleResultStatusUtil.GetBattleResult(WinnerId,
                 charactersDataContainer.ActivePlayer.BattleInfo.BattlefieldCharIndex);
 
             // Only a plain VICTORY counts here; isWinner decides later whether the outro dialogue
             // plays.
-            isWinner = battleResult == BattleResultStates.VICTORY;
+            isWinner = battleResult == CalvoTra.DuelingBlades.BattleRoom.BattleResultStates.VICTORY;
 
             LogBattleResults(battleResult);
             AttemptPostOpenGraphAction(WinnerId);
@@ -231,10 +231,10 @@ public class BattleFieldSceneController : GUIController
     /// Wall posts are only for plain PvP victories: an epic feed when the loser is at least 5
     /// levels above the winner, else a perfect feed when the winner is at full HP.
     /// </summary>
-    private void CheckPostWallActions(BattleResultStates battleResult)
+    private void CheckPostWallActions(CalvoTra.DuelingBlades.BattleRoom.BattleResultStates battleResult)
     {
-        if (battleField.BattleType == BattleType.PLAYER_VS_PLAYER
-            && battleResult == BattleResultStates.VICTORY)
+        if (battleField.BattleType == BattleType.NORMAL
+            && battleResult == CalvoTra.DuelingBlades.BattleRoom.BattleResultStates.VICTORY)
         {
             GamePlayer winner = charactersDataContainer.ActivePlayer;
             GamePlayer loser =
@@ -261,10 +261,10 @@ public class BattleFieldSceneController : GUIController
     /// </summary>
     private void AttemptPostOpenGraphAction(sbyte winnerId)
     {
-        BattleResultStates battleResult = BattleResultStatusUtil.GetBattleResult(winnerId,
+        CalvoTra.DuelingBlades.BattleRoom.BattleResultStates battleResult = BattleResultStatusUtil.GetBattleResult(winnerId,
             charactersDataContainer.ActivePlayer.BattleInfo.BattlefieldCharIndex);
 
-        if (battleResult == BattleResultStates.VICTORY || battleResult == BattleResultStates.TIMES_UP_VICTORY)
+        if (battleResult == CalvoTra.DuelingBlades.BattleRoom.BattleResultStates.VICTORY || battleResult == CalvoTra.DuelingBlades.BattleRoom.BattleResultStates.TIMES_UP_VICTORY)
         {
 
             if (battleField.BattleType == BattleType.PLAYER_VS_NPC_CHALLENGE)
@@ -279,7 +279,7 @@ public class BattleFieldSceneController : GUIController
                     Debug.Log("Defeanted NPC, but no Open Graph action to post? npcnull=" + (npc == null));
                 }
             }
-            else if (battleField.BattleType == BattleType.PLAYER_VS_PLAYER)
+            else if (battleField.BattleType == BattleType.NORMAL)
             {
                 Debug.Log("Posting Win Open Graph PVP action");
                 platformService.PostOpenGraphAction(new FbOpenGraphWinPvpAction());
@@ -291,7 +291,7 @@ public class BattleFieldSceneController : GUIController
     /// A battle with any NPC is logged as PvE; otherwise the first player other than the local one
     /// is the opponent.
     /// </summary>
-    private void LogBattleResults(BattleResultStates battleResult)
+    private void LogBattleResults(CalvoTra.DuelingBlades.BattleRoom.BattleResultStates battleResult)
     {
         GamePlayer localGamePlayer = charactersDataContainer.ActivePlayer;
         GameNpc npc = battleField.Creatures.OfType<GameNpc>().FirstOrDefault();
@@ -388,7 +388,7 @@ public class BattleFieldSceneController : GUIController
 
         // A PvP battle started from a lobby returns to that lobby; everything else goes to the
         // main menu.
-        GUIType guiType = battleField.BattleType == BattleType.PLAYER_VS_PLAYER && battleLobbyRoom.IsInLobby ? GUIType.BattleLobby : GUIType.MainMenu;
+        GUIType guiType = battleField.BattleType == BattleType.NORMAL && battleLobbyRoom.IsInLobby ? GUIType.Lobby : GUIType.MainMenu;
 
         musicPlayerContainer.ForcePlayMusicScene(DuelingBladesLevel.MainMenu);
         if (guiType == GUIType.MainMenu)

@@ -128,9 +128,9 @@ public class BattleResultMessages : MonoBehaviour
 
     private void ExitBattleLevel()
     {
-        // Only casual player-versus-player battles go back to the battle lobby; every other battle
-        // type goes to the tavern lobby.
-        DuelingBladesLevel newLevel = (battleField.BattleType == BattleType.PLAYER_VS_PLAYER_CASUAL) ? DuelingBladesLevel.BattleLobby : DuelingBladesLevel.TavernLobby;
+        // Only player-versus-player battles go back to the battle lobby; every other battle type
+        // goes to the main menu.
+        DuelingBladesLevel newLevel = (battleField.BattleType == BattleType.NORMAL) ? DuelingBladesLevel.BattleRoom : DuelingBladesLevel.MainMenu;
         loadLevelUtil.LoadLevel(newLevel, new CheckApAfterBattleTask(activePlayer, popupService));
     }
 

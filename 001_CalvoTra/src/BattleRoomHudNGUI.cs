@@ -310,7 +310,7 @@ public class BattleRoomHudNGUI : BattleRoomHud
     public override void DisplayResultsInfo(sbyte winnerId, bool timedOut, RewardsPacketData rewardInfo)
     {
         // Shown with the active player's battlefield index; player must be set by now.
-        BattleResultStates battleResult = BattleResultStatusUtil.GetBattleResult(winnerId, player.BattleInfo.BattlefieldCharIndex);
+        CalvoTra.DuelingBlades.BattleRoom.BattleResultStates battleResult = BattleResultStatusUtil.GetBattleResult(winnerId, player.BattleInfo.BattlefieldCharIndex);
         rewardFrame.RewardMenuRoot.SetActiveRecursively(true);
         UILabel buttonLabel = rewardFrame.btnExit.GetComponentInChildren<UILabel>();
         bool isOfficialVictory = IsOfficialVictory(battleResult, rewardInfo);
@@ -318,9 +318,9 @@ public class BattleRoomHudNGUI : BattleRoomHud
         // leaving.
         buttonLabel.text = isOfficialVictory ? "Loot" : "Exit";
         buttonLabel.MarkAsChanged();
-        rewardFrame.spriteDefeat.gameObject.SetActiveRecursively(battleResult == BattleResultStates.DEFEAT);
-        rewardFrame.spriteTie.gameObject.SetActiveRecursively(battleResult == BattleResultStates.TIE);
-        rewardFrame.spriteVictory.gameObject.SetActiveRecursively(battleResult == BattleResultStates.VICTORY);
+        rewardFrame.spriteDefeat.gameObject.SetActiveRecursively(battleResult == CalvoTra.DuelingBlades.BattleRoom.BattleResultStates.DEFEAT);
+        rewardFrame.spriteTie.gameObject.SetActiveRecursively(battleResult == CalvoTra.DuelingBlades.BattleRoom.BattleResultStates.TIE);
+        rewardFrame.spriteVictory.gameObject.SetActiveRecursively(battleResult == CalvoTra.DuelingBlades.BattleRoom.BattleResultStates.VICTORY);
         // Counters are added without clearing the list first; it is emptied only by
         // ResetCountUpHandlers when the window closes.
         countUpHandlersQueue.Add(new CountUpHandler(rewardFrame.lblExp, rewardInfo.Exp));
@@ -337,13 +337,13 @@ public class BattleRoomHudNGUI : BattleRoomHud
        UIEventListener.Get(rewardFrame.btnExit.gameObject).onClick += closeResultWindowHandler.OnExitButton;
     }
 
-    bool IsOfficialVictory(BattleResultStates battleResult, RewardsPacketData rewardInfo)
+    bool IsOfficialVictory(CalvoTra.DuelingBlades.BattleRoom.BattleResultStates battleResult, RewardsPacketData rewardInfo)
     {
-        // An official victory is any victory in an NPC challenge, or in a casual
-        // player-versus-player battle flagged as official.
+        // An official victory is any victory in an NPC challenge, or in a player-versus-player
+        // battle flagged as official.
         bool isOfficialVictory = battleField.BattleType == BattleType.PLAYER_VS_NPC_CHALLENGE ||
-                               (battleField.BattleType == BattleType.PLAYER_VS_PLAYER_CASUAL && battleField.officialBattle);
-        isOfficialVictory = isOfficialVictory && battleResult == BattleResultStates.VICTORY;
+                               (battleField.BattleType == BattleType.NORMAL && battleField.officialBattle);
+        isOfficialVictory = isOfficialVictory && battleResult == CalvoTra.DuelingBlades.BattleRoom.BattleResultStates.VICTORY;
         return isOfficialVictory;
     }
 

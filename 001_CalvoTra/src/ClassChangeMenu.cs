@@ -116,7 +116,7 @@ public class ClassChangeMenu : MonoBehaviour {
         {
             // Cleared before checking the result so a failed switch can be retried.
             waitingForResponse = false;
-            if (result == CalvoTra.DuelingBlades.Network.ResponseService.ResponseResult.OK)
+            if (result == CalvoTra.DuelingBlades.Network.ResponseService.ResponseResult.SUCCESS)
             {
 				playerService.SetActiveClass(newClass);
             }

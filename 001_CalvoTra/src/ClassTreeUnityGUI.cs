@@ -97,12 +97,12 @@ public class ClassTreeUnityGUI : MonoBehaviour {
     }
 
     /// <summary>
-    /// Server reply to a save: on OK the player is updated before the scene changes; any other
+    /// Server reply to a save: on SUCCESS the player is updated before the scene changes; any other
     /// result keeps the screen open and shows an error.
     /// </summary>
     public void SaveClassTreeResult(ResponseResult response)
     {
-        if (response == ResponseResult.OK)
+        if (response == ResponseResult.SUCCESS)
         {
             classTreeManager.UpdatePlayer();
             loadLevelUtil.LoadLevel(DuelingBladesLevel.MainMenu);

@@ -36,13 +36,13 @@ public abstract class InnMenuGUI : MonoBehaviour
 
     public abstract void EnableExitButton(bool enable);
 
-	public abstract void EnableMenuButtons (bool enable);
+	public abstract void EnableMenuButtons (bool enabled);
 
-	public abstract void EnablePageWindow (bool enable);
+	public abstract void EnablePageWindow (bool enabled);
 
-	public abstract void EnableTabMenu (bool enable);
+	public abstract void EnableTabMenu (bool enabled);
 
-	public abstract void EnableFilterMenu (bool enable);
+	public abstract void EnableFilterMenu (bool enabled);
 
 	public abstract void EnableGUI (bool enable);
 

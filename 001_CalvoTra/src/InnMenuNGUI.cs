@@ -1852,7 +1852,7 @@ public class InnMenuNGUI : InnMenuGUI {
     private void DestroyIfCompletedTutorial(Setting setting, GameObject menuItem)
     {
         TutorialCompletedState completedSkillTutState = (TutorialCompletedState)settingsService.getSetting(typeof(TutorialCompletedState), setting);
-        if (completedSkillTutState == TutorialCompletedState.COMPLETED_TUTORIAL)
+        if (completedSkillTutState == TutorialCompletedState.COMPLETED)
         {
             Destroy(menuItem.GetComponent<PlayMakerFSM>());
         }

@@ -189,6 +189,14 @@ public class InnMenuUnityGUI : InnMenuGUI
 	{
 		createEquipSkillHandlers();
 	}
+
+	/// <summary>
+	/// One skill slot is drawn per equipped icon position.
+	/// </summary>
+	public override int TotalSkillSlotCount
+	{
+		get { return EquippedIconPositions.Length; }
+	}
 	#endregion
 
 	#region Setters
@@ -492,7 +500,7 @@ public class InnMenuUnityGUI : InnMenuGUI
 			// Tabs follow the enum order, each InitialTabInfo.z wide and shifted left 2 pixels;
 			// with z = 100 the second tab starts at x + 98.
 			if ( GUI.Button( new Rect( InitialTabInfo.x + InitialTabInfo.z * tabIndex++ - 2 , InitialTabInfo.y , InitialTabInfo.z , InitialTabInfo.w ) , 
-			                innTab.ToString().FormatFirstUpperCaseOnly() , guiSkin.customStyles[ styleIndex ] ) ) {
+			                StringUtil.FormatFirstUpperCaseOnly( innTab.ToString() ) , guiSkin.customStyles[ styleIndex ] ) ) {
 
 				if ( LeftMenuEnabled ) {
 					SetSelectedTab( innTab );

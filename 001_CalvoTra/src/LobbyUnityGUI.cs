@@ -258,9 +258,9 @@ public class LobbyUnityGUI : LobbyGUI
         float latticeOffsetY = playerData.TagOffset.y + TagFrameSettings.ReadyButtonOffset.y;
         Texture2D readyButtonTexture = GetButtonReadyTexture();
 
-        // East tags place the ready toggle to the right of the tag frame, other sides place it to
-        // the left, offset by the toggle's own width.
-        if(playerData.Side == LobbySide.EAST)
+        // Right-side tags place the ready toggle to the right of the tag frame, left-side tags
+        // place it to the left, offset by the toggle's own width.
+        if(playerData.Side == LobbySide.RIGHT)
         {
             Texture2D tagTexture = TagFrameSettings.PlayerTagTexture;
             latticeOffsetX += tagTexture.width + TagFrameSettings.ReadyButtonOffset.x;

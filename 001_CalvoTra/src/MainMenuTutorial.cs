@@ -7,6 +7,7 @@ using CalvoTra.DuelingBlades.MainMenu;
 using CalvoTra.DuelingBlades.Missions;
 using CalvoTra.DuelingBlades.Player;
 using CalvoTra.DuelingBlades.Player.Settings;
+using CalvoTra.DuelingBlades.Tutorial.Click;
 using CalvoTra.DuelingBlades.Tutorial.MainMenu;
 using CalvoTra.DuelingBlades.Tutorial.MainMenu.Actions;
 using CalvoTra.UnityCommons.Analytics;
@@ -93,7 +94,7 @@ public class MainMenuTutorial : TutorialManager {
         currentTutorialState = (MainMenuTutorialState) settings.getSetting(typeof(MainMenuTutorialState), Setting.MAINMENU_TUTORIAL);
         // Destroyed when the config flag is off, there is no character data, or the tutorial is
         // already DONE.
-        if (GameConfig.GetBoolParam("MAINMENU_TUTORIAL_ENABLED") && charactersDataContainer != null && currentTutorialState != MainMenuTutorialState.DONE) {
+        if (GameConfig.GetBoolParam("MAINMENU_TUTORIAL_ENABLED") && charactersDataContainer != null && currentTutorialState != MainMenuTutorialState.COMPLETED) {
             // A fresh tutorial begins at the headquarters intro; any other value resumes at the
             // state that has the same name.
             if (currentTutorialState == MainMenuTutorialState.HEADQUARTER_INTRO) {

@@ -357,9 +357,9 @@ public class PlayerCreationGUIConnector : GUIController
 
     private void OnCharacterCreationResult(CharacterCreationResult characterCreationResult)
     {
-        // Every result except SUCCESS gets the same generic popup, and the GUI is told the
+        // Every result except CREATED gets the same generic popup, and the GUI is told the
         // specific result.
-        if (characterCreationResult != CharacterCreationResult.SUCCESS)
+        if (characterCreationResult != CharacterCreationResult.CREATED)
         {
             popupService.DisplayError("An internal error occured while creating your character. Please try again!");
             playerCreationGUI.OnCharacterCreationResult(characterCreationResult);

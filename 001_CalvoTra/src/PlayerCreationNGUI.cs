@@ -304,7 +304,7 @@ public class PlayerCreationNGUI : PlayerCreationGUI
     {
         switch (characterCreationResult)
         {
-            case CharacterCreationResult.CHRACTER_CREATED_SUCCESS:
+            case CharacterCreationResult.CREATED:
                 break;
             default:
                 ButtonCreate.gameObject.SetActiveRecursively(true);

@@ -89,7 +89,7 @@ public class PlayerCreationScaleformGUI : PlayerCreationGUI
 	internal override void OnCharacterCreationResult(CharacterCreationResult characterCreationResult)
 	{
 		switch (characterCreationResult) {
-			case CalvoTra.DuelingBlades.Player.Creation.CharacterCreationResult.CHRACTER_CREATED_SUCCESS:
+			case CalvoTra.DuelingBlades.Player.Creation.CharacterCreationResult.CREATED:
 
 				break;
 			default:

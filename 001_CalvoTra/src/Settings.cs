@@ -45,7 +45,7 @@ public class Settings : MonoBehaviour
         if ((int)QualitySettings.currentLevel != qualityLevel) {
             qualityLevel = (int)QualitySettings.currentLevel;
             
-            if(DuelingBladesLevelParser.Parse(Application.loadedLevelName) == DuelingBladesLevel.MAIN_MENU) {
+            if(DuelingBladesLevelParser.Parse(Application.loadedLevelName) == DuelingBladesLevel.MainMenu) {
                 
                 // On the main menu, bloom is off only at Fastest and back on at any other level.
                 if(qualityLevel == (int)QualityLevel.Fastest) {

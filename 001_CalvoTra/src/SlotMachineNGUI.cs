@@ -483,7 +483,7 @@ public class SlotMachineNGUI : SlotMachineGUI
     private void SetWinStreakLabel()
     {
         BattleType battleType = charactersDataContainer.ActivePlayer.BattleInfo.BattleField.BattleType;
-        SpinFrame.lblWinStreakType.text = battleType == BattleType.PVP_BATTLEROOM ? WIN_STREAK_PVP : WIN_STREAK_NPC;
+        SpinFrame.lblWinStreakType.text = battleType == BattleType.NORMAL ? WIN_STREAK_PVP : WIN_STREAK_NPC;
     }
 
     private void PopulateSpinWindowInfo()

@@ -219,6 +219,11 @@ namespace UnityEngine
 			{
 				throw new ArgumentException("The Object you want to instantiate is null.");
 			}
+			Material material = original as Material;
+			if (material != null)
+			{
+				return new Material(material) { name = material.name + "(Clone)" };
+			}
 			GameObject go = original as GameObject;
 			if (go == null)
 			{
@@ -386,7 +391,7 @@ namespace UnityEngine
 
 		internal static bool IsInvoking(MonoBehaviour owner, string method)
 		{
-			return invocations.Any(i => i.owner == owner && i.method == method);
+			return invocations.Any(i => i.owner == owner && (method == null || i.method == method));
 		}
 
 		/// <summary>
@@ -457,6 +462,7 @@ namespace UnityEngine
 			}
 			RunAll("LateUpdate");
 			RunAll("OnGUI");
+			Input.EndFrame();
 			foreach (Object obj in toDestroy.ToList())
 			{
 				DestroyNow(obj);

@@ -203,16 +203,25 @@ namespace UnityEngine
 		public static float Lerp(float a, float b, float t) { return a + (b - a) * Clamp01(t); }
 		public static float Repeat(float t, float length) { return t - Floor(t / length) * length; }
 
-		public static float SmoothDamp(float current, float target, ref float currentVelocity, float smoothTime)
+		public static float SmoothDamp(float current, float target, ref float currentVelocity, float smoothTime, float maxSpeed)
+		{
+			return SmoothDamp(current, target, ref currentVelocity, smoothTime, maxSpeed, Time.deltaTime);
+		}
+
+		/// <summary>
+		/// Moves towards the target like a critically damped spring, at most maxSpeed per second.
+		/// </summary>
+		public static float SmoothDamp(float current, float target, ref float currentVelocity, float smoothTime, float maxSpeed, float deltaTime)
 		{
 			smoothTime = Max(0.0001f, smoothTime);
 			float omega = 2f / smoothTime;
-			float x = omega * Time.deltaTime;
+			float x = omega * deltaTime;
 			float exp = 1f / (1f + x + 0.48f * x * x + 0.235f * x * x * x);
-			float change = current - target;
-			float temp = (currentVelocity + omega * change) * Time.deltaTime;
+			float maxChange = maxSpeed * smoothTime;
+			float change = Clamp(current - target, -maxChange, maxChange);
+			float temp = (currentVelocity + omega * change) * deltaTime;
 			currentVelocity = (currentVelocity - omega * temp) * exp;
-			return target + (change + temp) * exp;
+			return current - change + (change + temp) * exp;
 		}
 	}
 
@@ -224,6 +233,7 @@ namespace UnityEngine
 		public static float Range(float min, float max) { return min + (max - min) * value; }
 		public static int Range(int min, int max) { return max <= min ? min : random.Next(min, max); }
 		public static int RandomRange(int min, int max) { return Range(min, max); }
+		public static float RandomRange(float min, float max) { return Range(min, max); }
 	}
 
 	public struct Rect
@@ -234,6 +244,7 @@ namespace UnityEngine
 		public float height;
 
 		public Rect(float x, float y, float width, float height) { this.x = x; this.y = y; this.width = width; this.height = height; }
+		public Rect(Rect source) : this(source.x, source.y, source.width, source.height) { }
 
 		public float xMin { get { return x; } }
 		public float yMin { get { return y; } }

@@ -69,6 +69,11 @@ namespace UnityEngine
 			Engine.Destroy(obj);
 		}
 
+		public static void DestroyObject(Object obj)
+		{
+			Engine.Destroy(obj);
+		}
+
 		public static void DestroyImmediate(Object obj)
 		{
 			Engine.Destroy(obj);
@@ -161,6 +166,11 @@ namespace UnityEngine
 		}
 
 		public Transform transform { get { return ownTransform; } }
+		public Renderer renderer { get { return GetComponent<Renderer>(); } }
+		public Animation animation { get { return GetComponent<Animation>(); } }
+		public Camera camera { get { return GetComponent<Camera>(); } }
+		public Collider collider { get { return GetComponent<Collider>(); } }
+		public GUITexture guiTexture { get { return GetComponent<GUITexture>(); } }
 		public GameObject gameObject { get { return this; } }
 
 		public bool activeInHierarchy
@@ -196,8 +206,19 @@ namespace UnityEngine
 			}
 		}
 
+		/// <summary>
+		/// Adds the component, first adding any component its RequireComponent names that the
+		/// object lacks, as Unity does.
+		/// </summary>
 		public Component AddComponent(Type type)
 		{
+			foreach (RequireComponent required in type.GetCustomAttributes(typeof(RequireComponent), true))
+			{
+				if (GetComponent(required.m_Type0) == null)
+				{
+					AddComponent(required.m_Type0);
+				}
+			}
 			Component component = (Component) Engine.Create(type);
 			component.attach(this);
 			components.Add(component);
@@ -392,6 +413,16 @@ namespace UnityEngine
 		}
 
 		public string tag { get { return owner.tag; } set { owner.tag = value; } }
+		public Renderer renderer { get { return owner.renderer; } }
+		public Animation animation { get { return owner.animation; } }
+		public Camera camera { get { return owner.camera; } }
+		public Collider collider { get { return owner.collider; } }
+		public GUITexture guiTexture { get { return owner.guiTexture; } }
+
+		/// <summary>
+		/// Unity 3's shorthand for the object's active state.
+		/// </summary>
+		public bool active { get { return owner.active; } set { owner.active = value; } }
 
 		public T GetComponent<T>()
 		{
@@ -416,6 +447,11 @@ namespace UnityEngine
 		public T GetComponentInChildren<T>()
 		{
 			return owner.GetComponentInChildren<T>();
+		}
+
+		public Component GetComponentInChildren(Type type)
+		{
+			return owner.GetComponentInChildren(type);
 		}
 
 		public T[] GetComponentsInChildren<T>()
@@ -446,6 +482,11 @@ namespace UnityEngine
 		public void BroadcastMessage(string methodName)
 		{
 			owner.BroadcastMessage(methodName);
+		}
+
+		public void SendMessageUpwards(string methodName)
+		{
+			owner.SendMessageUpwards(methodName, null, SendMessageOptions.RequireReceiver);
 		}
 
 		public void BroadcastMessage(string methodName, object value)
@@ -540,6 +581,11 @@ namespace UnityEngine
 			Engine.CancelInvoke(this, methodName);
 		}
 
+		public bool IsInvoking()
+		{
+			return Engine.IsInvoking(this, null);
+		}
+
 		public bool IsInvoking(string methodName)
 		{
 			return Engine.IsInvoking(this, methodName);
@@ -622,6 +668,14 @@ namespace UnityEngine
 			return false;
 		}
 
+		public void DetachChildren()
+		{
+			foreach (Transform child in children.ToList())
+			{
+				child.parent = null;
+			}
+		}
+
 		public IEnumerator GetEnumerator()
 		{
 			return children.ToList().GetEnumerator();
@@ -688,6 +742,18 @@ namespace UnityEngine
 			Rotate(new Vector3(x, y, z));
 		}
 
+		public void Rotate(float x, float y, float z, Space relativeTo)
+		{
+			if (relativeTo == Space.World)
+			{
+				rotation = Quaternion.Euler(x, y, z) * rotation;
+			}
+			else
+			{
+				Rotate(x, y, z);
+			}
+		}
+
 		public void LookAt(Vector3 worldPosition)
 		{
 			Vector3 direction = worldPosition - position;
@@ -700,6 +766,22 @@ namespace UnityEngine
 		public void LookAt(Transform target)
 		{
 			LookAt(target.position);
+		}
+
+		/// <summary>
+		/// Looks at the target, then rolls about the forward axis so that up leans to worldUp.
+		/// </summary>
+		public void LookAt(Transform target, Vector3 worldUp)
+		{
+			LookAt(target.position);
+			Vector3 look = forward;
+			Vector3 wanted = (worldUp - look * Vector3.Dot(worldUp, look)).normalized;
+			Vector3 current = up;
+			if (wanted.sqrMagnitude > 0)
+			{
+				float angle = (float) Math.Atan2(Vector3.Dot(Vector3.Cross(current, wanted), look), Vector3.Dot(current, wanted)) * Mathf.Rad2Deg;
+				rotation = Quaternion.AngleAxis(angle, look) * rotation;
+			}
 		}
 
 		public Vector3 TransformPoint(Vector3 point)

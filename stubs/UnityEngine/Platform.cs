@@ -27,6 +27,11 @@ namespace UnityEngine
 			Write(LogType.Log, message);
 		}
 
+		public static void Log(object message, Object context)
+		{
+			Write(LogType.Log, message);
+		}
+
 		public static void LogWarning(object message)
 		{
 			Write(LogType.Warning, message);
@@ -273,6 +278,24 @@ namespace UnityEngine
 		public string error { get; private set; }
 		public byte[] bytes { get { return data; } }
 		public string text { get { return System.Text.Encoding.UTF8.GetString(data); } }
+
+		/// <summary>
+		/// The downloaded asset bundle; null, as nothing here reads Unity's bundle format.
+		/// </summary>
+		public AssetBundle assetBundle { get { return null; } }
+
+		/// <summary>
+		/// The downloaded image as a texture of its size (PNG), else Unity's 8x8 stand-in image.
+		/// </summary>
+		public Texture2D texture { get { return Texture2D.FromImageData(data); } }
+
+		/// <summary>
+		/// No cache here: always downloads.
+		/// </summary>
+		public static WWW LoadFromCacheOrDownload(string url, int version)
+		{
+			return new WWW(url);
+		}
 
 		private void Fetch()
 		{

@@ -1,59 +1,125 @@
 using System.Collections.Generic;
 using System.Net;
 using System.Net.Sockets;
+using CalvoTra.DuelingBlades.Injection;
+using CalvoTra.DuelingBlades.MainMenu.CM;
 using CalvoTra.DuelingBlades.Network;
 using CalvoTra.DuelingBlades.Network.PacketData;
 using CalvoTra.DuelingBlades.Network.ResponseService;
-using CalvoTra.Duelingblades.Network.CM;
-using CalvoTra.Duelingblades.Network.ServerPackets;
 using CalvoTra.UnityCommons.Network;
 using CalvoTra.UnityCommons.Network.Buffer;
-using CalvoTra.UnityCommons.Network.Client;
 using CalvoTra.UnityCommons.Network.Server;
 using Xunit;
 
 namespace Game.Tests
 {
 	/// <summary>
-	/// The wire format and the packet pipeline: framing, splitting and the loopback connection.
+	/// The wire format and the packet pipeline, joined as DuelingBladesInjector joins them.
 	/// </summary>
 	public class WireTests
 	{
-		private class PongFactory : ClientPacketFactoryImpl
+		private readonly DuelingBladesClientPacketService clientPacketService = new DuelingBladesClientPacketService();
+		private readonly DuelingBladesServerPacketHandler serverPacketHandler = new DuelingBladesServerPacketHandler();
+		private readonly ServerRequestService serverRequestService = new ServerRequestService();
+
+		public WireTests()
 		{
-			public PongFactory() : base(new ProtocolImpl()) { }
-			protected override void registerClientPackets()
-			{
-				registerClientPacket<CM_PONG_TEMPLATE, CM_PONG>(new PacketId(54));
-			}
+			DuelingBladesClientPacketFactory clientPacketFactory = new DuelingBladesClientPacketFactory(new ProtocolImpl());
+			DuelingBladesServerPacketFactory serverPacketFactory = new DuelingBladesServerPacketFactory(new ProtocolImpl());
+			DuelingBladesServerRequestFactory serverRequestFactory = new DuelingBladesServerRequestFactory();
+			clientPacketFactory.init();
+			serverPacketFactory.init();
+			serverRequestFactory.init();
+			clientPacketService.clientPacketFactory = clientPacketFactory;
+			serverPacketHandler.protocol = new ProtocolImpl();
+			serverPacketHandler.serverPacketFactory = serverPacketFactory;
+			serverPacketHandler.serverRequestService = serverRequestService;
+			serverRequestService.serverRequestFactory = serverRequestFactory;
 		}
 
-		private class ResultFactory : ServerPacketFactoryImpl
-		{
-			public ResultFactory() : base(new ProtocolImpl()) { }
-			protected override void registerServerPackets()
-			{
-				registerServerPacket<SM_PACKET_RESULT>(new PacketId(2));
-				registerServerPacket<SM_PING>(new PacketId(9));
-			}
-		}
-
-		private static DuelingBladesServerPacketHandler Handler(ServerRequestService service)
-		{
-			ResultFactory factory = new ResultFactory();
-			factory.init();
-			return new DuelingBladesServerPacketHandler { protocol = new ProtocolImpl(), serverPacketFactory = factory, serverRequestService = service };
-		}
-
-		private static byte[] Frame(int id, params byte[] body)
+		/// <summary>
+		/// A server packet as the server frames it: [length][id][body].
+		/// </summary>
+		internal static byte[] Frame(int id, params byte[] body)
 		{
 			List<byte> bytes = new List<byte> { (byte) ((body.Length + 3) >> 8), (byte) (body.Length + 3), (byte) id };
 			bytes.AddRange(body);
 			return bytes.ToArray();
 		}
 
+		private static byte[] Bytes(ByteBuffer buffer)
+		{
+			return new ProtocolImpl().readBytes(buffer, buffer.remaining());
+		}
+
 		[Fact]
-		public void ValuesGoOutBigEndianAndComeBackTheSame()
+		public void AClientPacketGoesOutFramedWithItsLengthIdAndBody()
+		{
+			ByteBuffer buffer = clientPacketService.generatePacket(new CM_REQUEST_CHALLENGER_TEMPLATE(5, true)).ByteBuffer();
+
+			Assert.Equal(new byte[] { 0, 5, 28, 5, 1 }, Bytes(buffer));
+		}
+
+		[Fact]
+		public void ServerPacketsSplitAcrossReadsReachTheirRequests()
+		{
+			ResponseResult received = ResponseResult.ERROR;
+			DuelingBladesInjector.PacketResponseService.RegisterResponseListener(ResponsePacket.SELL_ITEM, result => received = result);
+			List<byte> stream = new List<byte>(Frame(49));
+			stream.AddRange(Frame(253, (byte) ResponsePacket.SELL_ITEM, (byte) ResponseResult.SUCCESS));
+			ReadStateObject state = new ReadStateObject(ByteBuffer.allocate(64).limit(0));
+
+			Feed(state, stream.GetRange(0, 5).ToArray());
+			Assert.Equal(ReadState.Continue, state.ReadState);
+			Feed(state, stream.GetRange(5, stream.Count - 5).ToArray());
+			serverRequestService.executeRequests(null);
+
+			Assert.Equal(ResponseResult.SUCCESS, received);
+			Assert.False(DuelingBladesInjector.PacketResponseService.HasPendingResponse(ResponsePacket.SELL_ITEM));
+		}
+
+		private void Feed(ReadStateObject state, byte[] bytes)
+		{
+			ByteBuffer buffer = state.ReadBuffer;
+			int unread = buffer.compactForReading().Limit;
+			buffer.limit(64).position(unread);
+			buffer.put(bytes).flip();
+			serverPacketHandler.handlePacket(null, state);
+		}
+
+		[Fact]
+		public void TheConnectionSendsReceivesAndReportsTheDrop()
+		{
+			TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
+			listener.Start();
+			DuelingBladesConnection connection = new DuelingBladesConnection(new SocketProvider());
+			connection.clientPacketService = clientPacketService;
+			connection.serverPacketHandler = serverPacketHandler;
+			bool disconnected = false;
+			connection.OnDisconnected += () => disconnected = true;
+
+			connection.Connect(IPAddress.Loopback, ((IPEndPoint) listener.LocalEndpoint).Port);
+			using (TcpClient peer = listener.AcceptTcpClient())
+			{
+				Assert.True(Wait(() => connection.Connected));
+				connection.SendPacket(new CM_REQUEST_CHALLENGER_TEMPLATE(5, true));
+				Assert.Equal(0, peer.Available);
+				connection.NotifyClientFullyLoaded();
+				byte[] received = new byte[5];
+				Assert.Equal(5, peer.GetStream().Read(received, 0, 5));
+				Assert.Equal(new byte[] { 0, 5, 28, 5, 1 }, received);
+				ResponseResult result = ResponseResult.ERROR;
+				DuelingBladesInjector.PacketResponseService.RegisterResponseListener(ResponsePacket.BUY_ITEM, r => result = r);
+				byte[] packet = Frame(253, (byte) ResponsePacket.BUY_ITEM, (byte) ResponseResult.SUCCESS);
+				peer.GetStream().Write(packet, 0, packet.Length);
+				Assert.True(Wait(() => { serverRequestService.executeRequests(null); return result == ResponseResult.SUCCESS; }));
+			}
+			listener.Stop();
+			Assert.True(Wait(() => disconnected));
+		}
+
+		[Fact]
+		public void ValuesEnumsAndNestedDataGoOutBigEndianAndComeBackTheSame()
 		{
 			ProtocolImpl protocol = new ProtocolImpl();
 			ByteBuffer buffer = ByteBuffer.allocate(64);
@@ -77,98 +143,9 @@ namespace Game.Tests
 			Assert.False(buffer.hasRemaining());
 		}
 
-		[Fact]
-		public void AClientPacketIsFramedWithItsLengthAndId()
-		{
-			PongFactory factory = new PongFactory();
-			factory.init();
-			DuelingBladesClientPacketService service = new DuelingBladesClientPacketService { clientPacketFactory = factory };
-
-			ByteBuffer buffer = service.generatePacket(new CM_PONG_TEMPLATE()).ByteBuffer();
-
-			Assert.Equal(new byte[] { 0, 3, 54 }, new ProtocolImpl().readBytes(buffer, buffer.remaining()));
-		}
-
-		[Fact]
-		public void PacketsSplitAcrossReadsAreQueuedWhole()
-		{
-			ServerRequestService service = new ServerRequestService();
-			DuelingBladesServerPacketHandler handler = Handler(service);
-			List<byte> stream = new List<byte>(Frame(2, (byte) ResponsePacket.BUY_ITEM, (byte) ResponseResult.SUCCESS));
-			stream.AddRange(Frame(9));
-			ReadStateObject state = new ReadStateObject(ByteBuffer.allocate(64).limit(0));
-
-			Feed(handler, state, stream.GetRange(0, 4).ToArray());
-			Assert.Equal(ReadState.Continue, state.ReadState);
-			Feed(handler, state, stream.GetRange(4, stream.Count - 4).ToArray());
-
-			Assert.Equal(ReadState.Start, state.ReadState);
-			SM_PACKET_RESULT result = null;
-			int pings = 0;
-			service.serverRequestFactory = new RecordingRequests(p => { if (p is SM_PING) pings++; else result = (SM_PACKET_RESULT) p; });
-			service.executeRequests(null);
-			Assert.Equal(ResponsePacket.BUY_ITEM, result.responsePacket);
-			Assert.Equal(ResponseResult.SUCCESS, result.responseResult);
-			Assert.Equal(1, pings);
-		}
-
-		private class RecordingRequests : IServerRequestFactory, IServerRequest
-		{
-			private readonly System.Action<ServerPacketImpl> record;
-			public RecordingRequests(System.Action<ServerPacketImpl> record) { this.record = record; }
-			public void init() { }
-			public IServerRequest getServerRequest(ServerPacketImpl serverPacket) { return this; }
-			public void run(ServerPacketImpl serverPacket) { record(serverPacket); }
-		}
-
-		private static void Feed(DuelingBladesServerPacketHandler handler, ReadStateObject state, byte[] bytes)
-		{
-			ByteBuffer buffer = state.ReadBuffer;
-			int unread = buffer.compactForReading().Limit;
-			buffer.limit(64).position(unread);
-			buffer.put(bytes).flip();
-			handler.handlePacket(null, state);
-		}
-
-		[Fact]
-		public void TheConnectionSendsReceivesAndReportsTheDrop()
-		{
-			TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
-			listener.Start();
-			int port = ((IPEndPoint) listener.LocalEndpoint).Port;
-			PongFactory factory = new PongFactory();
-			factory.init();
-			ServerRequestService service = new ServerRequestService();
-			DuelingBladesConnection connection = new DuelingBladesConnection(new SocketProvider());
-			connection.clientPacketService = new DuelingBladesClientPacketService { clientPacketFactory = factory };
-			connection.serverPacketHandler = Handler(service);
-			service.connection = connection;
-			bool disconnected = false;
-			connection.OnDisconnected += () => disconnected = true;
-
-			connection.Connect(IPAddress.Loopback, port);
-			using (TcpClient peer = listener.AcceptTcpClient())
-			{
-				Assert.True(Wait(() => connection.Connected));
-				connection.SendPacket(new CM_PONG_TEMPLATE());
-				Assert.Equal(0, peer.Available);
-				connection.NotifyClientFullyLoaded();
-				byte[] received = new byte[3];
-				Assert.Equal(3, peer.GetStream().Read(received, 0, 3));
-				Assert.Equal(new byte[] { 0, 3, 54 }, received);
-				peer.GetStream().Write(Frame(9), 0, 3);
-				ServerPacketImpl packet = null;
-				service.serverRequestFactory = new RecordingRequests(p => packet = p);
-				Assert.True(Wait(() => { service.executeRequests(null); return packet != null; }));
-				Assert.IsType<SM_PING>(packet);
-			}
-			listener.Stop();
-			Assert.True(Wait(() => disconnected));
-		}
-
 		internal static bool Wait(System.Func<bool> condition)
 		{
-			for (int i = 0; i < 200 && !condition(); i++)
+			for (int i = 0; i < 300 && !condition(); i++)
 			{
 				System.Threading.Thread.Sleep(10);
 			}

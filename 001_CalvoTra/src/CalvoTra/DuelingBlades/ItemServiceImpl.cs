@@ -9,6 +9,7 @@ using System.Collections.Generic;
 
 namespace CalvoTra.DuelingBlades
 {
+	using Item = CalvoTra.DuelingBlades.Items.Item;
 	/// <summary>
 	/// Applies server item data to the active player's inventory.
 	/// </summary>

@@ -16,9 +16,9 @@ namespace CalvoTra.DuelingBlades.ClassTree {
         }
 
         public int MaxUpgrade {
-            // Non-apprentice classes allow one level beyond the stat entries. For example, 3 stats
-            // gives 4, or 3 for APPRENTICE.
-            get { return PlayerClass == PlayerClass.APPRENTICE ? PlayerStats.Count : PlayerStats.Count + 1; }
+            // Classes other than NOVICE allow one level beyond the stat entries. For example, 3
+            // stats gives 4, or 3 for NOVICE.
+            get { return PlayerClass == PlayerClass.NOVICE ? PlayerStats.Count : PlayerStats.Count + 1; }
         }
     }
 

@@ -82,7 +82,7 @@ namespace CalvoTra.DuelingBlades.ClassTree
                 Debug.Log("Saving class tree result " + result);
                 // Local player data is only overwritten after the server accepts, so a failure
                 // leaves the old state and the displayed edits in place.
-                if (result == ResponseResult.Success)
+                if (result == ResponseResult.SUCCESS)
                 {
                     classTreeManager.UpdatePlayer();
                     classTreeManager.treeController.ExitClassTree();

@@ -70,9 +70,9 @@ namespace CalvoTra.DuelingBlades.DataContainers
         public Texture2D GetClassSphereTexture(PlayerClass playerClass, bool active)
         {
             TextureGroup textureGroup = playerClassTextureGroups[playerClass];
-            // BUSHI always gets the active texture, because its inactive path is left empty when
+            // NOVICE always gets the active texture, because its inactive path is left empty when
             // parsing and the inactive texture is never loaded for it.
-            return playerClass == PlayerClass.BUSHI || active ? textureGroup.ActiveTexture : textureGroup.InactiveTexture;
+            return playerClass == PlayerClass.NOVICE || active ? textureGroup.ActiveTexture : textureGroup.InactiveTexture;
         }
 
         /// <inheritdoc />
@@ -140,9 +140,9 @@ namespace CalvoTra.DuelingBlades.DataContainers
         {
             var activeTexturePath = node.AttributesMap[CLASS_ACTIVE_IMAGE_ATTRIBUTE].value;
             var inactiveTexturePath = string.Empty;
-            // BUSHI needs no inactive_image attribute, which matches the lookup in
+            // NOVICE needs no inactive_image attribute, which matches the lookup in
             // GetClassSphereTexture.
-            if (playerClass != PlayerClass.BUSHI)
+            if (playerClass != PlayerClass.NOVICE)
             {
                 inactiveTexturePath = node.AttributesMap[CLASS_INACTIVE_IMAGE_ATTRIBUTE].value;
             }

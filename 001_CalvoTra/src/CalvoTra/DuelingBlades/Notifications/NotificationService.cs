@@ -30,7 +30,7 @@ namespace CalvoTra.DuelingBlades.Notifications {
             this.NotificationId = id;
         }
 
-        public NotificationRequest(byte id, string[] variablesValues) {
+        public NotificationRequest(byte id, params string[] variablesValues) {
             this.NotificationId = id;
             this.VariableValues = variablesValues;
         }

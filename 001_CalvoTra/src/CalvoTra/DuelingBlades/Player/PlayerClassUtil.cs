@@ -98,9 +98,8 @@ namespace CalvoTra.DuelingBlades.Player
                 return true;
             }
 
-            // NOVICE is its own parent, so recursion from NOVICE repeats with NOVICE; this check
-            // only ends the walk for a class whose parent is UNDEFINED.
-            if (parentClass == PlayerClass.UNDEFINED)
+            // NOVICE is the root and its own parent, so the walk ends once the parent is NOVICE.
+            if (parentClass == PlayerClass.NOVICE)
             {
                 return false;
             }

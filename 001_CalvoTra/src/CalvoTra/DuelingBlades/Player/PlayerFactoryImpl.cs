@@ -31,7 +31,7 @@ public class PlayerFactoryImpl : PlayerFactory
 	#region PlayerFactory implementation
 	public GamePlayer CreatePlayer (PacketData.CharacterInfo characterInfo)
 	{
-		Gender gender = characterInfo.IsMale ? Gender.Male : Gender.Female;
+		Gender gender = characterInfo.IsMale ? Gender.MALE : Gender.FEMALE;
 		PlayerClass playerClass = characterInfo.PlayerClass;
 
 		return CreateGamePlayer(characterInfo.PlayerId, characterInfo.Name, characterInfo.Level, gender, playerClass, characterInfo.BattlePoints, characterInfo.EquippedTemplateInfo);

@@ -7,6 +7,7 @@ using UnityEngine;
 
 namespace CalvoTra.DuelingBlades.Player
 {
+    using Item = CalvoTra.DuelingBlades.Items.Item;
     /// <summary>
     /// Items are keyed by unique instance id; face and hair are held apart from the per-class
     /// slots, so they are shared by every class.

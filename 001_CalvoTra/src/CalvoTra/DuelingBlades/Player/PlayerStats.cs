@@ -122,7 +122,7 @@ public class PlayerStats {
 		}
 
 		/// <summary>
-		/// Steps from 1 to level minus one count, INITIATE one step further: INITIATE level 3
+		/// Steps from 1 to level minus one count, NOVICE one step further: NOVICE level 3
 		/// checks entries 1 to 3, any other class level 3 checks 1 and 2.
 		/// </summary>
 		private int GetBonusStats(PlayerStatType playerStatType, int addBonusAmount)
@@ -133,7 +133,7 @@ public class PlayerStats {
             {
                 var classBranchTemplate = classTreeData.GetClassBranchTemplate(cpi.PlayerClass);
                 var pl = cpi.ProgressionLevel;
-                if (cpi.PlayerClass == PlayerClassType.INITIATE)
+                if (cpi.PlayerClass == PlayerClass.NOVICE)
                 {
                     pl++;
                 }

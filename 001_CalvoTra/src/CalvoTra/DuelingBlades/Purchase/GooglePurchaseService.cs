@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using CalvoTra.DuelingBlades.Config;
 using CalvoTra.DuelingBlades.Injection;
 using CalvoTra.DuelingBlades.Network;
+using ResponseService = CalvoTra.DuelingBlades.Network.ResponseService;
 using CalvoTra.DuelingBlades.Popup_Window;
 using CalvoTra.Duelingblades.Network;
 using CalvoTra.UnityCommons.Analytics;

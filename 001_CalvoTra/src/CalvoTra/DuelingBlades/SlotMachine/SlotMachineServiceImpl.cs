@@ -132,7 +132,7 @@ namespace CalvoTra.DuelingBlades.SlotMachine
             // The window gets every result type, while analytics and listeners receive only
             // successful ones.
             slotMachineGUI.OnReceivedSpinResult(result, reward);
-            if (result == SlotMachineSpinResultType.SUCCEEDED)
+            if (result == SlotMachineSpinResultType.SUCCESS)
             {
                 AnalyticsService.LogSpinResult(lastSpinType.ToString(), reward.ToString(), CharactersDataContainer.ActivePlayer.PlayerCommonData.Level);
                 if (OnSpinResult != null)

@@ -7,11 +7,12 @@ using System;
 
 namespace CalvoTra.DuelingBlades.Inn.SliderItems
 {
+    using Item = CalvoTra.DuelingBlades.Items.Item;
     /// <summary>
     /// Inn slider entry for one inventory item; equippable entries override the class, equip and
     /// sell hooks, while this base answers as a plain usable item.
     /// </summary>
-    public class InventoryItemSliderItem : IClassedItem, IPricedItem
+    public class InventoryItemSliderItem : IClassedItem, IItemSlider, IPricedItem
     {
         private readonly ItemEffectsService itemEffectsService;
 

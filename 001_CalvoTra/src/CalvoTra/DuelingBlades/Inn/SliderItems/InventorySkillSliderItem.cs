@@ -9,7 +9,7 @@ namespace CalvoTra.DuelingBlades.Inn.SliderItems
     /// Inn slider entry for a skill the player owns, judged against the class the player has
     /// equipped now.
     /// </summary>
-    public class InventorySkillSliderItem : IClassedItem
+    public class InventorySkillSliderItem : IClassedItem, IItemSlider
     {
         private Skill skill;
         private GamePlayer player;

@@ -19,6 +19,7 @@ using CalvoTra.UnityCommons.Analytics;
 
 namespace CalvoTra.DuelingBlades.Inn.SliderItems
 {
+    using Item = CalvoTra.DuelingBlades.Items.Item;
     /// <summary>
     /// Builds the inn's slider lists; every public field must be assigned before any method is
     /// called.

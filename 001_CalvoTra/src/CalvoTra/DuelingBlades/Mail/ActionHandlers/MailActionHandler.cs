@@ -31,7 +31,7 @@ namespace CalvoTra.DuelingBlades.Mail.ActionHandlers
 
         private void onDeleteMailResponse(ResponseResult responseResult)
         {
-            if (responseResult == ResponseResult.Successful)
+            if (responseResult == ResponseResult.SUCCESS)
             {
                 // Removes the local copy only on success, so a failed delete leaves the mail
                 // listed for a retry.

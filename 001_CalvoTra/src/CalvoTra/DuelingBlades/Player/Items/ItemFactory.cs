@@ -5,6 +5,7 @@ using CalvoTra.DuelingBlades.Player.Creation;
 
 namespace CalvoTra.DuelingBlades.Player.Items
 {
+    using Item = CalvoTra.DuelingBlades.Items.Item;
     /// <summary>
     /// Builds item instances from packet data or ids.
     /// </summary>

@@ -5,6 +5,7 @@ using CalvoTra.DuelingBlades.Items.PacketData;
 
 namespace CalvoTra.DuelingBlades.Player.Items
 {
+	using Item = CalvoTra.DuelingBlades.Items.Item;
 	/// <summary>
 	/// Builds items from templates and server packet data; unknown ids throw on dictionary lookup.
 	/// </summary>

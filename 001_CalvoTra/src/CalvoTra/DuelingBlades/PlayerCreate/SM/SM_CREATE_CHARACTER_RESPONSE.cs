@@ -12,9 +12,9 @@ public class SM_CREATE_CHARACTER_RESPONSE: ServerPacketImpl {
   public SM_CREATE_CHARACTER_RESPONSE(IConnection connection,IProtocol protocol,ByteBuffer readBuffer): base(connection,protocol,readBuffer) { }
   public override void readPacket() {
     CharacterCreationResult = (CharacterCreationResult) readEnum(typeof(CharacterCreationResult));
-    // Character details follow the result only when it is Ok; otherwise CharacterInfo is left
+    // Character details follow the result only when it is CREATED; otherwise CharacterInfo is left
     // unset, so callers must check the result first.
-    if (CharacterCreationResult == CharacterCreationResult.Ok) CharacterInfo = readPacketData<FullCharacterInfo>();
+    if (CharacterCreationResult == CharacterCreationResult.CREATED) CharacterInfo = readPacketData<FullCharacterInfo>();
   }
 }
 }

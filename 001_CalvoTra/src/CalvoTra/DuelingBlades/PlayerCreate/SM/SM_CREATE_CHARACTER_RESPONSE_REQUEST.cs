@@ -22,7 +22,7 @@ namespace CalvoTra.DuelingBlades.PlayerCreate.SM
             // Every result is broadcast first, so the GUI can show its error or success before the
             // character is set active.
             characterCreationCallbacks.BroadcastCreateCharacterResponse(serverPacket.CharacterCreationResult);
-            if (serverPacket.CharacterCreationResult == CharacterCreationResult.SUCCEED)
+            if (serverPacket.CharacterCreationResult == CharacterCreationResult.CREATED)
             {
                 charactersDataContainer.SetActiveCharacter(serverPacket.CharacterInfo, serverPacket.Connection);
 

@@ -14,7 +14,7 @@ namespace CalvoTra.DuelingBlades.Skills.PacketData
 		public short Direction;
 
 		public SkillActionRequest(int skillId, short direction)
-			: base(Action.ActionType.SKILL)
+			: base(Player.Action.ActionType.SKILL)
 		{
 			SkillId = skillId;
 			Direction = direction;

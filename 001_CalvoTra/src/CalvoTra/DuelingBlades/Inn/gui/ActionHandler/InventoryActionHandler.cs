@@ -7,6 +7,7 @@ using UnityEngine;
 
 namespace CalvoTra.DuelingBlades.Inn.gui.ActionHandler
 {
+	using Item = CalvoTra.DuelingBlades.Items.Item;
 	/// <summary>
 	/// Sends use, equip and sell requests and ignores repeats for an item that still awaits a
 	/// response. This relies on Item equality as List.Contains sees it.

@@ -5,6 +5,7 @@ using CalvoTra.DuelingBlades.Inn.gui.ActionHandler;
 
 namespace CalvoTra.DuelingBlades.Inn.gui.Menu
 {
+	using Item = CalvoTra.DuelingBlades.Items.Item;
 	/// <summary>
 	/// Context menu entry that sells one item; the label shows the template's sell price, for
 	/// example "Sell (25)".

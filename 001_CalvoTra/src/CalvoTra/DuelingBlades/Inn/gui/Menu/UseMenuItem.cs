@@ -5,6 +5,7 @@ using CalvoTra.DuelingBlades.Inn.gui.ActionHandler;
 
 namespace CalvoTra.DuelingBlades.Inn.gui.Menu
 {
+	using Item = CalvoTra.DuelingBlades.Items.Item;
 	/// <summary>
 	/// Context menu entry whose label is given by the caller, so one class serves every kind of use
 	/// action.

@@ -9,6 +9,7 @@ using CalvoTra.UnityCommons.Util.ClickHandler;
 
 namespace CalvoTra.DuelingBlades.Inn.gui.SliderItems
 {
+    using Item = CalvoTra.DuelingBlades.Items.Item;
     /// <summary>
     /// Inventory tile for a regular item, offering double-click use, a popup menu and drag-to-slot.
     /// </summary>

@@ -25,7 +25,7 @@ namespace CalvoTra.DuelingBlades.Popup_Window.Options.Buttons {
 
 		public BuyGoldOption(ButtonOptionType optionType, int goldAmount, PlatformService platformService)
 		: base(optionType, TextOptionType.BUY_OPTION_NAME,
-          	(PlatformService.platformType == SPlatformType.FRIENDSTER ? 
+          	(PlatformService.platformType == PlatformType.FRIENDSTER ? 
       			goldAmount * ItemTemplate.FRIENDSTER_CREDIT_MULTIPLIER : goldAmount).ToString()){
 			this.platformService = platformService;
 		}

@@ -48,7 +48,7 @@ namespace CalvoTra.DuelingBlades.Skills.Effects.DurationEffects {
             }
             // Stops the same FX name started in Start.
             if (!string.Empty.Equals(FX)) {
-                gameCreature.CreatureGameObject.GetComponent<PlayerControl>().StopEffect(FX);
+                gameCreature.CreatureGameObject.GetComponent<PlayerControl>().StopEffect(FX, 0);
             }
         }
     }

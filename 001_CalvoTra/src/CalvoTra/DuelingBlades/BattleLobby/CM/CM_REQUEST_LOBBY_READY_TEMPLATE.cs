@@ -1,0 +1,14 @@
+using CalvoTra.UnityCommons.Network.Client;
+
+namespace CalvoTra.DuelingBlades.BattleLobby.CM
+{
+	/// <summary>
+	/// Empty template, since the packet writes no fields.
+	/// </summary>
+	public class CM_REQUEST_LOBBY_READY_TEMPLATE : IClientPacketTemplate
+	{
+		public CM_REQUEST_LOBBY_READY_TEMPLATE()
+		{
+		}
+	}
+}
