@@ -62,6 +62,7 @@ public class DevLogin : MonoBehaviour, MobileGameUpdateHandler
     {
         GameObject uiObject = GameObject.Find("DevLoginGUI");
         devLoginGUI = uiObject.GetComponent<DevLoginGUI>();
+        devLoginGUI.Init();
         // Handlers are attached before any awaited work so events raised during loading are not
         // missed; the server callbacks are detached in OnDestroy.
         devLoginGUI.OnConnectToServerRequested += this.ConnectToServer;

@@ -279,10 +279,23 @@ namespace UnityEngine
 		public byte[] bytes { get { return data; } }
 		public string text { get { return System.Text.Encoding.UTF8.GetString(data); } }
 
+		private AssetBundle bundle;
+
 		/// <summary>
-		/// The downloaded asset bundle; null, as nothing here reads Unity's bundle format.
+		/// The downloaded asset bundle (see AssetBundle for the placeholder format); null until done
+		/// or when the download failed.
 		/// </summary>
-		public AssetBundle assetBundle { get { return null; } }
+		public AssetBundle assetBundle
+		{
+			get
+			{
+				if (bundle == null && done && error == null)
+				{
+					bundle = new AssetBundle(data);
+				}
+				return bundle;
+			}
+		}
 
 		/// <summary>
 		/// The downloaded image as a texture of its size (PNG), else Unity's 8x8 stand-in image.

@@ -318,8 +318,9 @@ namespace UnityEngine
 	}
 
 	/// <summary>
-	/// Assets by name, as built into the bundle; nothing is downloaded or read here, so a bundle
-	/// holds what Add put in it.
+	/// Assets by name. Unity's bundle format isn't read here: a placeholder bundle file is text,
+	/// one "TypeName assetName" line an asset, the first the main asset; each asset is a blank
+	/// placeholder of that stand-in type, its object fields blank placeholders of the same name.
 	/// </summary>
 	public class AssetBundle : Object
 	{
@@ -327,16 +328,33 @@ namespace UnityEngine
 
 		public Object mainAsset { get; private set; }
 
-		/// <summary>
-		/// Puts an asset in, as the editor's bundle build would; the first one is the main asset.
-		/// </summary>
-		public void Add(string assetName, Object asset)
+		internal AssetBundle(byte[] data)
 		{
-			assets[assetName] = asset;
-			if (mainAsset == null)
+			foreach (string line in System.Text.Encoding.UTF8.GetString(data).Split('\n'))
 			{
-				mainAsset = asset;
+				string[] parts = line.Trim().Split(' ');
+				Type type = parts.Length == 2 ? typeof(AssetBundle).Assembly.GetTypes().FirstOrDefault(t => t.Name == parts[0]) : null;
+				if (type != null)
+				{
+					Object asset = Placeholder(type, parts[1]);
+					assets[parts[1]] = asset;
+					mainAsset = mainAsset ?? asset;
+				}
 			}
+		}
+
+		private static Object Placeholder(Type type, string assetName)
+		{
+			Object asset = (Object) Activator.CreateInstance(type, true);
+			asset.name = assetName;
+			foreach (System.Reflection.FieldInfo field in type.GetFields())
+			{
+				if (typeof(Object).IsAssignableFrom(field.FieldType) && !field.FieldType.IsAbstract)
+				{
+					field.SetValue(asset, Placeholder(field.FieldType, assetName));
+				}
+			}
+			return asset;
 		}
 
 		public Object Load(string name, Type type)

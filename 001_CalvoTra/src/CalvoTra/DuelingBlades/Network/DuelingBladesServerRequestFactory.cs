@@ -39,7 +39,7 @@ namespace CalvoTra.DuelingBlades.Network
 
         /// <summary>
         /// A packet type registered in the packet factory but left out here is decoded with no
-        /// handler from this list; SM_CHARACTER_LIST is one such type.
+        /// handler from this list.
         /// </summary>
         protected override void registerServerRequests()
         {
@@ -49,6 +49,7 @@ namespace CalvoTra.DuelingBlades.Network
             registerServerRequest<SM_CREATE_CHARACTER_RESPONSE>(new SM_CREATE_CHARACTER_RESPONSE_REQUEST());
             registerServerRequest<SM_LOBBY_INFO>(new SM_LOBBY_INFO_REQUEST());
             registerServerRequest<SM_LOAD_CHARACTER_RESPONSE>(new SM_LOAD_CHARACTER_RESPONSE_REQUEST());
+            registerServerRequest<SM_CHARACTER_LIST>(new SM_CHARACTER_LIST_REQUEST());
             registerServerRequest<SM_CHAT_MESSAGE>(new SM_CHAT_MESSAGE_REQUEST());
             registerServerRequest<SM_QUIT_FROM_LOBBY>(new SM_QUIT_FROM_LOBBY_REQUEST());
             registerServerRequest<SM_LOBBY_PLAYER_READY>(new SM_LOBBY_PLAYER_READY_REQUEST());
