@@ -20,7 +20,38 @@ public static class Program
 	private static string[] args;
 	private static string step = "scene created";
 
+	/// <summary>
+	/// The stand-in server the example started, or null with --no-server.
+	/// </summary>
+	public static GameServer.StandInServer Server;
+
 	public static int Main(string[] arguments)
+	{
+		bool reached = Start(arguments);
+		if (reached && Has("--drop-link") && Server != null)
+		{
+			reached = DropLink(Server, DuelingBladesInjector.CharactersDataContainer.ActivePlayer.Name);
+		}
+		while (reached && Has("--stay"))
+		{
+			Engine.RunUntil(() => false, 60);
+		}
+		if (!reached)
+		{
+			Console.WriteLine("[example] Stopped; last step reached: " + step);
+		}
+		if (Server != null)
+		{
+			Server.Stop();
+		}
+		return reached ? 0 : 1;
+	}
+
+	/// <summary>
+	/// Starts the server (unless --no-server), builds the start scene and runs frames until the
+	/// first screen is up; false when the start stopped before it.
+	/// </summary>
+	public static bool Start(string[] arguments)
 	{
 		args = arguments;
 		string start = args.Length > 0 && !args[0].StartsWith("--") ? args[0] : "web";
@@ -31,7 +62,7 @@ public static class Program
 		GameServer.StandInServer server = null;
 		if (!Has("--no-server"))
 		{
-			server = new GameServer.StandInServer(port);
+			server = Server = new GameServer.StandInServer(port);
 			// The page's test token is the one the stand-in server accepts for the web start.
 			server.AcceptedToken = start == "web" ? "TESTTOKEN" : null;
 			server.Start();
@@ -48,7 +79,7 @@ public static class Program
 			case "web": WebScene(config); break;
 			case "mobile": MobileScene(config); break;
 			case "dev": DevScene(config); break;
-			default: Console.Error.WriteLine("Start must be web, mobile or dev."); return 2;
+			default: throw new ArgumentException("Start must be web, mobile or dev.");
 		}
 
 		GUIStateService guiState = DuelingBladesInjector.GUIStateService;
@@ -81,31 +112,15 @@ public static class Program
 			return (guiState.ActiveGUI == GUIType.CharacterCreation || guiState.ActiveGUI == GUIType.MainMenu) && !loading.InProgress();
 		}, Value("--timeout", 30));
 
-		if (reached && (guiState.ActiveGUI == GUIType.CharacterCreation || guiState.ActiveGUI == GUIType.MainMenu))
+		if (!reached || (guiState.ActiveGUI != GUIType.CharacterCreation && guiState.ActiveGUI != GUIType.MainMenu))
 		{
-			var player = DuelingBladesInjector.CharactersDataContainer.ActivePlayer;
-			Console.WriteLine(guiState.ActiveGUI == GUIType.MainMenu
-				? "[example] First screen: MainMenu (character " + player.Name + ", level " + player.PlayerCommonData.Level + ")"
-				: "[example] First screen: CharacterCreation");
-			if (Has("--drop-link") && server != null)
-			{
-				reached = DropLink(server, player.Name);
-			}
-			while (Has("--stay"))
-			{
-				Engine.RunUntil(() => false, 60);
-			}
+			return false;
 		}
-		else
-		{
-			reached = false;
-			Console.WriteLine("[example] Stopped; last step reached: " + step);
-		}
-		if (server != null)
-		{
-			server.Stop();
-		}
-		return reached ? 0 : 1;
+		var player = DuelingBladesInjector.CharactersDataContainer.ActivePlayer;
+		Console.WriteLine(guiState.ActiveGUI == GUIType.MainMenu
+			? "[example] First screen: MainMenu (character " + player.Name + ", level " + player.PlayerCommonData.Level + ")"
+			: "[example] First screen: CharacterCreation");
+		return true;
 	}
 
 	/// <summary>

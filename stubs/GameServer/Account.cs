@@ -2,6 +2,7 @@
 // ids used are those of the shipped static data (Assets/Resources/StaticData).
 using System.Collections.Generic;
 using CalvoTra.DuelingBlades.Facebook;
+using CalvoTra.DuelingBlades.GUIUtility;
 using CalvoTra.DuelingBlades.Mail;
 using CalvoTra.DuelingBlades.Player;
 using CalvoTra.DuelingBlades.Player.Items;
@@ -21,6 +22,11 @@ namespace GameServer
 		/// <summary>
 		/// False until CreateCharacter: a load then sends the client to character creation.
 		/// </summary>
+		/// <summary>
+		/// The screen the client last told (CM_GUI_STATE_CHANGED).
+		/// </summary>
+		public GUIType GuiState;
+
 		public bool HasCharacter;
 		public string Name;
 		public bool IsMale;

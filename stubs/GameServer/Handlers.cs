@@ -7,6 +7,7 @@ using System.Reflection;
 using System.Security.Cryptography;
 using System.Text.RegularExpressions;
 using CalvoTra.DuelingBlades.Facebook;
+using CalvoTra.DuelingBlades.GUIUtility;
 using CalvoTra.DuelingBlades.Items;
 using CalvoTra.DuelingBlades.Network;
 using CalvoTra.DuelingBlades.Player;
@@ -27,9 +28,10 @@ namespace GameServer
 	public delegate void Handler(Session session, ByteBuffer body);
 
 	/// <summary>
-	/// The dispatch table, client packet id to handler, and the answers.
+	/// The dispatch table, client packet id to handler, and the answers. Each area's handlers
+	/// stand in a file of their own that registers them with Register.
 	/// </summary>
-	public static class Handlers
+	public static partial class Handlers
 	{
 		// Client packet ids, as DuelingBladesClientPacketFactory registers them.
 		public const int CM_FAKE_AUTH = 0;
@@ -65,7 +67,11 @@ namespace GameServer
 
 		private static readonly byte[] PublicKey = RSA.Create(1024).ExportSubjectPublicKeyInfo();
 
-		private static readonly Dictionary<int, Handler> table = new Dictionary<int, Handler>();
+		/// <summary>
+		/// Made on the first Add: the areas' registrations run as static initializers, in no set
+		/// order.
+		/// </summary>
+		private static Dictionary<int, Handler> table;
 
 		static Handlers()
 		{
@@ -75,7 +81,7 @@ namespace GameServer
 			Add(CM_CREATE_CHARACTER, CreateCharacter);
 			Add(CM_LOAD_CHARACTER, LoadCharacter);
 			Add(CM_PONG, (session, body) => { });
-			Add(CM_GUI_STATE_CHANGED, (session, body) => session.Protocol.readByte(body));
+			Add(CM_GUI_STATE_CHANGED, (session, body) => session.Account.GuiState = (GUIType) session.Protocol.readByte(body));
 		}
 
 		/// <summary>
@@ -83,7 +89,18 @@ namespace GameServer
 		/// </summary>
 		public static void Add(int clientPacketId, Handler handler)
 		{
+			table = table ?? new Dictionary<int, Handler>();
 			table[clientPacketId] = handler;
+		}
+
+		/// <summary>
+		/// Runs an area's Add calls; an area file keeps the result in a static field so that they
+		/// run with the class's initialization.
+		/// </summary>
+		private static bool Register(Action addHandlers)
+		{
+			addHandlers();
+			return true;
 		}
 
 		/// <summary>
