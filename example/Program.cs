@@ -213,6 +213,15 @@ public static class Program
 			var bar = GameObject.Find("_GameContainerGUI").GetComponent<LoadingBarUnityGUI>();
 			bar.frameImage = new Texture2D(400, 60);
 			bar.barImage = new Texture2D(320, 24);
+			// The popup GUI's skin and frame are art: blank placeholders, with the styles that the
+			// popup templates and its close button name.
+			var popup = GameObject.Find("_GameContainerGUI").GetComponent<PopupWindowUnityGUI>();
+			var styles = XDocument.Load(Application.dataPath + "/Resources/StaticData/popup_windows.xml").Descendants()
+				.SelectMany(e => e.Attributes()).Where(a => a.Name.LocalName.EndsWith("GStyle", StringComparison.OrdinalIgnoreCase))
+				.Select(a => a.Value).Append(popup.gStyleButtonClose).Distinct();
+			popup.gSkin = new GUISkin { customStyles = styles.Select(name => new GUIStyle { name = name, normal = new GUIStyleState { background = new Texture2D(64, 32) } }).ToArray() };
+			popup.edgeVerticalImage = new Texture2D(8, 64);
+			popup.edgeHorizontalImage = new Texture2D(64, 8);
 		}
 		GameObject container = Make("_GameContainer", null, typeof(GameContainer), typeof(AudioSource), typeof(MusicPlayerSettings),
 			typeof(DBAnalyticsSettings), typeof(PopupWindow), typeof(GlobalTimer), typeof(ImageDownloader), typeof(PersistedObject));

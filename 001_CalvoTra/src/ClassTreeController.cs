@@ -102,6 +102,11 @@ public class ClassTreeController : GUIController
         {
             child.gameObject.SetActiveRecursively(enabled);
         }
+        // Each visit starts from the player's points and upgrades as they are now.
+        if (enabled)
+        {
+            classTree.RevertChanges();
+        }
     }
 
     /// <summary>

@@ -163,6 +163,7 @@ public class LobbyController : GUIController {
 		lobbyGUI.OnUpdateSelectedStage += SendSelectedBattlefieldUpdate;
 		lobbyGUI.OnRequestReady += SendPlayerIsReady;
 		lobbyGUI.OnRequestSendChat += SendBattleLobbyChat;
+		lobbyGUI.OnRequestKick += SendKickPlayer;
 
 		if (battleLobbyCallbacks != null) {
 			battleLobbyCallbacks.OnBattleLobbyInfoReceived += this.BattleLobbyInfoUpdated;
@@ -181,6 +182,7 @@ public class LobbyController : GUIController {
 		lobbyGUI.OnUpdateSelectedStage -= SendSelectedBattlefieldUpdate;
 		lobbyGUI.OnRequestReady -= SendPlayerIsReady;
 		lobbyGUI.OnRequestSendChat -= SendBattleLobbyChat;
+		lobbyGUI.OnRequestKick -= SendKickPlayer;
 		
 		if (battleLobbyCallbacks != null) {
 			battleLobbyCallbacks.OnBattleLobbyInfoReceived -= this.BattleLobbyInfoUpdated;

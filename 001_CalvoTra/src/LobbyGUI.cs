@@ -2,6 +2,7 @@ using UnityEngine;
 using System.Collections.Generic;
 using CalvoTra.DuelingBlades.BattleLobby;
 using CalvoTra.DuelingBlades.BattleLobby.GUI;
+using CalvoTra.DuelingBlades.Player.PacketData;
 
 /// <summary>
 /// Base for lobby screens: subclasses draw the state pushed in through the abstract methods and
@@ -13,12 +14,14 @@ public abstract class LobbyGUI : MonoBehaviour {
 	public delegate void OnSendChatEvent(string message);
 
 	public delegate void OnStageSelectedEvent(int battlefieldId);
+	public delegate void OnKickEvent(PlayerId playerId);
 
 	public event OnLobbyEvent OnRequestStart;
 	public event OnLobbyEvent OnRequestLeave;
 	public event OnLobbyEvent OnRequestReady;
 	public event OnStageSelectedEvent OnUpdateSelectedStage;
 	public event OnSendChatEvent OnRequestSendChat;
+	public event OnKickEvent OnRequestKick;
 
 	public abstract void MembersInfoUpdated(List<BattleLobbyMember> list, bool activePlayerIsRoomMaster);
 	public abstract void UpdateSelectedBattleField(int battleFieldId);
@@ -55,6 +58,12 @@ public abstract class LobbyGUI : MonoBehaviour {
 	protected void RequestUpdateSelectedStage(int battlefieldId) {
 		if (OnUpdateSelectedStage != null) {
 			OnUpdateSelectedStage(battlefieldId);
+		}
+	}
+
+	protected void RequestKick(PlayerId playerId) {
+		if (OnRequestKick != null) {
+			OnRequestKick(playerId);
 		}
 	}
 

@@ -542,7 +542,7 @@ public class LobbyUnityGUI : LobbyGUI
 
     private void SendKickPlayer(PlayerId playerId)
     {
-
+        RequestKick(playerId);
     }
 
     private void SendLeaveLobby()

@@ -35,6 +35,10 @@ public class PopupWindow : MonoBehaviour
                 break;
             }
         }
+
+        // The Unity GUI's own close button closes the popup there; its event shows the next one.
+        var unityGui = popupWindowGui as PopupWindowUnityGUI;
+        if (unityGui != null) unityGui.OnPopupDisabledEvent += OnPopupDisabled;
     }
 
     public void Enable_Popup(Popup id, params PopupOption[] options)
@@ -58,7 +62,7 @@ public class PopupWindow : MonoBehaviour
         if (!isOn) return;
 
         popupWindowGui.Disable_Popup();
-        OnPopupDisabled();
+        if (!(popupWindowGui is PopupWindowUnityGUI)) OnPopupDisabled();
     }
 
     public void ClearPopupQueue()

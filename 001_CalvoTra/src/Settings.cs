@@ -11,7 +11,7 @@ using UnityEngine;
 [ExecuteInEditMode]
 public class Settings : MonoBehaviour
 {        
-    private PopupWindow popupWindowGui;
+    private PopupWindow popupWindowGui = CalvoTra.DuelingBlades.Injection.DuelingBladesInjector.PopupWindow;
 
     private SettingsGUI settingsGUI;
 
@@ -33,6 +33,7 @@ public class Settings : MonoBehaviour
     /// re-enables it.
     /// </summary>
     private void Start() {
+        setStartGraphicsSettings();
         this.enabled = false;
         
     }

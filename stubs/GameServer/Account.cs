@@ -42,6 +42,22 @@ namespace GameServer
 		public byte SkillEquipLevel;
 		public long LastApReplenishTime;
 		public int Battles, Wins, Losses, LongestStreak, CurrentStreak;
+		/// <summary>
+		/// The battle running, set by StartBattle (BattleHandlers.cs); null outside a battle.
+		/// </summary>
+		public BattleState Battle;
+		/// <summary>
+		/// The lobby the account sits in (LobbyHandlers.cs); null outside one.
+		/// </summary>
+		public LobbyState Lobby;
+		/// <summary>
+		/// True from CM_QUICK_BATTLE until the opponent is found or CM_CANCEL_QUICK_BATTLE.
+		/// </summary>
+		public bool SearchingQuickBattle;
+		/// <summary>
+		/// Battles fought against each opponent (by user id) in the last 24 hours.
+		/// </summary>
+		public Dictionary<long, int> BattlesAgainst24h = new Dictionary<long, int>();
 
 		public List<Item> Items = new List<Item>();
 		/// <summary>
@@ -64,6 +80,32 @@ namespace GameServer
 		public int QuestWinsToUnlock;
 		public byte QuestChallengerToFight;
 		public bool QuestChallengerToFightRevealed;
+
+		/// <summary>
+		/// Admin console, leaderboards and slot machine (ProgressHandlers.cs): the access level;
+		/// the other characters ranked on the server and this week's BP; the slot machine's free
+		/// spins left today and the spins paid so far.
+		/// </summary>
+		public CalvoTra.DuelingBlades.Account.AccessLevel AccessLevel = CalvoTra.DuelingBlades.Account.AccessLevel.PLAYER;
+		public List<RankedPlayer> RankedPlayers = new List<RankedPlayer>();
+		public int WeeklyBattlePoints;
+		public int SlotFreeSpins = 1;
+		public int SlotSpinsDone;
+
+		/// <summary>
+		/// The social side (SocialHandlers.cs): allies, the AP gifts given (ally user ids), the
+		/// standing duel challenge and the answers to challenges, the page's reports, the Google
+		/// Play orders credited.
+		/// </summary>
+		public List<Ally> Allies = new List<Ally>();
+		public List<long> ApGiftsGiven = new List<long>();
+		public Ally DuelChallenger;
+		public List<bool> DuelResponses = new List<bool>();
+		public List<long> InvitedFriends = new List<long>();
+		public List<string> PostedFeeds = new List<string>();
+		public List<string> HandledFeedIds = new List<string>();
+		public int KongregatePurchaseChecks;
+		public List<string> GoogleOrders = new List<string>();
 
 		private long nextItemOid = 1;
 

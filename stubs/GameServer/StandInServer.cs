@@ -31,6 +31,14 @@ namespace GameServer
 
 		public Account Account { get; private set; }
 
+		/// <summary>
+		/// The clients connected now, oldest first.
+		/// </summary>
+		public Session[] Sessions
+		{
+			get { lock (sessions) { return sessions.ToArray(); } }
+		}
+
 		public int Port { get; private set; }
 
 		/// <summary>
@@ -83,6 +91,21 @@ namespace GameServer
 			}
 			catch (ObjectDisposedException)
 			{
+			}
+		}
+
+		/// <summary>
+		/// Sends one server packet to every connected client, as the server does unasked (a
+		/// notification, the shutdown state).
+		/// </summary>
+		public void SendToAll(int packetId, Action<ByteBuffer> write)
+		{
+			lock (sessions)
+			{
+				foreach (Session session in sessions)
+				{
+					session.Send(packetId, write);
+				}
 			}
 		}
 

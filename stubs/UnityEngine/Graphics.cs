@@ -94,6 +94,13 @@ namespace UnityEngine
 
 		public Shader shader;
 
+		/// <summary>
+		/// A material read from an asset bundle.
+		/// </summary>
+		private Material()
+		{
+		}
+
 		public Material(Shader shader)
 		{
 			this.shader = shader;

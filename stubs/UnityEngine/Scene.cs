@@ -321,6 +321,8 @@ namespace UnityEngine
 	/// Assets by name. Unity's bundle format isn't read here: a placeholder bundle file is text,
 	/// one "TypeName assetName" line an asset, the first the main asset; each asset is a blank
 	/// placeholder of that stand-in type, its object fields blank placeholders of the same name.
+	/// Words after the asset name are the asset's strings (a StringHolder's bone names): they fill
+	/// its string array field.
 	/// </summary>
 	public class AssetBundle : Object
 	{
@@ -333,10 +335,14 @@ namespace UnityEngine
 			foreach (string line in System.Text.Encoding.UTF8.GetString(data).Split('\n'))
 			{
 				string[] parts = line.Trim().Split(' ');
-				Type type = parts.Length == 2 ? typeof(AssetBundle).Assembly.GetTypes().FirstOrDefault(t => t.Name == parts[0]) : null;
+				Type type = parts.Length >= 2 ? typeof(AssetBundle).Assembly.GetTypes().FirstOrDefault(t => t.Name == parts[0]) : null;
 				if (type != null)
 				{
 					Object asset = Placeholder(type, parts[1]);
+					foreach (System.Reflection.FieldInfo field in type.GetFields().Where(f => f.FieldType == typeof(string[])))
+					{
+						field.SetValue(asset, parts.Skip(2).ToArray());
+					}
 					assets[parts[1]] = asset;
 					mainAsset = mainAsset ?? asset;
 				}

@@ -74,7 +74,7 @@ namespace Game.Tests
 			Assert.Equal(3, challengers.Challengers.Count);
 			Assert.NotEmpty(shops.BlacksmithItems);
 			Assert.NotEmpty(shops.ItemShopItems);
-			Assert.Equal(3, notifications.NotificationTemplates.Count);
+			Assert.Equal(5, notifications.NotificationTemplates.Count);
 			Assert.NotEmpty(animations.GetCommonAnimationTemplates());
 			Assert.Equal(2, devices.TestedAndroidDeviceSettings.Count);
 		}

@@ -333,12 +333,9 @@ namespace CalvoTra.Duelingblades.Network
             this.platformService.SetServerConnectionService(this);
         }
 
-        /// <summary>
-        /// Despite the name, this sends the items request packet.
-        /// </summary>
         public void RequestQuestState()
         {
-            connection.SendPacket(new CalvoTra.DuelingBlades.Items.CM.CM_REQUEST_ITEMS_TEMPLATE());
+            connection.SendPacket(new CM_QUEST_STATUS_TEMPLATE());
         }
 
         public void SendQuestTapped()

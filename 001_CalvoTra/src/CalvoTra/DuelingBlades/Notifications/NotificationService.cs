@@ -79,7 +79,8 @@ namespace CalvoTra.DuelingBlades.Notifications {
         internal void FireNotification(NotificationRequest notificationRequest) {
             // The template is looked up by id; CreationTime starts when the request is queued, not
             // when the server sent it.
-            var template = notificationData.NotificationTemplates[notificationRequest.NotificationId];
+            NotificationTemplate template;
+            notificationData.NotificationTemplates.TryGetValue(notificationRequest.NotificationId, out template);
     
             if (template == null) {
                 Debug.LogError("There is no notification with id: " + notificationRequest.NotificationId);

@@ -125,7 +125,7 @@ namespace CalvoTra.DuelingBlades.Rank {
 
         public bool RequestPlayerRankInfo() {
             // Calling needServerUpdate also clears the leaderboard caches when they have expired.
-            bool needServerUpdate = this.needServerUpdate() || playerRankInfo == null;
+            bool needServerUpdate = this.needServerUpdate() || playerRankInfo.WorldRank == 0;
 
             // Returns true when the answer will come later via the event, false when it was raised
             // immediately from cached data.
@@ -235,13 +235,13 @@ namespace CalvoTra.DuelingBlades.Rank {
         }
 
         /// <summary>
-        /// The passed endIndex is replaced below, so the returned range ends at the cache count
-        /// minus the start, capped by the board's max index.
+        /// The returned range ends at the passed endIndex, the end of the cached entries or the
+        /// board's max index, whichever comes first.
         /// </summary>
         private TopRankInfo[] GetDisplayList(RankInfoType rankInfoType, int indexStart, int endIndex) {
             int maxIndex = cachedMaxIndex[rankInfoType];
             var cache = cachedLeaderboard[rankInfoType];
-            endIndex = cache.Count - indexStart;
+            endIndex = Math.Min(endIndex, cache.Count > 0 ? cache.Keys.Max() + 1 : 0);
             int endIndexTruncated = Math.Min(endIndex, maxIndex);
             int range = endIndexTruncated - indexStart;
             TopRankInfo[] topRankInfos;

@@ -44,9 +44,8 @@ namespace CalvoTra.DuelingBlades.Player.Items
 		{
 			DateTime startDateTime = UnityCommons.Util.DateUtil.GetEpocDateTime (startTime) + TimeSpan.FromMinutes (1d);
 			DateTime endTime = startDateTime.AddHours (durationItemTemplate.DurationHours);
-			// Example: start 1,000,000 ms, 2 hours gives 1,000,000 + 7,200,000 minus now; float
-			// math can lose precision on large epoch values.
-			long durationMillis = (long)(startTime + (durationItemTemplate.DurationHours * 60f * 60f * 1000f) - UnityCommons.Util.DateUtil.CurrentEpocTimeMillis ());
+			// Example: start 1,000,000 ms, 2 hours gives 1,000,000 + 7,200,000 minus now.
+			long durationMillis = startTime + (long)(durationItemTemplate.DurationHours * 60f * 60f * 1000f) - UnityCommons.Util.DateUtil.CurrentEpocTimeMillis ();
 			// Effects already expired are skipped, never stored.
 			if (durationMillis > 0) {
 				Debug.Log ("Adding item effect type:  " + durationItemTemplate.ItemType + " item id " + durationItemTemplate.ItemId +

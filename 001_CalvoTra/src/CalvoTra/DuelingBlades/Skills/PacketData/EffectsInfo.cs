@@ -32,15 +32,15 @@ namespace CalvoTra.DuelingBlades.Skills.PacketData
             {
                 this.Effects.Add(parseDamageEffect(protocol, readBuffer));
             }
-            else if ((effectsFlag & 2) == 2)
+            if ((effectsFlag & 2) == 2)
             { //EP Reduction
                 this.Effects.Add(parseAddStatusEffect(protocol, readBuffer));
             }
-            else if ((effectsFlag & 4) == 4)
+            if ((effectsFlag & 4) == 4)
             {
                 this.Effects.Add(parseSpawnCaltropEffect(protocol, readBuffer));
             }
-            else if ((effectsFlag & 8) == 8)
+            if ((effectsFlag & 8) == 8)
             {
                 this.Effects.Add(parseSpawnDecoysEffect(protocol, readBuffer));
             }

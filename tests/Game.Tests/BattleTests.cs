@@ -1,0 +1,268 @@
+using System.Collections.Generic;
+using System.Linq;
+using CalvoTra.DuelingBlades.BattleLobby;
+using CalvoTra.DuelingBlades.BattleRoom;
+using CalvoTra.DuelingBlades.BattleRoom.PacketData;
+using CalvoTra.DuelingBlades.Injection;
+using CalvoTra.DuelingBlades.Npc;
+using CalvoTra.DuelingBlades.Player;
+using CalvoTra.DuelingBlades.Player.Action;
+using CalvoTra.DuelingBlades.Player.Control;
+using CalvoTra.DuelingBlades.Skills;
+using CalvoTra.DuelingBlades.Skills.Effects;
+using CalvoTra.DuelingBlades.Skills.PacketData;
+using CalvoTra.Duelingblades.Network;
+using CalvoTra.DuelingBlades.Network;
+using CalvoTra.UnityCommons.Network.Buffer;
+using GameServer;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+	/// <summary>
+	/// The battle against the stand-in server's NPC challenger. The battle scenes (BattleScene_1,
+	/// its GUI and the characters' PlayMaker prefabs) aren't written, so each job runs through the
+	/// services and handlers the scene's objects call.
+	/// </summary>
+	[Collection("World")]
+	public class BattleTests
+	{
+		private readonly GameWorld world;
+		private readonly BattleField battleField = DuelingBladesInjector.BattleField;
+		private readonly CharactersDataContainer characters = DuelingBladesInjector.CharactersDataContainer;
+		private readonly IServerConnectionService connection = DuelingBladesInjector.IServerConnectionService;
+
+		public BattleTests(GameWorld world)
+		{
+			this.world = world;
+		}
+
+		private Session Session
+		{
+			get { return world.Server.Sessions.Last(); }
+		}
+
+		/// <summary>
+		/// The server seats the player and Bob the Trainer on battlefield 1 (as the lobby's start
+		/// does) and the client's handlers set up the field.
+		/// </summary>
+		private void StartBattle()
+		{
+			lock (world.Server.Account)
+			{
+				Handlers.StartBattle(Session);
+			}
+			world.RunUntil(() => battleField.Creatures.Count == 2 && battleField.GetNpc(1) != null);
+		}
+
+		/// <summary>
+		/// Forgets the battle on both sides; the GUI never left the main menu.
+		/// </summary>
+		private void EndBattle()
+		{
+			world.Server.Account.Battle = null;
+			battleField.Creatures.Clear();
+			battleField.BattleFieldInitialized = false;
+		}
+
+		[Fact]
+		public void TheBattlefieldIsSetUpAndTheServerAnswersReadyWithTheFirstTurn()
+		{
+			List<BattleFieldEvent> events = new List<BattleFieldEvent>();
+			BattleRoomCallbacks.BattleFieldEventReceivedEvent listener = e => events.Add(e);
+			DuelingBladesInjector.BattleRoomCallbacks.OnBattleFieldEvent += listener;
+			try
+			{
+				StartBattle();
+				Assert.Equal(1, battleField.BattleFieldTemplate.Id);
+				Assert.Equal(BattleType.PLAYER_VS_NPC_CHALLENGE, battleField.BattleType);
+				Assert.Equal(20, battleField.TurnsLeft);
+				Assert.Same(characters.ActivePlayer, battleField.Creatures[0]);
+				Assert.Equal(100, characters.ActivePlayer.BattleInfo.PlayerStatus.MaxHp);
+				GameNpc npc = battleField.GetNpc(1);
+				Assert.Equal("Bob the Trainer", npc.Template.Name);
+				Assert.Equal(new Vector3(0, 0, 5), npc.BattleInfo.Position);
+
+				// BattleSceneInitializer sends this once every dueler is loaded and FSM-ready.
+				connection.SendBattleFieldLoaded();
+				world.RunUntil(() => events.Contains(BattleFieldEvent.START_TURN));
+				Assert.Equal(new[] { BattleFieldEvent.READY_MESSAGE, BattleFieldEvent.START_TURN }, events);
+			}
+			finally
+			{
+				DuelingBladesInjector.BattleRoomCallbacks.OnBattleFieldEvent -= listener;
+				EndBattle();
+			}
+		}
+
+		[Fact]
+		public void ATurnGoesOutWithItsIdTheTypeFlagAndTheActionsInTypeOrder()
+		{
+			StartBattle();
+			try
+			{
+				RequestHandler requests = DuelingBladesInjector.IRequestHandlerFactory.createRequesthandler();
+				ActionChooserController chooser = new GameObject("ActionChooserController").AddComponent<ActionChooserController>();
+				chooser.SetRequestHandler(requests);
+				requests.InitNewTurn();
+				byte turn = battleField.TurnId;
+
+				// The harmless mistake: a move outside the field's square is refused, nothing queued.
+				Assert.False(chooser.RegisterMove(new Vector2(0, -12)));
+				Assert.False(requests.HasRequests());
+				requests.RequestMove(new Vector2(1, -3));
+				requests.RequestAttack(45);
+				requests.SendRequestsToServer();
+
+				BattleState battle = world.Server.Account.Battle;
+				world.RunUntil(() => battle.LastActions.Count == 2);
+				Assert.Equal(turn, battle.LastTurnId);
+				Assert.Equal((1 << (int) ActionType.MOVE) | (1 << (int) ActionType.ATTACK), battle.LastFlag);
+				Assert.Equal(new[] { ActionType.MOVE, ActionType.ATTACK }, battle.LastActions.Select(a => a.Type));
+				Assert.Equal(-3f, battle.LastActions[0].Z);
+				Assert.Equal(45, battle.LastActions[1].Direction);
+				Object.Destroy(chooser.gameObject);
+			}
+			finally
+			{
+				EndBattle();
+			}
+		}
+
+		[Fact]
+		public void TheClashScoreGoesOutAndTheServerAnswersWithBothScores()
+		{
+			StartBattle();
+			List<int[]> ends = new List<int[]>();
+			BattleRoomCallbacks.EndClashEvent listener = (won, lost, mine, theirs) => ends.Add(new[] { won ? 1 : 0, mine, theirs });
+			DuelingBladesInjector.BattleRoomCallbacks.OnEndClash += listener;
+			try
+			{
+				// MiniGameStarter sends the tap mini-game's score when its PlayMaker state ends it.
+				connection.SendClashGameScore(7);
+				world.RunUntil(() => ends.Count == 1);
+				Assert.Equal(7, world.Server.Account.Battle.LastClashScore);
+				Assert.Equal(new[] { 1, 7, 6 }, ends[0]);
+			}
+			finally
+			{
+				DuelingBladesInjector.BattleRoomCallbacks.OnEndClash -= listener;
+				EndBattle();
+			}
+		}
+
+		[Fact]
+		public void ATieAddsTheRewardAndCountsOnlyInARankedBattle()
+		{
+			BattleLobbyRoom room = DuelingBladesInjector.BattleLobbyRoom;
+			GamePlayer player = characters.ActivePlayer;
+			StartBattle();
+			try
+			{
+				int goldBefore = player.PlayerCommonData.Gold, expBefore = player.PlayerCommonData.Exp.Exp;
+				int battlesBefore = player.BattleStats.Battles;
+				battleField.BattleType = BattleType.NORMAL;
+				room.SameOpponentCount24h = 4;
+				List<RewardsPacketData> rewards = new List<RewardsPacketData>();
+				BattleRoomCallbacks.BattleRewardReceivedEvent listener = (winner, timedOut, reward) => rewards.Add(reward);
+				DuelingBladesInjector.BattleRoomCallbacks.OnBattleRewardEvent += listener;
+				try
+				{
+					lock (world.Server.Account)
+					{
+						Handlers.EndBattle(Session, -1, true);
+					}
+					world.RunUntil(() => rewards.Count == 1 && player.PlayerCommonData.Gold != goldBefore);
+					Assert.Equal(battlesBefore + 1, player.BattleStats.Battles);
+					Assert.Equal(goldBefore + rewards[0].Gold, player.PlayerCommonData.Gold);
+					Assert.Equal(expBefore + rewards[0].Exp, player.PlayerCommonData.Exp.Exp);
+
+					room.SameOpponentCount24h = 5;
+					lock (world.Server.Account)
+					{
+						Handlers.EndBattle(Session, -1, true);
+					}
+					world.RunUntil(() => rewards.Count == 2);
+					Assert.Equal(battlesBefore + 1, player.BattleStats.Battles);
+				}
+				finally
+				{
+					DuelingBladesInjector.BattleRoomCallbacks.OnBattleRewardEvent -= listener;
+				}
+			}
+			finally
+			{
+				room.ClearBattleLobbyInfo();
+				EndBattle();
+			}
+		}
+
+		// Rules
+
+		[Theory]
+		[InlineData(1, 9.5f, -9.5f, true)]
+		[InlineData(1, 10.5f, 0f, false)]
+		[InlineData(2, 8f, 8f, true)]
+		[InlineData(2, 9f, 9f, false)]
+		public void TheShippedFieldsKeepMovesInsideTheirSquareOrCircle(int battleFieldId, float x, float z, bool inside)
+		{
+			BattlefieldBoundary boundary = DuelingBladesInjector.BattleFieldData.BattleFieldTemplates[battleFieldId].Boundary;
+			Assert.Equal(inside, boundary.IsInside(new Vector2(x, z)));
+		}
+
+		[Fact]
+		public void TheTurnFlagHasOneBitPerTypeAndTheActionsGoOutSortedByType()
+		{
+			ProtocolImpl protocol = new ProtocolImpl();
+			ByteBuffer buffer = ByteBuffer.allocate(256);
+			ActionRequest[] actions = { new AttackActionRequest(90), new SkillActionRequest(10001, 0), new MoveActionRequest(new Vector2(2, 3)) };
+			new CalvoTra.DuelingBlades.BattleRoom.CM.CM_REGISTER_TURN_REQUESTS(new CalvoTra.UnityCommons.Network.PacketId(15), buffer, protocol,
+				new CalvoTra.DuelingBlades.BattleRoom.CM.CM_REGISTER_TURN_REQUESTS_TEMPLATE(4, actions)).writePacket();
+			protocol.readShort(buffer);
+			protocol.readPacketId(buffer);
+			Assert.Equal(4, protocol.readByte(buffer));
+			Assert.Equal(1 + 4 + 8, protocol.readByte(buffer));
+			Assert.Equal(new[] { ActionType.MOVE, ActionType.SKILL, ActionType.ATTACK }, actions.Select(a => a.ActionType));
+			Assert.Equal(2f, protocol.readFloat(buffer));
+		}
+
+		[Fact]
+		public void QuickSlashNeedsItsMinimumEp()
+		{
+			Skill quickSlash = DuelingBladesInjector.SkillData.SkillTemplates[10001];
+			GamePlayer player = characters.ActivePlayer;
+			player.setBattleInfo(new BattleInfo(0, new PlayerStatus(100, 100, 5), Vector3.zero, Quaternion.identity, battleField));
+			player.BattleInfo.PlayerStatus.CurrentEp = 9;
+			Assert.False(quickSlash.UseCondition.CanBeUsedBy(player));
+			player.BattleInfo.PlayerStatus.CurrentEp = 10;
+			Assert.True(quickSlash.UseCondition.CanBeUsedBy(player));
+		}
+
+		[Fact]
+		public void AHitCarryingDamageAndAnEpDrainReadsBothEffects()
+		{
+			ProtocolImpl protocol = new ProtocolImpl();
+			ByteBuffer buffer = ByteBuffer.allocate(64);
+			protocol.writeShort(buffer, 1 | 2);
+			protocol.writeInt(buffer, 12);
+			protocol.writeByte(buffer, (int) StatusType.EP);
+			protocol.writeInt(buffer, -5);
+			buffer.flip();
+			EffectsInfo info = protocol.readPacketData<EffectsInfo>(buffer);
+			Assert.Equal(2, info.Effects.Count);
+			Assert.IsType<DamageEffect>(info.Effects[0]);
+			Assert.IsType<AddStatusEffect>(info.Effects[1]);
+			Assert.False(buffer.hasRemaining());
+		}
+
+		[Theory]
+		[InlineData(-1, 0, CalvoTra.DuelingBlades.BattleRoom.BattleResultStates.TIE)]
+		[InlineData(0, 0, CalvoTra.DuelingBlades.BattleRoom.BattleResultStates.VICTORY)]
+		[InlineData(1, 0, CalvoTra.DuelingBlades.BattleRoom.BattleResultStates.DEFEAT)]
+		public void TheWinnerIndexGivesTheResultState(sbyte winner, byte self, CalvoTra.DuelingBlades.BattleRoom.BattleResultStates expected)
+		{
+			Assert.Equal(expected, BattleResultStatusUtil.GetBattleResult(winner, self));
+		}
+	}
+}
