@@ -375,6 +375,11 @@ namespace GameServer
 		}
 
 		/// <summary>
+		/// The last CM_SEND_CHAT_MESSAGE taken: its chat type and text.
+		/// </summary>
+		public static KeyValuePair<ChatType, string> LastChatReceived;
+
+		/// <summary>
 		/// Chat type and text: the message comes back to the lobby (or the battlefield) as
 		/// SM_CHAT_MESSAGE from the account's character.
 		/// </summary>
@@ -383,6 +388,7 @@ namespace GameServer
 			ProtocolImpl p = session.Protocol;
 			ChatType chatType = (ChatType) p.readByte(body);
 			string message = p.readString(body);
+			LastChatReceived = new KeyValuePair<ChatType, string>(chatType, message);
 			SendChat(session, chatType, ChatMessage, message, session.Account.Name);
 		}
 

@@ -36,11 +36,6 @@ namespace UnityEngine
 		private static readonly List<Object> toDestroy = new List<Object>();
 		private static readonly Queue<System.Action> mainThreadActions = new Queue<System.Action>();
 
-		/// <summary>
-		/// How many frames have run.
-		/// </summary>
-		public static int FrameCount { get; private set; }
-
 		internal static object Create(Type type)
 		{
 			return Activator.CreateInstance(type, true);
@@ -468,7 +463,6 @@ namespace UnityEngine
 				DestroyNow(obj);
 			}
 			toDestroy.Clear();
-			FrameCount++;
 		}
 
 		private static void RunAll(string message)

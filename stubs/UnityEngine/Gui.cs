@@ -1,6 +1,7 @@
 // Stand-in for the Unity engine's immediate-mode GUI (GUI, GUILayout, GUILayoutOption, GUIStyle,
 // GUIStyleState, GUISkin, GUIContent, Event, Screen): calls draw nothing and return their default,
-// so no button is pressed; styles, skins and statics keep what is set. Not Unity; only the
+// so no button is pressed (a named text field with the keyboard focus takes the frame's typed
+// text); styles, skins and statics keep what is set. Not Unity; only the
 // members the game calls.
 using System;
 using System.Linq;
@@ -205,17 +206,17 @@ namespace UnityEngine
 
 		public static string TextField(Rect position, string text)
 		{
-			return text;
+			return Typed(text, -1);
 		}
 
 		public static string TextField(Rect position, string text, int maxLength)
 		{
-			return text;
+			return Typed(text, maxLength);
 		}
 
 		public static string TextField(Rect position, string text, int maxLength, GUIStyle style)
 		{
-			return text;
+			return Typed(text, maxLength);
 		}
 
 		public static float HorizontalSlider(Rect position, float value, float leftValue, float rightValue)
@@ -263,10 +264,44 @@ namespace UnityEngine
 
 		public static void SetNextControlName(string name)
 		{
+			nextControlName = name;
 		}
 
+		/// <summary>
+		/// Gives the keyboard to the control of that name from now on.
+		/// </summary>
 		public static void FocusControl(string name)
 		{
+			focusedControlName = name;
+		}
+
+		private static string nextControlName;
+		private static string focusedControlName;
+
+		/// <summary>
+		/// A text field named by SetNextControlName that has the keyboard takes this frame's typed
+		/// characters (Input.inputString): backspace deletes, a newline isn't kept in a single line.
+		/// </summary>
+		private static string Typed(string text, int maxLength)
+		{
+			string name = nextControlName;
+			nextControlName = null;
+			if (name == null || name != focusedControlName)
+			{
+				return text;
+			}
+			foreach (char c in Input.inputString)
+			{
+				if (c == '\b')
+				{
+					text = text.Length > 0 ? text.Substring(0, text.Length - 1) : text;
+				}
+				else if (c != '\n' && c != '\r' && (maxLength <= 0 || text.Length < maxLength))
+				{
+					text += c;
+				}
+			}
+			return text;
 		}
 	}
 

@@ -49,11 +49,6 @@ namespace UnityEngine
 			return base.GetHashCode();
 		}
 
-		public int GetInstanceID()
-		{
-			return base.GetHashCode();
-		}
-
 		public override string ToString()
 		{
 			return name + " (" + GetType().Name + ")";
@@ -383,11 +378,6 @@ namespace UnityEngine
 			return all.FirstOrDefault(g => !g.destroyed && g.activeInHierarchy && g.tag == tag);
 		}
 
-		public static GameObject FindGameObjectWithTag(string tag)
-		{
-			return FindWithTag(tag);
-		}
-
 		public static GameObject[] FindGameObjectsWithTag(string tag)
 		{
 			return all.Where(g => !g.destroyed && g.activeInHierarchy && g.tag == tag).ToArray();
@@ -522,8 +512,6 @@ namespace UnityEngine
 		internal bool awoken;
 		internal bool started;
 
-		public bool useGUILayout = true;
-
 		public Coroutine StartCoroutine(IEnumerator routine)
 		{
 			return Engine.StartCoroutine(this, routine);
@@ -556,19 +544,9 @@ namespace UnityEngine
 			Engine.StopCoroutine(routine);
 		}
 
-		public void StopAllCoroutines()
-		{
-			Engine.StopCoroutines(this, null);
-		}
-
 		public void Invoke(string methodName, float time)
 		{
 			Engine.Invoke(this, methodName, time, -1);
-		}
-
-		public void InvokeRepeating(string methodName, float time, float repeatRate)
-		{
-			Engine.Invoke(this, methodName, time, repeatRate);
 		}
 
 		public void CancelInvoke()
@@ -623,11 +601,6 @@ namespace UnityEngine
 			}
 		}
 
-		public void SetParent(Transform newParent)
-		{
-			parent = newParent;
-		}
-
 		public Transform root
 		{
 			get { return parentTransform == null ? this : parentTransform.root; }
@@ -657,15 +630,6 @@ namespace UnityEngine
 		public Transform FindChild(string path)
 		{
 			return Find(path);
-		}
-
-		public bool IsChildOf(Transform other)
-		{
-			for (Transform t = this; t != null; t = t.parent)
-			{
-				if (t == other) return true;
-			}
-			return false;
 		}
 
 		public void DetachChildren()
@@ -705,12 +669,6 @@ namespace UnityEngine
 		{
 			get { return rotation.eulerAngles; }
 			set { rotation = Quaternion.Euler(value); }
-		}
-
-		public Vector3 localEulerAngles
-		{
-			get { return localRotation.eulerAngles; }
-			set { localRotation = Quaternion.Euler(value); }
 		}
 
 		public Vector3 forward { get { return rotation * Vector3.forward; } set { rotation = Quaternion.LookRotation(value); } }

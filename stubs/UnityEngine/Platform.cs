@@ -78,7 +78,6 @@ namespace UnityEngine
 		public static float timeScale = 1f;
 		public static float realtimeSinceStartup { get { return (float) clock.Elapsed.TotalSeconds; } }
 		public static float timeSinceLevelLoad { get { return frameTime - levelLoadTime; } }
-		public static int frameCount { get { return Engine.FrameCount; } }
 
 		internal static void BeginFrame()
 		{

@@ -310,11 +310,6 @@ namespace UnityEngine
 				playing = new HashSet<string>(playing) { animation };
 			}
 		}
-
-		public bool IsPlaying(string name)
-		{
-			return playing.Contains(name);
-		}
 	}
 
 	/// <summary>
