@@ -76,6 +76,29 @@ namespace Game.Tests
 			}
 		}
 
+		[Fact]
+		public void APracticeChallengerIsANpcBattleWithoutALobbyScreen()
+		{
+			ChallengerInfoLike challenger = ChallengerInfoLike.First();
+			Assert.True(MainMenu.RequestEnemyTraining(challenger.Info));
+			world.RunUntil(() => Account.Lobby != null && room.BattleRoomMembersInfo.Count == 1 && !DuelingBladesInjector.ILoadingTaskUtil.InProgress());
+			try
+			{
+				Assert.Equal(BattleType.PLAYER_VS_NPC_PRACTICE, Account.Lobby.Type);
+				Assert.Equal(challenger.Info.Npc.Id, Account.Lobby.OpponentNpcId);
+				Assert.True(room.GetMasterId() == Player.Id);
+				Assert.True(room.IsAllPlayersready());
+				Assert.False(room.IsInLobby);
+				Assert.Equal(GUIType.MainMenu, guiState.ActiveGUI);
+			}
+			finally
+			{
+				room.ClearBattleLobbyInfo();
+				Account.Lobby = null;
+				Account.Battle = null;
+			}
+		}
+
 		// The rules.
 
 		[Fact]
