@@ -117,13 +117,17 @@ namespace GameServer
 		/// <summary>
 		/// Seats the account's player and the opponent on the lobby's battlefield: SM_GO_TO_BATTLE_FIELD,
 		/// then SM_BATTLE_FIELD_PLAYER_INFO for the player and SM_BATTLE_FIELD_NPC_INFO for the NPC.
-		/// Until the lobby keeps its state the battle is the player against Bob on battlefield 1.
+		/// The battle is the player against Bob, on the lobby's battlefield (1 without a lobby).
 		/// </summary>
 		public static void StartBattle(Session session)
 		{
 			ProtocolImpl p = session.Protocol;
 			Account account = session.Account;
 			BattleState battle = new BattleState();
+			if (account.Lobby != null)
+			{
+				battle.BattleFieldId = account.Lobby.BattleFieldId;
+			}
 			battle.Player = new Fighter { Index = 0, PlayerClass = account.PlayerClass, X = 0, Z = -5, R = 0 };
 			battle.Player.MaxHp = battle.Player.Hp = ClassMaxHp(account.PlayerClass);
 			battle.Player.Ep = 50;
