@@ -416,20 +416,7 @@ namespace GameServer
 			{
 				p.writePacketData(b, new CharacterSettingData(setting.Key, setting.Value));
 			}
-
-			p.writePacketData(b, new PlayerId(account.UserId, account.PlatformType, ""));
-			p.writeByte(b, (int) account.PlayerClass);
-			p.writeByte(b, account.Level);
-			p.writeInt(b, account.BattlePoints);
-			List<Item> worn = account.Items.FindAll(item => item.Slot != EquipSlot.NONE && item.EquippedFor.Contains(account.PlayerClass));
-			p.writeShort(b, worn.Count);
-			foreach (Item item in worn)
-			{
-				p.writeInt(b, item.TemplateId);
-				p.writeInt(b, item.AppearanceId);
-			}
-
-			p.writePacketData(b, new BaseCharacterInfo(account.Name, account.IsMale));
+			WriteCharacterInfo(p, b, account);
 		}
 	}
 }
