@@ -1,5 +1,7 @@
+using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 using Xunit.Abstractions;
@@ -29,6 +31,31 @@ namespace Game.Tests
 		public void RunUntil(System.Func<bool> condition)
 		{
 			Assert.True(Engine.RunUntil(condition, 10));
+		}
+
+		/// <summary>
+		/// The texts the shown popup (the web start's PopupWindowUnityGUI) lays out, group by group.
+		/// </summary>
+		public static List<string> PopupMessages()
+		{
+			PopupWindowUnityGUI gui = GameObject.Find("_GameContainerGUI").GetComponent<PopupWindowUnityGUI>();
+			IDictionary groups = (IDictionary) typeof(PopupWindowUnityGUI).GetField("popupGuiMessagesList", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(gui);
+			return groups.Keys.Cast<int>().OrderBy(key => key)
+				.SelectMany(key => (List<string>) groups[key].GetType().GetField("messages").GetValue(groups[key])).ToList();
+		}
+
+		/// <summary>
+		/// Closes the popups shown and queued, returning the messages of each in order.
+		/// </summary>
+		public static List<List<string>> ClosePopups()
+		{
+			List<List<string>> shown = new List<List<string>>();
+			for (int i = 0; i < 20 && CalvoTra.DuelingBlades.Injection.DuelingBladesInjector.PopupService.IsDisplayingPopup(); i++)
+			{
+				shown.Add(PopupMessages());
+				CalvoTra.DuelingBlades.Injection.DuelingBladesInjector.PopupService.CloseDisplayedPopup();
+			}
+			return shown;
 		}
 	}
 

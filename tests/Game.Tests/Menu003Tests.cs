@@ -28,7 +28,7 @@ namespace Game.Tests
 		[Fact]
 		public void TheBuildingPopupsButtonsReachTheMainMenuConnector()
 		{
-			ClosePopups();
+			GameWorld.ClosePopups();
 			MainMenuGUIConnector connector = Object.FindObjectOfType<MainMenuGUIConnector>();
 			MainMenuMgr menu = connector.gameObject.AddComponent<MainMenuMgr>();
 			menu.enabled = false;
@@ -54,7 +54,7 @@ namespace Game.Tests
 				exp.SetLevel(level);
 				Object.Destroy(menu);
 			}
-			List<List<string>> popups = ClosePopups();
+			List<List<string>> popups = GameWorld.ClosePopups();
 			Assert.Equal(3, popups.Count);
 			Assert.Contains("Character Info Locked Until Level 4!", popups[0]);
 			Assert.Contains("Class Tree Locked Until Level 2!", popups[1]);
@@ -63,25 +63,5 @@ namespace Game.Tests
 			Assert.Equal(CalvoTra.DuelingBlades.GUIUtility.GUIType.MainMenu, world.Server.Account.GuiState);
 		}
 
-		/// <summary>
-		/// Closes the popups shown and queued, returning the messages of each in order.
-		/// </summary>
-		private static List<List<string>> ClosePopups()
-		{
-			PopupWindowUnityGUI popupGui = GameObject.Find("_GameContainerGUI").GetComponent<PopupWindowUnityGUI>();
-			IDictionary messages = (IDictionary) typeof(PopupWindowUnityGUI).GetField("popupGuiMessagesList", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(popupGui);
-			List<List<string>> shown = new List<List<string>>();
-			for (int i = 0; i < 20 && DuelingBladesInjector.PopupService.IsDisplayingPopup(); i++)
-			{
-				List<string> popup = new List<string>();
-				foreach (object group in messages.Values)
-				{
-					popup.AddRange((List<string>) group.GetType().GetField("messages").GetValue(group));
-				}
-				shown.Add(popup);
-				DuelingBladesInjector.PopupService.CloseDisplayedPopup();
-			}
-			return shown;
-		}
 	}
 }

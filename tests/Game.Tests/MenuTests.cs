@@ -51,7 +51,7 @@ namespace Game.Tests
 		[Fact]
 		public void TheMainMenuKeepsLockedMenusShutAndConfirmsExitOnEscape()
 		{
-			ClosePopups();
+			GameWorld.ClosePopups();
 			PlayerExp exp = Player.PlayerCommonData.Exp;
 			byte level = exp.Level;
 			exp.SetLevel(1);
@@ -67,7 +67,7 @@ namespace Game.Tests
 			{
 				exp.SetLevel(level);
 			}
-			AssertPopups(ClosePopups(), "Class Tree Locked Until Level 2!", "Trainer Hall Locked Until Level 2!", "Blacksmith Locked Until Level 3!",
+			AssertPopups(GameWorld.ClosePopups(), "Class Tree Locked Until Level 2!", "Trainer Hall Locked Until Level 2!", "Blacksmith Locked Until Level 3!",
 				"Character Info Locked Until Level 4!", "Item Shop Locked Until Level 4!");
 			Assert.True(MainMenu.EnabledGUI);
 			Assert.Equal(CalvoTra.DuelingBlades.GUIUtility.GUIType.MainMenu, DuelingBladesInjector.GUIStateService.ActiveGUI);
@@ -88,7 +88,7 @@ namespace Game.Tests
 				Input.keysDown.Remove(KeyCode.Escape);
 				Object.Destroy(menuObject);
 			}
-			AssertPopups(ClosePopups(), "Are you sure you want to exit Dueling Blades?");
+			AssertPopups(GameWorld.ClosePopups(), "Are you sure you want to exit Dueling Blades?");
 		}
 
 		// ---- Job 8: the stats page's rank ----
@@ -275,7 +275,7 @@ namespace Game.Tests
 				}
 				world.RunUntil(() => Player.PlayerCommonData.Level >= MainMenuLockManager.CLASS_TREE_UNLOCK_LEVEL);
 			}
-			ClosePopups();
+			GameWorld.ClosePopups();
 		}
 
 		/// <summary>
@@ -305,26 +305,6 @@ namespace Game.Tests
 			}
 		}
 
-		/// <summary>
-		/// Closes the popups shown and queued, returning the messages of each in order.
-		/// </summary>
-		private static List<List<string>> ClosePopups()
-		{
-			PopupWindowUnityGUI popupGui = GameObject.Find("_GameContainerGUI").GetComponent<PopupWindowUnityGUI>();
-			IDictionary messages = (IDictionary) typeof(PopupWindowUnityGUI).GetField("popupGuiMessagesList", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(popupGui);
-			List<List<string>> shown = new List<List<string>>();
-			for (int i = 0; i < 20 && DuelingBladesInjector.PopupService.IsDisplayingPopup(); i++)
-			{
-				List<string> popup = new List<string>();
-				foreach (object group in messages.Values)
-				{
-					popup.AddRange((List<string>) group.GetType().GetField("messages").GetValue(group));
-				}
-				shown.Add(popup);
-				DuelingBladesInjector.PopupService.CloseDisplayedPopup();
-			}
-			return shown;
-		}
 
 		/// <summary>
 		/// The class tree scene's objects that its code looks up, made once per world: the tree

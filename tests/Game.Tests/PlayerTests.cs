@@ -64,7 +64,7 @@ namespace Game.Tests
 				// nothing is sent.
 				List<CharacterCreationResult> results = scene.Results;
 				scene.Create("Al");
-				Assert.Contains("Must create a name with 3 to 16 LETTERS", scene.PopupMessage());
+				Assert.Contains("Must create a name with 3 to 16 LETTERS", string.Join("|", GameWorld.PopupMessages()));
 				Assert.True(scene.Screen.ButtonCreate.gameObject.active);
 				Assert.False(scene.Screen.ConfirmationWindow.RootConfirmationWindow.active);
 				DuelingBladesInjector.PopupService.CloseDisplayedPopup();
@@ -76,7 +76,7 @@ namespace Game.Tests
 				Assert.Equal(CharacterCreationResult.NO_FREE_SLOTS, results[0]);
 				Assert.True(scene.Screen.ButtonCreate.gameObject.active);
 				Assert.False(scene.Controller.blockGUI);
-				Assert.Contains("An internal error", scene.PopupMessage());
+				Assert.Contains("An internal error", string.Join("|", GameWorld.PopupMessages()));
 				Assert.Equal("Hero", world.Server.Account.Name);
 			}
 		}
@@ -301,7 +301,7 @@ namespace Game.Tests
 				}
 				else
 				{
-					Assert.Contains("3 to 16 LETTERS", scene.PopupMessage());
+					Assert.Contains("3 to 16 LETTERS", string.Join("|", GameWorld.PopupMessages()));
 				}
 			}
 		}
@@ -546,17 +546,6 @@ namespace Game.Tests
 				Screen.ConfirmationWindow.ButtonConfirm.SendMessage("OnClick");
 			}
 
-			/// <summary>
-			/// The messages of the popup shown (the web start's PopupWindowUnityGUI), joined.
-			/// </summary>
-			public string PopupMessage()
-			{
-				PopupWindowUnityGUI popupGui = GameObject.Find("_GameContainerGUI").GetComponent<PopupWindowUnityGUI>();
-				System.Collections.IDictionary groups = (System.Collections.IDictionary) typeof(PopupWindowUnityGUI)
-					.GetField("popupGuiMessagesList", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(popupGui);
-				return string.Join("|", groups.Values.Cast<object>()
-					.SelectMany(group => (List<string>) group.GetType().GetField("messages").GetValue(group)));
-			}
 
 			public void Dispose()
 			{

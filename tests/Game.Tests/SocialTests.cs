@@ -66,14 +66,6 @@ namespace Game.Tests
 			return (Popup) ((PopupWindowTemplate) Field(gui, "windowTemplate")).id;
 		}
 
-		/// <summary>
-		/// The texts the shown popup lays out, group by group.
-		/// </summary>
-		private List<string> Messages()
-		{
-			IDictionary groups = (IDictionary) Field(gui, "popupGuiMessagesList");
-			return groups.Keys.Cast<int>().OrderBy(k => k).SelectMany(k => (List<string>) Field(groups[k], "messages")).ToList();
-		}
 
 		/// <summary>
 		/// Clicks a button of the shown popup: the handler its template's button runs.
@@ -125,15 +117,15 @@ namespace Game.Tests
 			popups.DisplayInformation("Welcome back");
 			popups.DisplayLoading("Loading the inn...");
 			Assert.Equal(Popup.ERROR, Shown());
-			Assert.Equal(new[] { "Error", "Sword broke" }, Messages());
+			Assert.Equal(new[] { "Error", "Sword broke" }, GameWorld.PopupMessages());
 			Assert.True(popups.IsDisplayingPopup());
 
 			Click(ButtonOptionType.CLOSE_POPUP);
 			Assert.Equal(Popup.INFORM, Shown());
-			Assert.Equal(new[] { "Welcome back" }, Messages());
+			Assert.Equal(new[] { "Welcome back" }, GameWorld.PopupMessages());
 			Click(ButtonOptionType.CLOSE_POPUP);
 			Assert.Equal(Popup.LOADING, Shown());
-			Assert.Equal(new[] { "Loading the inn..." }, Messages());
+			Assert.Equal(new[] { "Loading the inn..." }, GameWorld.PopupMessages());
 
 			// Loading and blocking popups have no button: code closes them.
 			bool confirmed = false;
@@ -143,7 +135,7 @@ namespace Game.Tests
 			Assert.Equal(Popup.MSG_BLOCKING, Shown());
 			popups.CloseDisplayedPopup();
 			Assert.Equal(Popup.CONFIRM, Shown());
-			Assert.Equal(new[] { "Sell the stick?" }, Messages());
+			Assert.Equal(new[] { "Sell the stick?" }, GameWorld.PopupMessages());
 			Click(ButtonOptionType.OK);
 			Assert.True(confirmed);
 			Assert.Null(Shown());
@@ -178,13 +170,13 @@ namespace Game.Tests
 				new GraphicsLowOption(graphics), new GraphicsMediumOption(graphics), new GraphicsHighOption(graphics));
 			popups.DisplayInformation("Saved");
 			Assert.Equal(Popup.OPTIONS_SETTINGS, Shown());
-			Assert.Equal(new[] { "Options" }, Messages());
+			Assert.Equal(new[] { "Options" }, GameWorld.PopupMessages());
 			Assert.False((bool) Field(gui, "is_buttonClose_disable"));
 
 			// The template's close button (Draw_CloseButton) closes the Unity GUI itself.
 			gui.Disable_Popup();
 			Assert.Equal(Popup.INFORM, Shown());
-			Assert.Equal(new[] { "Saved" }, Messages());
+			Assert.Equal(new[] { "Saved" }, GameWorld.PopupMessages());
 			popups.CloseDisplayedPopup();
 			Assert.False(popups.IsDisplayingPopup());
 		}
@@ -198,7 +190,7 @@ namespace Game.Tests
 			var seen = new List<string>();
 			while (Shown() != null)
 			{
-				seen.Add(Messages().Last());
+				seen.Add(GameWorld.PopupMessages().Last());
 				popups.CloseDisplayedPopup();
 			}
 			Assert.Equal(new[] { "first", "second", "third" }, seen);
@@ -231,7 +223,7 @@ namespace Game.Tests
 			{
 				popups.DisplayNeedAp();
 				Assert.Equal(Popup.NEED_AP, Shown());
-				Assert.Equal(new[] { "Not enough AP", apBefore.ToString() }, Messages());
+				Assert.Equal(new[] { "Not enough AP", apBefore.ToString() }, GameWorld.PopupMessages());
 				Click(ButtonOptionType.PURCHASE_10_AP);
 				Assert.Equal(Popup.MSG_BLOCKING, Shown());
 				world.RunUntil(() => !popups.IsDisplayingPopup());
@@ -261,7 +253,7 @@ namespace Game.Tests
 				popups.DisplayBuyGold();
 				Click(ButtonOptionType.PURCHASE_48000_GOLD);
 				Assert.Equal(Popup.BUY_DIAMOND, Shown());
-				Assert.Contains("$" + GameConfig.GetStringParam("DIAMONDS_20_PRICE"), Messages());
+				Assert.Contains("$" + GameConfig.GetStringParam("DIAMONDS_20_PRICE"), GameWorld.PopupMessages());
 				popups.CloseDisplayedPopup();
 				Player.PlayerCommonData.Diamonds = world.Server.Account.Diamonds;
 				Assert.Equal(goldNow, world.Server.Account.Gold);
@@ -277,7 +269,7 @@ namespace Game.Tests
 				Assert.Equal(Popup.BUY_DIAMOND, Shown());
 				Click(ButtonOptionType.PURCHASE_20_DIAMOND);
 				world.RunUntil(() => Shown() == Popup.ERROR);
-				Assert.Equal(new[] { "Error", "You don't have permissions to make purchases at this time!" }, Messages());
+				Assert.Equal(new[] { "Error", "You don't have permissions to make purchases at this time!" }, GameWorld.PopupMessages());
 				popups.CloseDisplayedPopup();
 			});
 		}
@@ -295,7 +287,7 @@ namespace Game.Tests
 				Assert.Equal(Popup.MSG_BLOCKING, Shown());
 				IABAndroidManager.ReportPurchaseVerified(order, "SIGNATURE");
 				world.RunUntil(() => Shown() == Popup.INFORM);
-				Assert.Equal(new[] { "Thank you! Your purchase has been approved and finalized!" }, Messages());
+				Assert.Equal(new[] { "Thank you! Your purchase has been approved and finalized!" }, GameWorld.PopupMessages());
 				Assert.Equal(diamondsBefore + 55, Player.PlayerCommonData.Diamonds);
 				popups.CloseDisplayedPopup();
 
@@ -357,7 +349,7 @@ namespace Game.Tests
 			int goldBefore = Player.PlayerCommonData.Gold;
 			AcceptButton(gift.MailId).doMailAction();
 			world.RunUntil(() => Shown() == Popup.ERROR);
-			Assert.Equal(new[] { "Error", "An server error has occured, please try again." }, Messages());
+			Assert.Equal(new[] { "Error", "An server error has occured, please try again." }, GameWorld.PopupMessages());
 			Assert.True(Player.PlayerMail.Mail.ContainsKey(gift.MailId));
 			Assert.Equal(goldBefore, Player.PlayerCommonData.Gold);
 			popups.CloseDisplayedPopup();
@@ -496,7 +488,7 @@ namespace Game.Tests
 
 			Handlers.ChallengeFromAlly(world.Server, ally, 30);
 			world.RunUntil(() => Shown() == Popup.YOU_HAVE_BEEN_CHALLENGED);
-			Assert.Equal(new[] { "You have been challenged", "Challenger" }, Messages());
+			Assert.Equal(new[] { "You have been challenged", "Challenger" }, GameWorld.PopupMessages());
 			Click(ButtonOptionType.CANCEL_DUEL);
 			world.RunUntil(() => world.Server.Account.DuelResponses.Count > responses);
 			Assert.False(world.Server.Account.DuelResponses.Last());
@@ -506,7 +498,7 @@ namespace Game.Tests
 			world.RunUntil(() => Shown() == Popup.YOU_HAVE_BEEN_CHALLENGED);
 			Handlers.CancelChallenge(world.Server);
 			world.RunUntil(() => Shown() == Popup.INFORM);
-			Assert.Equal(new[] { "Challenger cancelled the duel." }, Messages());
+			Assert.Equal(new[] { "Challenger cancelled the duel." }, GameWorld.PopupMessages());
 			popups.CloseDisplayedPopup();
 			Assert.Equal(responses + 1, world.Server.Account.DuelResponses.Count);
 		}

@@ -169,17 +169,6 @@ namespace Game.Tests
 			return new DialogGroup { TutorialStateName = state.ToString(), Dialogs = new[] { new DialogTemplate { DialogText = text, ArrowEntities = new ArrowEntity[0] } } };
 		}
 
-		/// <summary>
-		/// The messages of the popup shown (the web start's PopupWindowUnityGUI), joined.
-		/// </summary>
-		private static string PopupMessage()
-		{
-			PopupWindowUnityGUI popupGui = GameObject.Find("_GameContainerGUI").GetComponent<PopupWindowUnityGUI>();
-			System.Collections.IDictionary groups = (System.Collections.IDictionary) typeof(PopupWindowUnityGUI)
-				.GetField("popupGuiMessagesList", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(popupGui);
-			return string.Join("|", groups.Values.Cast<object>()
-				.SelectMany(group => (System.Collections.Generic.List<string>) group.GetType().GetField("messages").GetValue(group)));
-		}
 
 		[Fact]
 		public void OnAMainMenuLoadTheClassChangeHintShowsOnlyWhenThePlayerOwnsASecondClass()
@@ -231,7 +220,7 @@ namespace Game.Tests
 				Assert.Equal(2, Player.PlayerCommonData.OwnedClasses.Count);
 				tutorialObject.SendMessage("OnLevelWasLoaded", 0);
 				world.RunUntil(() => popups.IsDisplayingPopup());
-				Assert.Equal("Tap a class icon to change class.", PopupMessage());
+				Assert.Equal("Tap a class icon to change class.", string.Join("|", GameWorld.PopupMessages()));
 				Assert.True(DuelingBladesInjector.GUIStateService.IsTutorialActive);
 			}
 			finally
