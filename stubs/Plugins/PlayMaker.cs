@@ -47,87 +47,53 @@ namespace HutongGames.PlayMaker
 	{
 		public string Name { get; set; }
 
-		internal abstract NamedVariable Copy();
+		/// <summary>
+		/// A variable of its own with the same name and value, for a copied state machine.
+		/// </summary>
+		internal NamedVariable Copy()
+		{
+			return (NamedVariable) MemberwiseClone();
+		}
 	}
 
 	public class FsmFloat : NamedVariable
 	{
 		public float Value { get; set; }
-
-		internal override NamedVariable Copy()
-		{
-			return new FsmFloat { Name = Name, Value = Value };
-		}
 	}
 
 	public class FsmInt : NamedVariable
 	{
 		public int Value { get; set; }
-
-		internal override NamedVariable Copy()
-		{
-			return new FsmInt { Name = Name, Value = Value };
-		}
 	}
 
 	public class FsmBool : NamedVariable
 	{
 		public bool Value { get; set; }
-
-		internal override NamedVariable Copy()
-		{
-			return new FsmBool { Name = Name, Value = Value };
-		}
 	}
 
 	public class FsmString : NamedVariable
 	{
 		public string Value { get; set; }
-
-		internal override NamedVariable Copy()
-		{
-			return new FsmString { Name = Name, Value = Value };
-		}
 	}
 
 	public class FsmGameObject : NamedVariable
 	{
 		public GameObject Value { get; set; }
-
-		internal override NamedVariable Copy()
-		{
-			return new FsmGameObject { Name = Name, Value = Value };
-		}
 	}
 
 	public class FsmRect : NamedVariable
 	{
 		public Rect Value { get; set; }
-
-		internal override NamedVariable Copy()
-		{
-			return new FsmRect { Name = Name, Value = Value };
-		}
 	}
 
 	public class FsmColor : NamedVariable
 	{
 		public Color Value { get; set; }
-
-		internal override NamedVariable Copy()
-		{
-			return new FsmColor { Name = Name, Value = Value };
-		}
 	}
 
 	public class FsmVector3 : NamedVariable
 	{
 		public Vector3 Value { get; set; }
-
-		internal override NamedVariable Copy()
-		{
-			return new FsmVector3 { Name = Name, Value = Value };
-		}
 	}
 
 	/// <summary>
