@@ -480,31 +480,39 @@ namespace GameServer
 			return (short) (int) StaticData("player_class").Elements("class").First(e => (string) e.Attribute("id") == playerClass.ToString()).Attribute("max_hp");
 		}
 
-		private static readonly Dictionary<string, XElement> staticData = new Dictionary<string, XElement>();
+		private static readonly Dictionary<string, XElement> resourceXml = new Dictionary<string, XElement>();
 
 		/// <summary>
-		/// The root of a shipped static data file (Assets/Resources/StaticData/NAME.xml), found
-		/// upwards from the current directory or the server's own location.
+		/// The root of a shipped static data file (Assets/Resources/StaticData/NAME.xml).
 		/// </summary>
 		internal static XElement StaticData(string name)
 		{
-			lock (staticData)
+			return ResourceXml("StaticData/" + name);
+		}
+
+		/// <summary>
+		/// The root of a shipped XML file (Assets/Resources/PATH.xml), read once, found upwards from
+		/// the current directory or the server's own location.
+		/// </summary>
+		internal static XElement ResourceXml(string path)
+		{
+			lock (resourceXml)
 			{
 				XElement root;
-				if (!staticData.TryGetValue(name, out root))
+				if (!resourceXml.TryGetValue(path, out root))
 				{
 					foreach (string from in new[] { Directory.GetCurrentDirectory(), AppContext.BaseDirectory })
 					{
 						for (DirectoryInfo dir = new DirectoryInfo(from); dir != null && root == null; dir = dir.Parent)
 						{
-							string file = Path.Combine(dir.FullName, "Assets", "Resources", "StaticData", name + ".xml");
+							string file = Path.Combine(dir.FullName, "Assets", "Resources", path + ".xml");
 							if (File.Exists(file))
 							{
 								root = XDocument.Load(file).Root;
 							}
 						}
 					}
-					staticData[name] = root;
+					resourceXml[path] = root;
 				}
 				return root;
 			}

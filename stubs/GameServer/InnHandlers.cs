@@ -11,7 +11,6 @@ using CalvoTra.DuelingBlades.Network.ResponseService;
 using CalvoTra.DuelingBlades.Player;
 using CalvoTra.DuelingBlades.Player.Items;
 using CalvoTra.UnityCommons.Network.Buffer;
-using UnityEngine;
 
 namespace GameServer
 {
@@ -33,7 +32,6 @@ namespace GameServer
 		private const string SkillSlotCommodity = "skill_slot";
 		private const string SkillSlotCostParam = "SKILL_SLOT_UNLOCK_COST";
 
-		private static XElement shops, itemTemplates, skills, config;
 
 		private static readonly bool innHandlers = Register(() =>
 		{
@@ -46,17 +44,9 @@ namespace GameServer
 			Add(CM_BUY_WITH_DIAMONDS, BuyWithDiamonds);
 		});
 
-		/// <summary>
-		/// A file of Assets/Resources read as the game reads it (Resources.Load), parsed once.
-		/// </summary>
-		private static XElement Data(ref XElement cache, string path)
-		{
-			return cache = cache ?? XDocument.Parse(((TextAsset) Resources.Load(path)).text).Root;
-		}
-
 		private static XElement ItemTemplate(int itemId)
 		{
-			return Data(ref itemTemplates, "StaticData/item_templates").Elements("item_template").FirstOrDefault(t => (int) t.Attribute("id") == itemId);
+			return StaticData("item_templates").Elements("item_template").FirstOrDefault(t => (int) t.Attribute("id") == itemId);
 		}
 
 		private static int IntAttribute(XElement element, string name)
@@ -78,7 +68,7 @@ namespace GameServer
 			int buyTemplateId = p.readInt(body);
 			bool withDiamonds = p.readBool(body);
 
-			XElement entry = Data(ref shops, "StaticData/shops").Elements().SelectMany(shop => shop.Elements("buy_item_template"))
+			XElement entry = StaticData("shops").Elements().SelectMany(shop => shop.Elements("buy_item_template"))
 				.FirstOrDefault(e => (int) e.Attribute("id") == buyTemplateId);
 			XElement template = entry == null ? null : ItemTemplate((int) entry.Attribute("item_id"));
 			int price = template == null ? 0 : IntAttribute(template, withDiamonds ? "diamond_buy_price" : "buy_price");
@@ -200,7 +190,7 @@ namespace GameServer
 		{
 			Account account = session.Account;
 			int skillId = session.Protocol.readInt(body);
-			XElement skill = Data(ref skills, "StaticData/skills").Elements("skill").FirstOrDefault(s => (int) s.Attribute("id") == skillId);
+			XElement skill = StaticData("skills").Elements("skill").FirstOrDefault(s => (int) s.Attribute("id") == skillId);
 			int cost = skill == null ? 0 : IntAttribute(skill, "buy_cost");
 			if (cost <= 0 || account.Skills.Any(s => s.SkillId == skillId) || account.Gold < cost)
 			{
@@ -259,7 +249,7 @@ namespace GameServer
 			BuyWithDiamondsResult result = BuyWithDiamondsResult.INCORRECT_COMMODITY;
 			if (commodityId == SkillSlotCommodity)
 			{
-				int cost = (int) Data(ref config, "Config/dev_config").Elements("param").First(e => (string) e.Attribute("name") == SkillSlotCostParam).Attribute("value");
+				int cost = ConfigInt(SkillSlotCostParam);
 				result = account.Diamonds < cost ? BuyWithDiamondsResult.NOT_ENOUGHT_DIAMONDS : BuyWithDiamondsResult.SUCCESS;
 				if (result == BuyWithDiamondsResult.SUCCESS)
 				{

@@ -64,7 +64,7 @@ namespace GameServer
 				{
 					// The missions the new level makes eligible start on the account, as the client
 					// starts them itself on the level-up.
-					foreach (XElement template in Missions.Elements("mission"))
+					foreach (XElement template in StaticData("missions").Elements("mission"))
 					{
 						if (IsMissionEligible(account, template))
 						{

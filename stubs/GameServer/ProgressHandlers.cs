@@ -8,7 +8,6 @@ using CalvoTra.DuelingBlades.Account;
 using CalvoTra.DuelingBlades.Network;
 using CalvoTra.DuelingBlades.Rank;
 using CalvoTra.UnityCommons.Network.Buffer;
-using UnityEngine;
 
 namespace GameServer
 {
@@ -50,8 +49,6 @@ namespace GameServer
 		/// ten times as much.
 		/// </summary>
 		private static readonly int[][] SlotRewards = { new[] { RewardGold, 50 }, new[] { RewardAp, 10 }, new[] { RewardDiamonds, 1 }, new[] { RewardSpin, 1 } };
-
-		private static XElement missionsXml;
 
 		private static readonly bool progressHandlers = Register(() =>
 		{
@@ -133,21 +130,9 @@ namespace GameServer
 
 		// ---- Missions ----
 
-		private static XElement Missions
-		{
-			get
-			{
-				if (missionsXml == null)
-				{
-					missionsXml = XElement.Parse(((TextAsset) Resources.Load("StaticData/missions")).text);
-				}
-				return missionsXml;
-			}
-		}
-
 		private static XElement MissionXml(int missionId)
 		{
-			return Missions.Elements("mission").FirstOrDefault(m => (int) m.Attribute("id") == missionId);
+			return StaticData("missions").Elements("mission").FirstOrDefault(m => (int) m.Attribute("id") == missionId);
 		}
 
 		/// <summary>
@@ -217,7 +202,7 @@ namespace GameServer
 				p.writeInt(b, mission.MissionId);
 				p.writeByte(b, completions);
 			});
-			foreach (XElement template in Missions.Elements("mission"))
+			foreach (XElement template in StaticData("missions").Elements("mission"))
 			{
 				int id = (int) template.Attribute("id");
 				if (IsMissionEligible(account, template))

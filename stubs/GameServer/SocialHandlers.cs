@@ -72,7 +72,7 @@ namespace GameServer
 
 		private static int ConfigInt(string name)
 		{
-			return (int) Data(ref config, "Config/dev_config").Elements("param").First(e => (string) e.Attribute("name") == name).Attribute("value");
+			return (int) ResourceXml("Config/dev_config").Elements("param").First(e => (string) e.Attribute("name") == name).Attribute("value");
 		}
 
 		/// <summary>
