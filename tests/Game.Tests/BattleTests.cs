@@ -88,6 +88,21 @@ namespace Game.Tests
 				connection.SendBattleFieldLoaded();
 				world.RunUntil(() => events.Contains(BattleFieldEvent.START_TURN));
 				Assert.Equal(new[] { BattleFieldEvent.READY_MESSAGE, BattleFieldEvent.START_TURN }, events);
+
+				// The server pauses while an opponent is away: input is blocked until the next event.
+				lock (world.Server.Account)
+				{
+					Handlers.SendBattleFieldEvent(Session, BattleFieldEvent.PAUSE_BATTLE);
+				}
+				world.RunUntil(() => battleField.BattlePaused);
+				Assert.Contains("Game is paused. Waiting for your opponent to come back", GameWorld.PopupMessages());
+				lock (world.Server.Account)
+				{
+					Handlers.SendBattleFieldEvent(Session, BattleFieldEvent.START_TURN);
+				}
+				world.RunUntil(() => !battleField.BattlePaused);
+				Assert.False(DuelingBladesInjector.PopupService.IsDisplayingPopup());
+				Assert.Equal(BattleFieldEvent.START_TURN, events.Last());
 			}
 			finally
 			{
@@ -131,14 +146,23 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void TheClashScoreGoesOutAndTheServerAnswersWithBothScores()
+		public void TheServerStartsAClashTheScoreGoesOutAndTheServerAnswersWithBothScores()
 		{
 			StartBattle();
 			List<int[]> ends = new List<int[]>();
 			BattleRoomCallbacks.EndClashEvent listener = (won, lost, mine, theirs) => ends.Add(new[] { won ? 1 : 0, mine, theirs });
+			int starts = 0;
+			BattleRoomCallbacks.StartClashMiniGameEvent startListener = (mine, theirs) => starts++;
 			DuelingBladesInjector.BattleRoomCallbacks.OnEndClash += listener;
+			DuelingBladesInjector.BattleRoomCallbacks.OnStartClashMiniGame += startListener;
 			try
 			{
+				lock (world.Server.Account)
+				{
+					Handlers.StartClash(Session);
+				}
+				world.RunUntil(() => starts == 1);
+				Assert.Equal(1, DuelingBladesInjector.TurnManager.LastClashingOponnent);
 				// MiniGameStarter sends the tap mini-game's score when its PlayMaker state ends it.
 				connection.SendClashGameScore(7);
 				world.RunUntil(() => ends.Count == 1);
@@ -148,6 +172,7 @@ namespace Game.Tests
 			finally
 			{
 				DuelingBladesInjector.BattleRoomCallbacks.OnEndClash -= listener;
+				DuelingBladesInjector.BattleRoomCallbacks.OnStartClashMiniGame -= startListener;
 				EndBattle();
 			}
 		}
