@@ -5,6 +5,7 @@ using CalvoTra.DuelingBlades.DataContainers;
 using CalvoTra.DuelingBlades.MainMenu;
 using CalvoTra.DuelingBlades.Injection;
 using CalvoTra.DuelingBlades.Notifications;
+using CalvoTra.DuelingBlades.Popup_Window;
 using CalvoTra.DuelingBlades.Popup_Window.Options.Sliders;
 using CalvoTra.DuelingBlades.Popup_Window.Options.ToggleButtons;
 using CalvoTra.DuelingBlades.Player.Settings;
@@ -157,8 +158,15 @@ namespace Game.Tests
 		{
 			AudioSource music = GameObject.Find("_GameContainer").GetComponent<AudioSource>();
 			PlayerPrefs.DeleteKey("Music Volume");
+			PlayerPrefs.DeleteKey(SFXVolumeOption.SFX_VOLUME_PLAYER_PREFS_KEY);
 			MusicVolumeOption musicOption = new MusicVolumeOption();
 			Assert.Equal(0.5f, musicOption.Get_DafualtValue());
+			// The options popup's first draw applies its sliders' shipped values where none is saved.
+			PopupWindowTemplateDataImpl shipped = new PopupWindowTemplateDataImpl(new XMLParser());
+			shipped.LoadXMLData();
+			PopupWindowTemplate options = shipped.PopupWindowTemplates[(int) Popup.OPTIONS_SETTINGS];
+			Assert.Equal(musicOption.Get_DafualtValue(), options.Get_PopupSliderTemplate(0, 0).value);
+			Assert.Equal(new SFXVolumeOption().Get_DafualtValue(), options.Get_PopupSliderTemplate(0, 1).value);
 			musicOption.HandleEvent(0.7f);
 			Assert.Equal(0.7f, musicOption.Get_DafualtValue());
 			music.volume = 0f;

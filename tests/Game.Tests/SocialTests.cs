@@ -253,7 +253,7 @@ namespace Game.Tests
 				popups.DisplayBuyGold();
 				Click(ButtonOptionType.PURCHASE_48000_GOLD);
 				Assert.Equal(Popup.BUY_DIAMOND, Shown());
-				Assert.Contains("$" + GameConfig.GetStringParam("DIAMONDS_20_PRICE"), GameWorld.PopupMessages());
+				Assert.Contains("$0.99", GameWorld.PopupMessages());
 				popups.CloseDisplayedPopup();
 				Player.PlayerCommonData.Diamonds = world.Server.Account.Diamonds;
 				Assert.Equal(goldNow, world.Server.Account.Gold);
