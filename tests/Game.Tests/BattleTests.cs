@@ -1,8 +1,10 @@
 using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
 using CalvoTra.DuelingBlades.BattleLobby;
 using CalvoTra.DuelingBlades.BattleRoom;
 using CalvoTra.DuelingBlades.BattleRoom.PacketData;
+using CalvoTra.DuelingBlades.Creature;
 using CalvoTra.DuelingBlades.Injection;
 using CalvoTra.DuelingBlades.Npc;
 using CalvoTra.DuelingBlades.Player;
@@ -111,36 +113,84 @@ namespace Game.Tests
 			}
 		}
 
+		/// <summary>
+		/// The battle scene's objects that a turn's results play on: BattleFieldManager with the
+		/// action chooser display and the chat, and each fighter's character (the prefab's
+		/// PlayerControl with its controller and skills state machines) at its battle position.
+		/// </summary>
+		private static List<GameObject> BattleScene(IEnumerable<GameCreature> creatures)
+		{
+			GameObject manager = new GameObject("BattleFieldManager");
+			manager.AddComponent<ActionChooserDisplay>();
+			new GameObject("BattleFieldChat").AddComponent<BattleFieldChat>().transform.parent = manager.transform;
+			List<GameObject> scene = new List<GameObject> { manager };
+			foreach (GameCreature creature in creatures)
+			{
+				GameObject character = new GameObject(creature.Name);
+				character.transform.position = creature.BattleInfo.Position;
+				PlayerControl control = character.AddComponent<PlayerControl>();
+				GameObject controller = new GameObject("ControllerFactory"), skills = new GameObject(creature.GetEquippedClass() + "_SKILLS");
+				controller.transform.parent = skills.transform.parent = character.transform;
+				control.playerControlFSM = controller.AddComponent<PlayMakerFSM>();
+				typeof(PlayerControl).GetField("skillsFSM", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(control, skills.AddComponent<PlayMakerFSM>());
+				creature.CreatureGameObject = character;
+				scene.Add(character);
+			}
+			return scene;
+		}
+
 		[Fact]
-		public void ATurnGoesOutWithItsIdTheTypeFlagAndTheActionsInTypeOrder()
+		public void ATurnGoesOutWithItsIdTheTypeFlagAndTheActionsInTypeOrderAndItsResultsPlay()
 		{
 			StartBattle();
+			GameObject menuCharacter = characters.ActivePlayer.CreatureGameObject;
+			List<GameObject> scene = BattleScene(battleField.Creatures);
 			try
 			{
 				RequestHandler requests = DuelingBladesInjector.IRequestHandlerFactory.createRequesthandler();
 				ActionChooserController chooser = new GameObject("ActionChooserController").AddComponent<ActionChooserController>();
+				scene.Add(chooser.gameObject);
 				chooser.SetRequestHandler(requests);
+				BattleState battle = world.Server.Account.Battle;
+				connection.SendBattleFieldLoaded();
+				world.RunUntil(() => battle.Ready);
 				requests.InitNewTurn();
 				byte turn = battleField.TurnId;
 
 				// The harmless mistake: a move outside the field's square is refused, nothing queued.
 				Assert.False(chooser.RegisterMove(new Vector2(0, -12)));
 				Assert.False(requests.HasRequests());
-				requests.RequestMove(new Vector2(1, -3));
+				requests.RequestMove(new Vector2(0, -1));
 				requests.RequestAttack(45);
 				requests.SendRequestsToServer();
 
-				BattleState battle = world.Server.Account.Battle;
 				world.RunUntil(() => battle.LastActions.Count == 2);
 				Assert.Equal(turn, battle.LastTurnId);
 				Assert.Equal((1 << (int) ActionType.MOVE) | (1 << (int) ActionType.ATTACK), battle.LastFlag);
 				Assert.Equal(new[] { ActionType.MOVE, ActionType.ATTACK }, battle.LastActions.Select(a => a.Type));
-				Assert.Equal(-3f, battle.LastActions[0].Z);
+				Assert.Equal(-1f, battle.LastActions[0].Z);
 				Assert.Equal(45, battle.LastActions[1].Direction);
-				Object.Destroy(chooser.gameObject);
+
+				// The results play through the turn manager's steps, and the next turn's only once
+				// every step of this one has finished: Bob walked up, the player's Quick Slash (10 EP)
+				// and his attack hit.
+				world.RunUntil(() => battleField.TurnsLeft == battle.TurnsLeft && battleField.GetNpc(1).BattleInfo.Position.z == battle.Opponent.Z);
+				requests.InitNewTurn();
+				requests.RequestSkill(10001, 0);
+				requests.SendRequestsToServer();
+				world.RunUntil(() => battleField.Creatures.All(c => c.BattleInfo.PlayerStatus.CurrentHp < 100));
+				foreach (Fighter fighter in new[] { battle.Player, battle.Opponent })
+				{
+					GameCreature creature = battleField.Creatures[fighter.Index];
+					Assert.Equal(new Vector3(fighter.X, 0, fighter.Z), creature.BattleInfo.Position);
+					Assert.Equal(fighter.Hp, creature.BattleInfo.PlayerStatus.CurrentHp);
+					Assert.Equal(fighter.Ep, creature.BattleInfo.PlayerStatus.CurrentEp);
+				}
 			}
 			finally
 			{
+				characters.ActivePlayer.CreatureGameObject = menuCharacter;
+				scene.ForEach(Object.Destroy);
 				EndBattle();
 			}
 		}
