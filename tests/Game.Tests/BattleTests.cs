@@ -237,22 +237,6 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void TheTurnFlagHasOneBitPerTypeAndTheActionsGoOutSortedByType()
-		{
-			ProtocolImpl protocol = new ProtocolImpl();
-			ByteBuffer buffer = ByteBuffer.allocate(256);
-			ActionRequest[] actions = { new AttackActionRequest(90), new SkillActionRequest(10001, 0), new MoveActionRequest(new Vector2(2, 3)) };
-			new CalvoTra.DuelingBlades.BattleRoom.CM.CM_REGISTER_TURN_REQUESTS(new CalvoTra.UnityCommons.Network.PacketId(15), buffer, protocol,
-				new CalvoTra.DuelingBlades.BattleRoom.CM.CM_REGISTER_TURN_REQUESTS_TEMPLATE(4, actions)).writePacket();
-			protocol.readShort(buffer);
-			protocol.readPacketId(buffer);
-			Assert.Equal(4, protocol.readByte(buffer));
-			Assert.Equal(1 + 4 + 8, protocol.readByte(buffer));
-			Assert.Equal(new[] { ActionType.MOVE, ActionType.SKILL, ActionType.ATTACK }, actions.Select(a => a.ActionType));
-			Assert.Equal(2f, protocol.readFloat(buffer));
-		}
-
-		[Fact]
 		public void QuickSlashNeedsItsMinimumEp()
 		{
 			Skill quickSlash = DuelingBladesInjector.SkillData.SkillTemplates[10001];

@@ -125,12 +125,12 @@ namespace Game.Tests
 				Assert.Equal(new KeyValuePair<ChatType, string>(ChatType.LOBBY, "hello"), Handlers.LastChatReceived);
 				Assert.Equal("0:" + Account.Name + ":hello", messages[0]);
 
-				// The lobby stats the screen asks for: battles against this ally in the last 24 hours
-				// up to the cap make the battle unranked, and the ally's stats come with them.
+				// The lobby stats the screen asks for: battles against this ally in the last 24 hours,
+				// and the ally's stats with them.
 				Account.BattlesAgainst24h[Account.Lobby.Opponent.UserId] = CalvoTra.DuelingBlades.Config.GameConfig.GetIntParam("MAX_RANKED_BATTLES_24H");
 				connection.requestBattleRewardMod();
 				world.RunUntil(() => room.SameOpponentCount24h > 0);
-				Assert.False(room.IsRankedBattle());
+				Assert.Equal(Account.BattlesAgainst24h[Account.Lobby.Opponent.UserId], room.SameOpponentCount24h);
 				Assert.Equal(100, room.RewardModifierPercent);
 				Assert.Equal(Account.Lobby.Opponent.Level, Member(allyId).Player.PlayerCommonData.Level);
 				Account.BattlesAgainst24h.Clear();

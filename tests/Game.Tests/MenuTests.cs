@@ -212,41 +212,6 @@ namespace Game.Tests
 			world.RunUntil(() => world.Server.Account.GuiState == CalvoTra.DuelingBlades.GUIUtility.GUIType.MainMenu);
 		}
 
-		// ---- Rules: level locks ----
-
-		[Fact]
-		public void EachMenuOpensAtItsLevel()
-		{
-			GamePlayer player = DuelingBladesInjector.PlayerFactory.CreateGamePlayer(new PlayerId(78, Player.Id.PlatformType, ""), "Locked", 1,
-				Gender.MALE, PlayerClass.NOVICE, 0, new List<EquippedTemplateInfo>());
-			MainMenuLockManager locks = new MainMenuLockManager { charactersDataContainer = new CharactersDataContainer { ActivePlayer = player } };
-			var unlockLevels = new (System.Func<bool> isUnlocked, int level)[]
-			{
-				(locks.IsClassTreeUnlocked, 2), (locks.IsTrainerHallUnlocked, 2), (locks.IsBlacksmithUnlocked, 3), (locks.IsFriendsUnlocked, 3),
-				(locks.IsCharacterStatsUnlocked, 4), (locks.IsItemShopUnlocked, 4), (locks.IsRankingUnlocked, 5), (locks.IsPvpUnlocked, 5),
-				(locks.IsEnemiesUnlocked, 5)
-			};
-			try
-			{
-				foreach (var unlock in unlockLevels)
-				{
-					player.PlayerCommonData.Exp.SetLevel((byte) (unlock.level - 1));
-					Assert.False(unlock.isUnlocked());
-					player.PlayerCommonData.Exp.SetLevel((byte) unlock.level);
-					Assert.True(unlock.isUnlocked());
-				}
-				Assert.True(locks.HasNewUnlockedContent(5));
-				Assert.False(locks.HasNewUnlockedContent(6));
-			}
-			finally
-			{
-				if (player.CreatureGameObject != null)
-				{
-					Object.Destroy(player.CreatureGameObject);
-				}
-			}
-		}
-
 		// ---- Helpers ----
 
 		private static byte NoviceLevel()

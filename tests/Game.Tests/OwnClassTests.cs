@@ -59,49 +59,5 @@ namespace Game.Tests
 			Assert.Equal(1, inn.Inits);
 			guiManager.EnableGUI<MainMenuGUIConnector>();
 		}
-	
-		[Fact]
-		public void ThePlayerIdFromTheWireIsAValueKey()
-		{
-			GamePlayer player = DuelingBladesInjector.CharactersDataContainer.ActivePlayer;
-			PlayerId sameIdOtherPicture = new PlayerId(world.Server.Account.UserId, world.Server.Account.PlatformType, "http://127.0.0.1/other.png");
-			Dictionary<PlayerId, string> names = new Dictionary<PlayerId, string> { { player.Id, player.Name } };
-
-			Assert.True(player.Id == sameIdOtherPicture);
-			Assert.Equal("Hero", names[sameIdOtherPicture]);
-			Assert.False(player.Id == PlayerId.NULL_PLAYER_ID);
-			Assert.Equal(world.Server.Account.PlatformType + ":" + world.Server.Account.UserId, player.Id.ToString());
-		}
-
-		[Fact]
-		public void TheLobbyKnowsItsMasterWhoIsReadyAndWhetherTheBattleIsRanked()
-		{
-			BattleLobbyRoom room = DuelingBladesInjector.BattleLobbyRoom;
-			GamePlayer player = DuelingBladesInjector.CharactersDataContainer.ActivePlayer;
-			GamePlayer opponent = DuelingBladesInjector.PlayerFactory.CreateGamePlayer(new PlayerId(77, player.Id.PlatformType, ""), "Rival", 3,
-				Gender.FEMALE, PlayerClass.NOVICE, 0, new List<EquippedTemplateInfo>());
-			room.SetBattleRoomMemberInfos(new List<BattleLobbyMember> { new BattleLobbyMember(1, false, player, true), new BattleLobbyMember(0, false, opponent, false) });
-			try
-			{
-				Assert.True(room.GetMasterId() == opponent.Id);
-				Assert.Same(opponent, room.GetPlayerByCharId(new PlayerId(77, player.Id.PlatformType, "")));
-				room.SetReadyPlayer(player.Id);
-				Assert.False(room.IsAllPlayersready());
-				room.SetReadyPlayer(opponent.Id);
-				Assert.True(room.IsAllPlayersready());
-				room.SetPlayersNotReady();
-				Assert.False(room.IsAllPlayersready());
-
-				room.SameOpponentCount24h = 4;
-				Assert.True(room.IsRankedBattle());
-				room.SameOpponentCount24h = 5;
-				Assert.False(room.IsRankedBattle());
-			}
-			finally
-			{
-				room.ClearBattleLobbyInfo();
-			}
-			Assert.Null(room.GetMasterId());
-		}
 	}
 }

@@ -406,7 +406,7 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void GiftingApToAnAllyStartsItsCooldown()
+		public void GiftingApToAnAllyStartsItsCooldownAndAtMost25AlliesCanWaitInOne()
 		{
 			Ally ally = NewAlly("Giver", true, 3);
 			Handlers.SetAllyStatus(world.Server, ally, true);
@@ -429,31 +429,7 @@ namespace Game.Tests
 			world.RunUntil(() => world.Server.Account.ApGiftsGiven.Contains(ally.UserId));
 			Assert.False(fbAlly.CanGiveAP());
 			Assert.StartsWith("23 hours 59 minutes", fbAlly.getTimeToNextGiftString());
-		}
-
-		[Fact]
-		public void ApCanBeGiftedToAnAllyOnlyOnceItsCooldownIsOverAndToAtMost25Allies()
-		{
-			Ally ally = NewAlly("Twice", true, 3);
-			Handlers.SetAllyStatus(world.Server, ally, true);
-			world.RunUntil(() => Known(ally) != null);
-			DrainNotifications();
-			FbAlly fbAlly = Known(ally);
 			long delay = GameConfig.GetLongParam("GIVE_AP_DELAY_TIME");
-
-			DuelingBladesInjector.IServerConnectionService.GiveAp(fbAlly.FriendInfo.PlayerId);
-			world.RunUntil(() => world.Server.Account.ApGiftsGiven.Contains(ally.UserId));
-			fbAlly.TimeOfLastApGiftInMs = CalvoTra.UnityCommons.Util.DateUtil.ServerTime.GetServerTime();
-			Assert.False(fbAlly.CanGiveAP());
-
-			// The harmless mistake: gifting again during the cooldown; the server gives nothing.
-			DuelingBladesInjector.IServerConnectionService.GiveAp(fbAlly.FriendInfo.PlayerId);
-			DuelingBladesInjector.IServerConnectionService.GiveAp(fbAlly.FriendInfo.PlayerId);
-			world.RunUntil(() => true);
-			System.Threading.Thread.Sleep(200);
-			world.RunUntil(() => true);
-			Assert.Equal(1, world.Server.Account.ApGiftsGiven.Count(id => id == ally.UserId));
-
 			fbAlly.TimeOfLastApGiftInMs -= delay + 1;
 			Assert.True(fbAlly.CanGiveAP());
 

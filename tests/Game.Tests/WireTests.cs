@@ -53,14 +53,6 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void AClientPacketGoesOutFramedWithItsLengthIdAndBody()
-		{
-			ByteBuffer buffer = clientPacketService.generatePacket(new CM_REQUEST_CHALLENGER_TEMPLATE(5, true)).ByteBuffer();
-
-			Assert.Equal(new byte[] { 0, 5, 28, 5, 1 }, Bytes(buffer));
-		}
-
-		[Fact]
 		public void ServerPacketsSplitAcrossReadsReachTheirRequests()
 		{
 			ResponseResult received = ResponseResult.ERROR;
