@@ -39,13 +39,11 @@ public class MiscInfoTutorial : TutorialManager {
     }
 
     private void checkInnNewClassTutorial() {
-        // Repeats on every inn load until something stores the complete value for this setting.
         if (charactersDataContainer.ActivePlayer.PlayerCommonData.OwnedClasses.Count > 1 &&
             (MiscInfoTutorialState) settingsService.getSetting(typeof(MiscInfoTutorialState), Setting.SECOND_CLASS_EQUIP_TUTORIAL) !=
             MiscInfoTutorialState.INN_NEW_CLASS_TUTORIAL_COMPLETE) {
             ForceStartState(MiscInfoTutorialState.INN_NEW_CLASS_TUTORIAL.ToString(), delay: 0f);
-            // Records the state as started, not complete.
-            settingsService.UpdateSetting(Setting.SECOND_CLASS_EQUIP_TUTORIAL, (byte) MiscInfoTutorialState.INN_NEW_CLASS_TUTORIAL);
+            settingsService.UpdateSetting(Setting.SECOND_CLASS_EQUIP_TUTORIAL, (byte) MiscInfoTutorialState.INN_NEW_CLASS_TUTORIAL_COMPLETE);
         }
     }
 
@@ -54,12 +52,11 @@ public class MiscInfoTutorial : TutorialManager {
     }
 
     private void checkLearnClassChangeTutorial() {
-        // Reads SECOND_CLASS_EQUIP_TUTORIAL, but the line below writes SELECT_CLASS_TUTORIAL.
         if (charactersDataContainer.ActivePlayer.PlayerCommonData.OwnedClasses.Count > 1 &&
-            (MiscInfoTutorialState) settingsService.getSetting(typeof(MiscInfoTutorialState), Setting.SECOND_CLASS_EQUIP_TUTORIAL) !=
+            (MiscInfoTutorialState) settingsService.getSetting(typeof(MiscInfoTutorialState), Setting.SELECT_CLASS_TUTORIAL) !=
             MiscInfoTutorialState.CHANGE_CLASS_TUTORIAL_COMPLETE) {
             ForceStartState(MiscInfoTutorialState.CHANGE_CLASS_TUTORIAL.ToString(), delay: 0f);
-            settingsService.UpdateSetting(Setting.SELECT_CLASS_TUTORIAL, (byte) MiscInfoTutorialState.CHANGE_CLASS_TUTORIAL);
+            settingsService.UpdateSetting(Setting.SELECT_CLASS_TUTORIAL, (byte) MiscInfoTutorialState.CHANGE_CLASS_TUTORIAL_COMPLETE);
         }
     }
 }

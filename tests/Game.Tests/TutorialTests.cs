@@ -6,6 +6,7 @@ using CalvoTra.DuelingBlades.Player;
 using CalvoTra.DuelingBlades.Player.Control;
 using CalvoTra.DuelingBlades.Player.Settings;
 using CalvoTra.DuelingBlades.Popup_Window;
+using CalvoTra.DuelingBlades.Popup_Window.Options;
 using CalvoTra.DuelingBlades.Skills.PacketData;
 using CalvoTra.DuelingBlades.Tutorial;
 using CalvoTra.DuelingBlades.Tutorial.Combat.Actions;
@@ -200,7 +201,7 @@ namespace Game.Tests
 				{
 					popups.CloseDisplayedPopup();
 				}
-				settings.UpdateSetting(Setting.SECOND_CLASS_EQUIP_TUTORIAL, (byte) MiscInfoTutorialState.INN_NEW_CLASS_TUTORIAL);
+				settings.UpdateSetting(Setting.SELECT_CLASS_TUTORIAL, (byte) MiscInfoTutorialState.CHANGE_CLASS_TUTORIAL);
 				// The start never loads a level (the name is empty), and Application.LoadLevel would
 				// destroy the started world's scene objects: the main menu's load is told to the
 				// tutorial as the engine tells it, with the level name the load sets.
@@ -222,6 +223,28 @@ namespace Game.Tests
 				world.RunUntil(() => popups.IsDisplayingPopup());
 				Assert.Equal("Tap a class icon to change class.", string.Join("|", GameWorld.PopupMessages()));
 				Assert.True(DuelingBladesInjector.GUIStateService.IsTutorialActive);
+
+				// The hint's button ends it; it is recorded as shown, here and on the server, and the
+				// next main menu load shows nothing.
+				PopupWindowUnityGUI gui = GameObject.Find("_GameContainerGUI").GetComponent<PopupWindowUnityGUI>();
+				((System.Collections.Generic.Dictionary<ButtonOptionType, ButtonOption>) typeof(PopupWindowUnityGUI)
+					.GetField("popupButtonHandlers", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(gui))[ButtonOptionType.NEXT_DIALOG].HandleEvent();
+				world.RunUntil(() => !DuelingBladesInjector.GUIStateService.IsTutorialActive);
+				Assert.False(popups.IsDisplayingPopup());
+				Assert.Equal(MiscInfoTutorialState.CHANGE_CLASS_TUTORIAL_COMPLETE, (MiscInfoTutorialState) settings.getSetting(typeof(MiscInfoTutorialState), Setting.SELECT_CLASS_TUTORIAL));
+				world.RunUntil(() =>
+				{
+					lock (world.Server.Account)
+					{
+						byte stored;
+						return world.Server.Account.Settings.TryGetValue(Setting.SELECT_CLASS_TUTORIAL, out stored) && stored == (byte) MiscInfoTutorialState.CHANGE_CLASS_TUTORIAL_COMPLETE;
+					}
+				});
+				tutorialObject.SendMessage("OnLevelWasLoaded", 0);
+				loadedAt = Time.time;
+				world.RunUntil(() => Time.time > loadedAt + 0.1f);
+				Assert.False(popups.IsDisplayingPopup());
+				Assert.False(DuelingBladesInjector.GUIStateService.IsTutorialActive);
 			}
 			finally
 			{
