@@ -448,7 +448,7 @@ public class MainMenuNGUI : MonoBehaviour {
             Debug.Log("Looping ally : " + ally.FriendInfo.Name);
             
             AllyItemContainer allyItemContainer;
-            if (i < allyItemContainers.Count) {
+            if (allyItemContainers.ContainsKey(ally.FriendInfo.PlayerId.PlatformId)) {
                 allyItemContainer = allyItemContainers[ally.FriendInfo.PlayerId.PlatformId];
             }
             else {

@@ -9,6 +9,7 @@ using CalvoTra.DuelingBlades.Friends;
 using CalvoTra.DuelingBlades.Injection;
 using CalvoTra.DuelingBlades.Mail;
 using CalvoTra.DuelingBlades.Mail.ActionHandlers;
+using CalvoTra.DuelingBlades.MainMenu;
 using CalvoTra.DuelingBlades.Notifications;
 using CalvoTra.DuelingBlades.Player;
 using CalvoTra.DuelingBlades.Popup_Window;
@@ -376,6 +377,57 @@ namespace Game.Tests
 			}
 		}
 
+		/// <summary>
+		/// The main menu with its allies window as the menu scene would hold them (the scene isn't
+		/// written): the window with its grid and camera, and the ally row template with the widgets
+		/// a row fills.
+		/// </summary>
+		private static MainMenuNGUI AlliesWindow()
+		{
+			GameObject row = new GameObject("Friend_Item");
+			row.AddComponent<ItemDraggableScript>();
+			GameObject panel = new GameObject("Panel");
+			panel.transform.parent = row.transform;
+			foreach (string widget in new[] { "Label_OnlineStatus", "Label_level", "Label_name", "Button_Fight", "Button_Gift", "Sprite_Ally_Image" })
+			{
+				GameObject child = new GameObject(widget);
+				child.transform.parent = panel.transform;
+				if (widget.StartsWith("Label_"))
+				{
+					child.AddComponent<UILabel>();
+				}
+			}
+			MainMenuNGUI menu = new GameObject("MainMenuNGUI").AddComponent<MainMenuNGUI>();
+			menu.enabled = false;
+			menu.alliesWindow = new MainMenuNGUI.AlliesWindow
+			{
+				AlliesWindowGUI = new GameObject("AlliesWindow"), AllyItemTemplate = row,
+				AllieItemsGrid = new GameObject("AlliesGrid").AddComponent<UIGrid>(), DragableCamera = new GameObject("AlliesCamera").AddComponent<UIDraggableCamera>()
+			};
+			menu.alliesWindow.AllieItemsGrid.transform.parent = menu.alliesWindow.AlliesWindowGUI.transform;
+			return menu;
+		}
+
+		/// <summary>
+		/// Clicks the menu's Allies button at a level that unlocks it; returns the names on the
+		/// window's rows.
+		/// </summary>
+		private List<string> OpenAllies(MainMenuNGUI menu)
+		{
+			PlayerExp exp = Player.PlayerCommonData.Exp;
+			byte level = exp.Level;
+			exp.SetLevel((byte) Math.Max((int) level, MainMenuLockManager.FRIENDS_UNLOCK_LEVEL));
+			try
+			{
+				menu.OnClick_Allies(null);
+			}
+			finally
+			{
+				exp.SetLevel(level);
+			}
+			return menu.alliesWindow.AllieItemsGrid.transform.Cast<Transform>().Select(row => row.FindChild("Panel/Label_name").GetComponent<UILabel>().text).ToList();
+		}
+
 		[Fact]
 		public void AlliesAreSortedAndTheirStatusChangesAreNotified()
 		{
@@ -390,6 +442,9 @@ namespace Game.Tests
 			world.RunUntil(() => Known(mid) != null);
 			List<string> order = friends.GetAllies().Where(a => new[] { low, high, mid }.Any(x => x.UserId == a.FriendInfo.PlayerId.PlatformId)).Select(a => a.FriendInfo.Name).ToList();
 			Assert.Equal(new[] { "Middling", "Lowly", "Highly" }, order);
+			MainMenuNGUI menu = AlliesWindow();
+			Assert.Equal(friends.GetAllies().Select(a => a.FriendInfo.Name).OrderBy(n => n), OpenAllies(menu).OrderBy(n => n));
+			menu.alliesWindow.AlliesWindowGUI.SetActiveRecursively(false);
 
 			DrainNotifications();
 			Handlers.SetAllyStatus(world.Server, high, true);
@@ -403,6 +458,16 @@ namespace Game.Tests
 			world.RunUntil(() => !Known(low).Online);
 			Assert.Null(notifications.GetNextNotification());
 			Assert.True(friends.GetAllies().IndexOf(Known(high)) < friends.GetAllies().IndexOf(Known(low)));
+
+			// Reopened, the window gets a row for the newcomer, who sorts before the known Lowly.
+			Assert.True(friends.GetAllies().IndexOf(Known(newcomer)) < friends.GetAllies().IndexOf(Known(low)));
+			List<string> rows = OpenAllies(menu);
+			Assert.Equal(friends.GetAllies().Select(a => a.FriendInfo.Name).OrderBy(n => n), rows.OrderBy(n => n));
+			Assert.Contains("Newcomer", rows);
+			foreach (GameObject shown in new[] { menu.alliesWindow.AlliesWindowGUI, menu.alliesWindow.AllyItemTemplate, menu.alliesWindow.DragableCamera.gameObject, menu.gameObject })
+			{
+				UnityEngine.Object.Destroy(shown);
+			}
 		}
 
 		[Fact]
