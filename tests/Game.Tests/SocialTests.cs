@@ -12,6 +12,7 @@ using CalvoTra.DuelingBlades.Mail.ActionHandlers;
 using CalvoTra.DuelingBlades.MainMenu;
 using CalvoTra.DuelingBlades.Notifications;
 using CalvoTra.DuelingBlades.Player;
+using CalvoTra.DuelingBlades.Player.Animation;
 using CalvoTra.DuelingBlades.Popup_Window;
 using CalvoTra.DuelingBlades.Popup_Window.Options;
 using CalvoTra.DuelingBlades.Popup_Window.Options.Buttons;
@@ -141,6 +142,27 @@ namespace Game.Tests
 			Assert.True(confirmed);
 			Assert.Null(Shown());
 			Assert.False(popups.IsDisplayingPopup());
+
+			// The animation loader's error on a device without the bundles, as on a fresh device: it
+			// is drawn with the error's close button, which closes it and quits the game.
+			string device = Application.persistentDataPath;
+			Application.persistentDataPath = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "fresh-device-" + Environment.ProcessId);
+			try
+			{
+				AnimationLoaderImpl loader = new AnimationLoaderImpl { popupService = popups, charactersDataContainer = DuelingBladesInjector.CharactersDataContainer };
+				loader.ForceLoadAnimations(Player.PlayerCommonData.Gender, Player.CreatureGameObject, "idle");
+				world.RunUntil(() => loader.Update() == 0 && popups.IsDisplayingPopup());
+				Assert.Equal(Popup.ERROR, Shown());
+				Assert.Equal(new[] { "Error", "There was an error loading your character. Please contact support" }, GameWorld.PopupMessages());
+				Click(ButtonOptionType.CLOSE_POPUP);
+				Assert.Null(Shown());
+				Assert.True(Application.quitRequested);
+			}
+			finally
+			{
+				Application.persistentDataPath = device;
+				Application.quitRequested = false;
+			}
 		}
 
 		/// <summary>

@@ -338,7 +338,7 @@ namespace CalvoTra.DuelingBlades.Player.Animation
             private readonly PopupService popupService = DuelingBladesInjector.PopupService;
 
             public ErrorPopupButtonOption()
-                : base(ButtonOptionType.OK)
+                : base(ButtonOptionType.CLOSE_POPUP)
             {
             }
 
