@@ -371,6 +371,15 @@ namespace Game.Tests
 			}
 		}
 
+		/// <summary>
+		/// Empties the rank service's cached boards, as their expiry does, so that a board the
+		/// server changed is asked for again.
+		/// </summary>
+		private static void ExpireBoards()
+		{
+			typeof(RankServiceImpl).GetMethod("resetCachedBoards", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(DuelingBladesInjector.RankService, null);
+		}
+
 		[Fact]
 		public void LeaderboardPagesFollowOnFromTheCacheAndFetchThePageTheyLack()
 		{
@@ -391,10 +400,25 @@ namespace Game.Tests
 				Assert.True(fromServer);
 				Assert.Equal(Enumerable.Range(61, 15).Select(r => (long) r), fifth.Select(r => r.Rank));
 				Assert.Equal(Handlers.Board(account, RankInfoType.WORLD)[60].Name, fifth[0].Name);
+
+				// A board of 85 ends inside the ranking window's 100 entries: each tab lists it to its
+				// end, the player too, whether its first page was cached (world) or not (weekly).
+				account.RankedPlayers = Roster().Take(84).ToList();
+				ExpireBoards();
+				Page(RankInfoType.WORLD, 0, 15, out fromServer);
+				foreach (RankInfoType type in new[] { RankInfoType.WORLD, RankInfoType.WEEKLY })
+				{
+					TopRankInfo[] window = Page(type, 0, 100, out fromServer);
+					Assert.True(fromServer);
+					Assert.Equal(Handlers.Board(account, type).Select(p => p.Name), window.Select(r => r.Name));
+					Assert.Equal(Enumerable.Range(1, 85).Select(r => (long) r), window.Select(r => r.Rank));
+					Assert.Contains(Player.Name, window.Select(r => r.Name));
+				}
 			}
 			finally
 			{
 				account.RankedPlayers = new List<RankedPlayer>();
+				ExpireBoards();
 			}
 		}
 

@@ -105,6 +105,12 @@ namespace CalvoTra.DuelingBlades.Rank {
             if (topRankInfos.Length < PLAYERS_PER_REQUEST && topRankInfos.Length > 0)
                 cachedMaxIndex[leaderBoardInfo.RankInfoType] = cache.Keys.Max() + 1;
 
+            // After a full page, a request reaching past the cache asks for the next page first.
+            if (topRankInfos.Length == PLAYERS_PER_REQUEST && cache.Keys.Max() + 1 < Math.Min(leaderboardInfoRequest.EndIndex, cachedMaxIndex[leaderBoardInfo.RankInfoType])) {
+                serverConnectionService.RequestLeaderboardPage(leaderBoardInfo.RankInfoType, (byte)Mathf.Floor((cache.Keys.Max() + 1) / PLAYERS_PER_REQUEST));
+                return;
+            }
+
             if (OnReceivedLeaderboardInfo != null)
                 OnReceivedLeaderboardInfo(GetDisplayList(leaderBoardInfo.RankInfoType, leaderboardInfoRequest.StartIndex, leaderboardInfoRequest.EndIndex), true);
             leaderboardInfoRequest = null;
@@ -159,9 +165,9 @@ namespace CalvoTra.DuelingBlades.Rank {
                 int maxIndex = cachedMaxIndex[rankInfoType];
                 var cache = cachedLeaderboard[rankInfoType];
 
-                // Refetch when the cache is empty, the requested end is past the cached end but
-                // still inside the board, or the start precedes the first cached entry.
-                bool missingFromCacheRange = cache.Count == 0 || cache.Keys.Max() + 1 < endIndex && endIndex < maxIndex || startIndex < cache.Keys.Min();
+                // Refetch when the cache is empty, the cached entries end before the requested end
+                // and the board's, or the start precedes the first cached entry.
+                bool missingFromCacheRange = cache.Count == 0 || cache.Keys.Max() + 1 < Math.Min(endIndex, maxIndex) || startIndex < cache.Keys.Min();
 
                 needServerUpdate =  this.needServerUpdate() || missingFromCacheRange;
                 if (needServerUpdate) {
