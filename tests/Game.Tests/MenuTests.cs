@@ -117,7 +117,9 @@ namespace Game.Tests
 				world.RunUntil(() => received.Count > 0);
 				Assert.Equal(3, received[0].WorldRank);
 				Assert.Equal(2, received[0].WeekRank);
-				Assert.Equal(0, received[0].FriendsRank);
+				// Among the allies other tests gave (none: no friends rank), below those with more BP.
+				List<CalvoTra.Duelingblades.Friends.FbAlly> allies = DuelingBladesInjector.FriendsManager.GetAllies();
+				Assert.Equal(allies.Count == 0 ? 0 : 1 + allies.Count(ally => ally.Bp > Player.PlayerCommonData.Bp), received[0].FriendsRank);
 			}
 			finally
 			{

@@ -440,6 +440,24 @@ namespace Game.Tests
 			Assert.False(ranks.RequestLeaderboardPage(RankInfoType.FRIENDS, 0, 10));
 			Assert.Equal(new[] { "Cid", "Ann", Player.Name, "Bob" }, page.Select(r => r.Name));
 			Assert.Equal(new long[] { 1, 2, 3, 4 }, page.Select(r => r.Rank));
+
+			// Below every ally: the player's rank from the server's rank answer, and the board, put
+			// the player last.
+			friends.GetAllies().Remove(friends.GetAllies().Single(a => a.FriendInfo.Name == "Bob"));
+			ranks = new RankServiceImpl
+			{
+				rankServiceCallbacks = new RankServiceCallbacks(), friendsManager = friends,
+				charactersDataContainer = DuelingBladesInjector.CharactersDataContainer,
+			};
+			ranks.Init();
+			PlayerRankInfo rank = null;
+			ranks.OnReceivedPlayerRankInfo += (info, updated) => rank = info;
+			ranks.OnReceivedLeaderboardInfo += (infos, updated) => page = infos;
+			ranks.rankServiceCallbacks.UpdatePlayerRank(7, 7, DateTimeOffset.UtcNow.ToUnixTimeMilliseconds());
+			Assert.Equal(3, rank.FriendsRank);
+			Assert.False(ranks.RequestLeaderboardPage(RankInfoType.FRIENDS, 0, 10));
+			Assert.Equal(new[] { "Cid", "Ann", Player.Name }, page.Select(r => r.Name));
+			Assert.Equal(new long[] { 1, 2, 3 }, page.Select(r => r.Rank));
 		}
 
 		private static FbAlly Ally(string name, int bp)

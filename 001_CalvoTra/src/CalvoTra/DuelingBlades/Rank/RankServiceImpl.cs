@@ -186,7 +186,7 @@ namespace CalvoTra.DuelingBlades.Rank {
 
         /// <summary>
         /// Rank is one plus the number of allies with strictly higher Bp; ties rank the player
-        /// first. If every ally is higher, FriendsRank is left unchanged.
+        /// first.
         /// </summary>
         void updateFriendRank() {
             var player = charactersDataContainer.ActivePlayer.PlayerCommonData;
@@ -198,16 +198,17 @@ namespace CalvoTra.DuelingBlades.Rank {
             int rank = 1;
             foreach (var ally in ranking) {
                 if (player.Bp >= ally.Bp) {
-                    playerRankInfo.FriendsRank = rank;
                     break;
                 }
                 rank++;
             }
+            playerRankInfo.FriendsRank = rank;
         }
 
         /// <summary>
         /// Builds the friends page with the player inserted before the first ally whose Bp does not
-        /// exceed the player's; that also sets FriendsRank.
+        /// exceed the player's, or last on the board's last page when every ally's exceeds it; that
+        /// also sets FriendsRank.
         /// </summary>
         private TopRankInfo[] createTopFriendsList(int startIndex, int endIndex) {
             List<TopRankInfo> topRankInfos = new List<TopRankInfo>();
@@ -234,6 +235,10 @@ namespace CalvoTra.DuelingBlades.Rank {
                     }
                     TopRankInfo topRankInfo = new TopRankInfo{Bp = ally.Bp, Level = ally.Level, Name = ally.FriendInfo.Name, Rank = rank++};
                     topRankInfos.Add(topRankInfo);
+                }
+                if (endIndex == ranking.Count && player.Bp < ranking[endIndex - 1].Bp) {
+                    playerRankInfo.FriendsRank = rank;
+                    topRankInfos.Add(new TopRankInfo {Bp = player.Bp, Level = player.Level, Name = player.Name, Rank = rank, WinPercentage = (byte) charactersDataContainer.ActivePlayer.BattleStats.WinPercent});
                 }
             }
 
