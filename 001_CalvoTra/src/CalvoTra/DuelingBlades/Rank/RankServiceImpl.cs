@@ -105,6 +105,12 @@ namespace CalvoTra.DuelingBlades.Rank {
             if (topRankInfos.Length < PLAYERS_PER_REQUEST && topRankInfos.Length > 0)
                 cachedMaxIndex[leaderBoardInfo.RankInfoType] = cache.Keys.Max() + 1;
 
+            // After a full page, a request reaching past the cache asks for the next page first.
+            if (topRankInfos.Length == PLAYERS_PER_REQUEST && cache.Keys.Max() + 1 < Math.Min(leaderboardInfoRequest.EndIndex, cachedMaxIndex[leaderBoardInfo.RankInfoType])) {
+                serverConnectionService.RequestLeaderboardPage(leaderBoardInfo.RankInfoType, (byte)Mathf.Floor((cache.Keys.Max() + 1) / PLAYERS_PER_REQUEST));
+                return;
+            }
+
             if (OnReceivedLeaderboardInfo != null)
                 OnReceivedLeaderboardInfo(GetDisplayList(leaderBoardInfo.RankInfoType, leaderboardInfoRequest.StartIndex, leaderboardInfoRequest.EndIndex), true);
             leaderboardInfoRequest = null;
@@ -159,9 +165,9 @@ namespace CalvoTra.DuelingBlades.Rank {
                 int maxIndex = cachedMaxIndex[rankInfoType];
                 var cache = cachedLeaderboard[rankInfoType];
 
-                // Refetch when the cache is empty, the requested end is past the cached end but
-                // still inside the board, or the start precedes the first cached entry.
-                bool missingFromCacheRange = cache.Count == 0 || cache.Keys.Max() + 1 < endIndex && endIndex < maxIndex || startIndex < cache.Keys.Min();
+                // Refetch when the cache is empty, the cached entries end before the requested end
+                // and the board's, or the start precedes the first cached entry.
+                bool missingFromCacheRange = cache.Count == 0 || cache.Keys.Max() + 1 < Math.Min(endIndex, maxIndex) || startIndex < cache.Keys.Min();
 
                 needServerUpdate =  this.needServerUpdate() || missingFromCacheRange;
                 if (needServerUpdate) {
@@ -180,7 +186,7 @@ namespace CalvoTra.DuelingBlades.Rank {
 
         /// <summary>
         /// Rank is one plus the number of allies with strictly higher Bp; ties rank the player
-        /// first. If every ally is higher, FriendsRank is left unchanged.
+        /// first.
         /// </summary>
         void updateFriendRank() {
             var player = charactersDataContainer.ActivePlayer.PlayerCommonData;
@@ -192,16 +198,17 @@ namespace CalvoTra.DuelingBlades.Rank {
             int rank = 1;
             foreach (var ally in ranking) {
                 if (player.Bp >= ally.Bp) {
-                    playerRankInfo.FriendsRank = rank;
                     break;
                 }
                 rank++;
             }
+            playerRankInfo.FriendsRank = rank;
         }
 
         /// <summary>
         /// Builds the friends page with the player inserted before the first ally whose Bp does not
-        /// exceed the player's; that also sets FriendsRank.
+        /// exceed the player's, or last on the board's last page when every ally's exceeds it; that
+        /// also sets FriendsRank.
         /// </summary>
         private TopRankInfo[] createTopFriendsList(int startIndex, int endIndex) {
             List<TopRankInfo> topRankInfos = new List<TopRankInfo>();
@@ -228,6 +235,10 @@ namespace CalvoTra.DuelingBlades.Rank {
                     }
                     TopRankInfo topRankInfo = new TopRankInfo{Bp = ally.Bp, Level = ally.Level, Name = ally.FriendInfo.Name, Rank = rank++};
                     topRankInfos.Add(topRankInfo);
+                }
+                if (endIndex == ranking.Count && player.Bp < ranking[endIndex - 1].Bp) {
+                    playerRankInfo.FriendsRank = rank;
+                    topRankInfos.Add(new TopRankInfo {Bp = player.Bp, Level = player.Level, Name = player.Name, Rank = rank, WinPercentage = (byte) charactersDataContainer.ActivePlayer.BattleStats.WinPercent});
                 }
             }
 
