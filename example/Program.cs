@@ -10,6 +10,7 @@ using System.Xml.Linq;
 using CalvoTra.DuelingBlades.Config;
 using CalvoTra.DuelingBlades.GUIUtility;
 using CalvoTra.DuelingBlades.Injection;
+using CalvoTra.DuelingBlades.LoadLevelUtility;
 using CalvoTra.UnityCommons.Util.Loading;
 using UnityEngine;
 
@@ -189,11 +190,13 @@ public static class Program
 
 	/// <summary>
 	/// The objects every start scene holds: the game container with its services' components, the
-	/// GUI container, the GUI manager and the UI type. The injector starts last (in Awake of
+	/// GUI container, the GUI manager and the UI type, in the level of that name (as the game loads
+	/// its levels: "StartUpPage_NGUI"). The injector starts last (in Awake of
 	/// DuelingBladesDIHelper), once the objects it looks up exist.
 	/// </summary>
-	private static void CommonScene(UIType uiType, bool ngui)
+	private static void CommonScene(DuelingBladesLevel level, UIType uiType, bool ngui)
 	{
+		Application.loadedLevelName = level + "_" + uiType;
 		Make("_InitializationContainer", null, typeof(InitializationContainer));
 		Make("UITypeSetter", null, typeof(UITypeSetter)).GetComponent<UITypeSetter>().type = uiType;
 		Make("GUIManager", null, typeof(GUIManager), typeof(PersistedObject));
@@ -250,7 +253,7 @@ public static class Program
 		Device(config);
 		Application.srcValue = "http://127.0.0.1/DuelingBlades.unity3d?accessToken=" + Text("--token", "TESTTOKEN")
 			+ "&platformType=FACEBOOK&userId=" + Text("--user-id", "100001") + "&sandbox=true&request_ids=&feed_id=";
-		CommonScene(UIType.UNITY, false);
+		CommonScene(DuelingBladesLevel.StartUpPage, UIType.UNITY, false);
 		Make("FacebookConnector", null, typeof(FacebookContainer));
 		var splash = Make("Main Camera", null, typeof(Camera), typeof(SplashPage)).GetComponent<SplashPage>();
 		splash.gSkin = new GUISkin();
@@ -333,7 +336,7 @@ public static class Program
 	{
 		Application.platform = RuntimePlatform.Android;
 		Device(config);
-		CommonScene(UIType.NGUI, true);
+		CommonScene(DuelingBladesLevel.StartUpPage, UIType.NGUI, true);
 		GameObject camera = Make("Camera", Make("UI Root (2D)", Make("PersistentMainMenu", null, typeof(PersistedObject)).transform).transform, typeof(Camera), typeof(UICamera));
 		GameObject screen = Make("StartUpGameMobile", camera.transform);
 		GameObject panel = Make("BottomPanel", screen.transform);
@@ -366,7 +369,7 @@ public static class Program
 	{
 		Application.platform = RuntimePlatform.LinuxPlayer;
 		Device(config);
-		CommonScene(UIType.NGUI, true);
+		CommonScene(DuelingBladesLevel.DevLoginScene, UIType.NGUI, true);
 		Make("FakeAuthActivator", null, typeof(FakeAuthActivator));
 		GameObject guiObject = Make("DevLoginGUI", null);
 		GameObject nameBox = Make("NameBox", guiObject.transform);

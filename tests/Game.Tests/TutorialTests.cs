@@ -201,9 +201,10 @@ namespace Game.Tests
 					popups.CloseDisplayedPopup();
 				}
 				settings.UpdateSetting(Setting.SECOND_CLASS_EQUIP_TUTORIAL, (byte) MiscInfoTutorialState.INN_NEW_CLASS_TUTORIAL);
-				// The start never loads a level (the name is empty), and Application.LoadLevel would
-				// destroy the started world's scene objects: the main menu's load is told to the
-				// tutorial as the engine tells it, with the level name the load sets.
+				// The start never loads a level (the name is the start scene's), and
+				// Application.LoadLevel would destroy the started world's scene objects: the main
+				// menu's load is told to the tutorial as the engine tells it, with the level name the
+				// load sets.
 				Application.loadedLevelName = "MainMenu";
 
 				// One class: the level load shows nothing.
