@@ -59,6 +59,8 @@ public static class Program
 		Application.dataPath = FindAssets();
 		string config = Application.dataPath + "/Resources/Config/dev_config";
 		int port = (int) XDocument.Load(config + ".xml").Root.Elements("param").First(p => (string) p.Attribute("name") == "SERVER_PORT").Attribute("value");
+		// First: PlayerPrefs reads the device's file at its first call.
+		Device(config);
 
 		GameServer.StandInServer server = null;
 		if (!Has("--no-server"))
@@ -79,7 +81,7 @@ public static class Program
 		{
 			case "web": WebScene(config); break;
 			case "mobile": MobileScene(config); break;
-			case "dev": DevScene(config); break;
+			case "dev": DevScene(); break;
 			default: throw new ArgumentException("Start must be web, mobile or dev.");
 		}
 
@@ -210,6 +212,13 @@ public static class Program
 			gui.GetComponent<SceneLoaderNGUI>().Tips = new SceneLoaderNGUI.TipsContainer { TipSpriteNames = new string[0] };
 			gui.GetComponent<PopupWindowNGUI>().PopupsToCache = new System.Collections.Generic.List<CalvoTra.DuelingBlades.Popup_Window.Popup>();
 			gui.GetComponent<PopupWindowNGUI>().popPeices = new PopupWindowNGUI.PopupPeices();
+			// The loading bar's prefab, kept as an asset is: its anchor, the filled sprite and the
+			// label that the bar draws on.
+			GameObject loadingBar = Make("LoadingBar", null, typeof(UIAnchor));
+			Make("Bar", loadingBar.transform, typeof(UIFilledSprite));
+			Make("Text", loadingBar.transform, typeof(UILabel));
+			GameObject.DontDestroyOnLoad(loadingBar);
+			gui.GetComponent<LoadingBarNGUI>().goLoadingBarPrefab = loadingBar;
 		}
 		else
 		{
@@ -250,7 +259,6 @@ public static class Program
 	{
 		bool page = Has("--facebook") || Has("--kongregate");
 		Application.platform = page ? RuntimePlatform.WindowsWebPlayer : RuntimePlatform.LinuxPlayer;
-		Device(config);
 		Application.srcValue = "http://127.0.0.1/DuelingBlades.unity3d?accessToken=" + Text("--token", "TESTTOKEN")
 			+ "&platformType=FACEBOOK&userId=" + Text("--user-id", "100001") + "&sandbox=true&request_ids=&feed_id=";
 		CommonScene(DuelingBladesLevel.StartUpPage, UIType.UNITY, false);
@@ -303,30 +311,29 @@ public static class Program
 	}
 
 	/// <summary>
-	/// The device's storage: unless --fresh-device, the asset cache holds every bundle of the config
-	/// at its version (placeholder bundles, see the stand-in AssetBundle) and the one-time
-	/// device-login warning was answered, as on a device that has played before.
+	/// The device's storage (asset cache and PlayerPrefs), kept from start to start; --fresh-device
+	/// clears it, as a new install. Otherwise the cache holds each bundle of the config that it
+	/// has no file of, at its version (the asset server's placeholder), and the one-time
+	/// device-login warning was answered, as on a device that has played before; a stale bundle
+	/// stays for the game's update to download again.
 	/// </summary>
 	private static void Device(string config)
 	{
 		Application.persistentDataPath = Path.Combine(Path.GetTempPath(), "example-device");
-		if (Directory.Exists(Application.persistentDataPath))
-		{
-			Directory.Delete(Application.persistentDataPath, true);
-		}
 		if (Has("--fresh-device"))
 		{
+			if (Directory.Exists(Application.persistentDataPath))
+			{
+				Directory.Delete(Application.persistentDataPath, true);
+			}
 			return;
 		}
 		string cache = Directory.CreateDirectory(Path.Combine(Application.persistentDataPath, "assetbundles", "animations")).FullName;
 		var bundles = XDocument.Load(config + ".xml").Root.Element("asset_bundle_versions").Elements("asset_bundle").ToList();
-		foreach (XElement bundle in bundles)
+		foreach (XElement bundle in bundles.Where(b => Directory.GetFiles(cache, b.Attribute("name").Value + "_*").Length == 0))
 		{
-			// A blank placeholder for the art: the clip that AnimationAsset reads, named after the
-			// animation ("male_idle_animation" holds "idle").
 			string name = bundle.Attribute("name").Value;
-			string clip = name.Substring(name.IndexOf('_') + 1).Replace("_animation", "");
-			File.WriteAllText(Path.Combine(cache, name + "_" + bundle.Attribute("version").Value + ".assetbundle"), "AnimationsHolder " + clip);
+			File.WriteAllText(Path.Combine(cache, name + "_" + bundle.Attribute("version").Value + ".assetbundle"), GameServer.AssetServer.Bundle(name));
 		}
 		PlayerPrefs.SetInt("DB.ANDROID.LOGIN.DEVICE", 1);
 		Console.WriteLine("[example] Device: " + bundles.Count + " cached asset bundles, device-login warning answered before");
@@ -335,7 +342,6 @@ public static class Program
 	private static void MobileScene(string config)
 	{
 		Application.platform = RuntimePlatform.Android;
-		Device(config);
 		CommonScene(DuelingBladesLevel.StartUpPage, UIType.NGUI, true);
 		GameObject camera = Make("Camera", Make("UI Root (2D)", Make("PersistentMainMenu", null, typeof(PersistedObject)).transform).transform, typeof(Camera), typeof(UICamera));
 		GameObject screen = Make("StartUpGameMobile", camera.transform);
@@ -365,12 +371,13 @@ public static class Program
 		gui.PlayButtons.AndroidPlayButton.SendMessage("OnClick");
 	}
 
-	private static void DevScene(string config)
+	private static void DevScene()
 	{
 		Application.platform = RuntimePlatform.LinuxPlayer;
-		Device(config);
 		CommonScene(DuelingBladesLevel.DevLoginScene, UIType.NGUI, true);
 		Make("FakeAuthActivator", null, typeof(FakeAuthActivator));
+		// The scene's NGUI camera, which the loading bar hangs from.
+		Make("Camera", Make("UI Root (2D)", null).transform, typeof(Camera), typeof(UICamera));
 		GameObject guiObject = Make("DevLoginGUI", null);
 		GameObject nameBox = Make("NameBox", guiObject.transform);
 		var gui = guiObject.AddComponent<DevLoginNGUI>();

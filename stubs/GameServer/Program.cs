@@ -1,5 +1,6 @@
 // Stand-in for the game's server: the console program. It listens on 127.0.0.1 at the port given
-// (the config's SERVER_PORT, 7777, by default) and runs until killed.
+// (the config's SERVER_PORT, 7777, by default), with the asset server (AssetServer.cs) at the port
+// of the config's ASSET_BUNDLE_URL, and runs until killed.
 using System;
 using System.Threading;
 

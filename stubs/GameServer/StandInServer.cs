@@ -18,6 +18,7 @@ namespace GameServer
 	{
 		private readonly int requestedPort;
 		private readonly List<Session> sessions = new List<Session>();
+		private readonly AssetServer assets = new AssetServer();
 		private TcpListener listener;
 
 		/// <summary>
@@ -54,11 +55,13 @@ namespace GameServer
 			Thread acceptThread = new Thread(AcceptLoop);
 			acceptThread.IsBackground = true;
 			acceptThread.Start();
+			assets.Start();
 		}
 
 		public void Stop()
 		{
 			listener.Stop();
+			assets.Stop();
 			lock (sessions)
 			{
 				foreach (Session session in sessions)

@@ -1,12 +1,14 @@
 // Stand-in for the Unity engine's platform services: Debug (to the console), Time, PlayerPrefs
-// (in memory), Application, Resources (text assets from Assets/Resources), WWW (file:// and
+// (kept in a file), Application, Resources (text assets from Assets/Resources), WWW (file:// and
 // loopback http://), AsyncOperation. Not Unity; only the members the game calls.
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
+using System.Linq;
 using System.Net.Http;
 using System.Threading.Tasks;
+using System.Xml.Linq;
 
 namespace UnityEngine
 {
@@ -92,14 +94,44 @@ namespace UnityEngine
 		}
 	}
 
+	/// <summary>
+	/// Kept in the file "prefs" in Application.persistentDataPath, as the engine keeps them on
+	/// Linux: read back at the first call, written by Save.
+	/// </summary>
 	public static class PlayerPrefs
 	{
-		private static readonly Dictionary<string, object> values = new Dictionary<string, object>();
+		private static Dictionary<string, object> stored;
+
+		private static string FilePath { get { return Path.Combine(Application.persistentDataPath, "prefs"); } }
+
+		private static Dictionary<string, object> values
+		{
+			get
+			{
+				if (stored == null)
+				{
+					stored = new Dictionary<string, object>();
+					foreach (XElement pref in File.Exists(FilePath) ? XElement.Load(FilePath).Elements("pref") : new XElement[0])
+					{
+						string type = (string) pref.Attribute("type");
+						stored[(string) pref.Attribute("name")] = type == "int" ? (int) pref : type == "float" ? (float) pref : (object) pref.Value;
+					}
+				}
+				return stored;
+			}
+		}
 
 		public static bool HasKey(string key) { return values.ContainsKey(key); }
 		public static void DeleteKey(string key) { values.Remove(key); }
 		public static void DeleteAll() { values.Clear(); }
-		public static void Save() { }
+
+		public static void Save()
+		{
+			Directory.CreateDirectory(Application.persistentDataPath);
+			new XElement("unity_prefs", values.Select(v => new XElement("pref", new XAttribute("name", v.Key),
+				new XAttribute("type", v.Value is int ? "int" : v.Value is float ? "float" : "string"), v.Value))).Save(FilePath);
+		}
+
 		public static void SetInt(string key, int value) { values[key] = value; }
 		public static void SetFloat(string key, float value) { values[key] = value; }
 		public static void SetString(string key, string value) { values[key] = value; }

@@ -20,7 +20,21 @@ namespace Game.Tests
 	{
 		public GameWorld()
 		{
+			NewDevice();
 			Assert.True(Program.Start(new[] { "web", "--with-character" }));
+		}
+
+		/// <summary>
+		/// Clears the example's device (asset cache and PlayerPrefs), so that no PlayerPrefs kept by
+		/// an earlier run bear on this one; the start lays the device out again.
+		/// </summary>
+		public static void NewDevice()
+		{
+			string device = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "example-device");
+			if (System.IO.Directory.Exists(device))
+			{
+				System.IO.Directory.Delete(device, true);
+			}
 		}
 
 		public GameServer.StandInServer Server { get { return Program.Server; } }

@@ -9,7 +9,9 @@ using CalvoTra.DuelingBlades.Popup_Window.Options.Sliders;
 using CalvoTra.DuelingBlades.Popup_Window.Options.ToggleButtons;
 using CalvoTra.DuelingBlades.Player.Settings;
 using CalvoTra.DuelingBlades.Shutdown;
+using CalvoTra.DuelingBlades.StartupPage;
 using CalvoTra.DuelingBlades.Tutorial.MainMenu;
+using CalvoTra.UnityCommons.Util;
 using GameServer;
 using UnityEngine;
 using Xunit;
@@ -17,8 +19,9 @@ using Xunit;
 namespace Game.Tests
 {
 	/// <summary>
-	/// Notifications and shutdown, tutorials, options, the 003 menu and the weapon element, as the
-	/// started game runs them against the stand-in server.
+	/// Notifications and shutdown, tutorials, options, the asset update, the 003 menu and the
+	/// weapon element, as the started game runs them against the stand-in server (and its asset
+	/// server).
 	/// </summary>
 	[Collection("World")]
 	public class MiscTests
@@ -173,6 +176,59 @@ namespace Game.Tests
 			QualitySettings.currentLevel = QualityLevel.Fantastic;
 			Object.Destroy(StartSettings().gameObject);
 			Assert.Equal(QualityLevel.Good, QualitySettings.currentLevel);
+		}
+
+		/// <summary>
+		/// Takes an update task's notices in the starter's place and runs its threaded part as a
+		/// coroutine.
+		/// </summary>
+		private class UpdateHandler : MobileGameUpdateHandler
+		{
+			public bool Updated;
+
+			public void SetStatusMessage(string statusMessage)
+			{
+			}
+
+			public void OnError(string error)
+			{
+				Assert.Fail(error);
+			}
+
+			public void OnSuccessfulUpdate()
+			{
+				Updated = true;
+			}
+
+			public void StartThreadedTask(ThreadedTask threadedFunction)
+			{
+				GameObject.Find("_GameContainer").GetComponent<GameContainer>().StartCoroutine(threadedFunction());
+			}
+		}
+
+		[Fact]
+		public void AStaleBundleIsDownloadedAgainAndTheFullPatchIsExtractedIntoTheCache()
+		{
+			string cache = CacheUtil.GetCacheDataPath() + "assetbundles/animations/";
+			System.IO.File.Delete(cache + "male_idle_animation_1.assetbundle");
+			System.IO.File.WriteAllText(cache + "male_idle_animation_0.assetbundle", "AnimationsHolder stale");
+			List<AssetBundleInfo> needed = GameAssetUpdaterUtil.GetBundlesNeedingUpdates();
+			// Distinct: a config test initialises GameConfig again, which lists its bundles twice.
+			Assert.Equal(new[] { "male_idle_animation" }, needed.Select(bundle => bundle.Name).Distinct());
+			Assert.False(System.IO.File.Exists(cache + "male_idle_animation_0.assetbundle"));
+			UpdateHandler handler = new UpdateHandler();
+			DuelingBladesInjector.ILoadingTaskUtil.ExecuteLoadingTasks(new GameAssetsUpdateTask(needed, handler));
+			world.RunUntil(() => handler.Updated);
+			Assert.Equal("AnimationsHolder idle", System.IO.File.ReadAllText(cache + "male_idle_animation_1.assetbundle"));
+
+			// No bundle cached: the full patch's zip is extracted into the cache.
+			System.IO.Directory.Delete(CacheUtil.GetCacheDataPath() + "assetbundles", true);
+			Assert.Equal(GameConfig.GetAssetBundleInfos().Count, GameAssetUpdaterUtil.GetBundlesNeedingUpdates().Count);
+			handler = new UpdateHandler();
+			DuelingBladesInjector.ILoadingTaskUtil.ExecuteLoadingTasks(new FullGameAssetsUpdateTask(handler));
+			world.RunUntil(() => handler.Updated);
+			Assert.Empty(GameAssetUpdaterUtil.GetBundlesNeedingUpdates());
+			Assert.Equal("AnimationsHolder run", System.IO.File.ReadAllText(cache + "male_run_animation_1.assetbundle"));
 		}
 
 		/// <summary>

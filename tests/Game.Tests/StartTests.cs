@@ -10,6 +10,11 @@ namespace Game.Tests
 	/// </summary>
 	public class StartTests
 	{
+		public StartTests()
+		{
+			GameWorld.NewDevice();
+		}
+
 		private static string Run(string arguments, int expectedExitCode)
 		{
 			ProcessStartInfo info = new ProcessStartInfo("dotnet", "Example.dll " + arguments)
