@@ -2,7 +2,9 @@ using System.Linq;
 using System.Reflection;
 using CalvoTra.DuelingBlades.BattleRoom.PacketData;
 using CalvoTra.DuelingBlades.Injection;
+using CalvoTra.DuelingBlades.Npc;
 using CalvoTra.DuelingBlades.Player;
+using CalvoTra.DuelingBlades.Player.Animation;
 using CalvoTra.DuelingBlades.Player.Control;
 using CalvoTra.DuelingBlades.Player.Settings;
 using CalvoTra.DuelingBlades.Popup_Window;
@@ -257,6 +259,32 @@ namespace Game.Tests
 				SendClasses(classesBefore);
 			}
 			world.RunUntil(() => !DuelingBladesInjector.GUIStateService.IsTutorialActive);
+		}
+
+		/// <summary>
+		/// The combat tutorial's start loads its fighters' battle animations (AnimationLoadingTask)
+		/// before its level: its enemy, NPC 1001, is a warrior like the player it builds.
+		/// </summary>
+		[Fact]
+		public void TheCombatTutorialsWarriorLoadsItsBattleAnimations()
+		{
+			AnimationLoaderImpl loader = new AnimationLoaderImpl
+			{
+				animationTemplateData = DuelingBladesInjector.AnimationTemplateData, popupService = DuelingBladesInjector.PopupService,
+				charactersDataContainer = DuelingBladesInjector.CharactersDataContainer,
+			};
+			GameNpc enemy = new GameNpc(DuelingBladesInjector.NpcData.GetNpcTemplate(1001));
+			enemy.CreatureGameObject = new GameObject(enemy.Name, typeof(Animation));
+			AnimationLoadingTask task = new AnimationLoadingTask(loader, enemy);
+			try
+			{
+				task.Run();
+				world.RunUntil(() => task.Progress == 1f);
+			}
+			finally
+			{
+				Object.Destroy(enemy.CreatureGameObject);
+			}
 		}
 	}
 }
