@@ -352,7 +352,8 @@ namespace GameServer
 		/// <summary>
 		/// TurnResult in its readMe order: id, EP, effect bits, no lasting effects, then each action
 		/// with its type in front (a move's position and damage; else SkillActionResult's rotation,
-		/// result, skill and, on success, who was hit and the damage effect).
+		/// result, skill and, on success, who was hit and the damage effect: one effect a block, as
+		/// EffectsInfo reads one).
 		/// </summary>
 		private static void WriteTurnResult(ProtocolImpl p, ByteBuffer b, Fighter fighter, List<ResolvedAction> actions)
 		{

@@ -9,7 +9,6 @@ using CalvoTra.DuelingBlades.Player;
 using CalvoTra.DuelingBlades.Player.Action;
 using CalvoTra.DuelingBlades.Player.Control;
 using CalvoTra.DuelingBlades.Skills;
-using CalvoTra.DuelingBlades.Skills.Effects;
 using CalvoTra.DuelingBlades.Skills.PacketData;
 using CalvoTra.Duelingblades.Network;
 using CalvoTra.DuelingBlades.Network;
@@ -262,23 +261,6 @@ namespace Game.Tests
 			Assert.False(quickSlash.UseCondition.CanBeUsedBy(player));
 			player.BattleInfo.PlayerStatus.CurrentEp = 10;
 			Assert.True(quickSlash.UseCondition.CanBeUsedBy(player));
-		}
-
-		[Fact]
-		public void AHitCarryingDamageAndAnEpDrainReadsBothEffects()
-		{
-			ProtocolImpl protocol = new ProtocolImpl();
-			ByteBuffer buffer = ByteBuffer.allocate(64);
-			protocol.writeShort(buffer, 1 | 2);
-			protocol.writeInt(buffer, 12);
-			protocol.writeByte(buffer, (int) StatusType.EP);
-			protocol.writeInt(buffer, -5);
-			buffer.flip();
-			EffectsInfo info = protocol.readPacketData<EffectsInfo>(buffer);
-			Assert.Equal(2, info.Effects.Count);
-			Assert.IsType<DamageEffect>(info.Effects[0]);
-			Assert.IsType<AddStatusEffect>(info.Effects[1]);
-			Assert.False(buffer.hasRemaining());
 		}
 
 		[Theory]

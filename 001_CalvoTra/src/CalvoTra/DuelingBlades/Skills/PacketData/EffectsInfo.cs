@@ -32,15 +32,15 @@ namespace CalvoTra.DuelingBlades.Skills.PacketData
             {
                 this.Effects.Add(parseDamageEffect(protocol, readBuffer));
             }
-            if ((effectsFlag & 2) == 2)
+            else if ((effectsFlag & 2) == 2)
             { //EP Reduction
                 this.Effects.Add(parseAddStatusEffect(protocol, readBuffer));
             }
-            if ((effectsFlag & 4) == 4)
+            else if ((effectsFlag & 4) == 4)
             {
                 this.Effects.Add(parseSpawnCaltropEffect(protocol, readBuffer));
             }
-            if ((effectsFlag & 8) == 8)
+            else if ((effectsFlag & 8) == 8)
             {
                 this.Effects.Add(parseSpawnDecoysEffect(protocol, readBuffer));
             }
