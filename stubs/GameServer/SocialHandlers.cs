@@ -1,8 +1,8 @@
 // Stand-in for the game's server: the social side. Mail (accepting a gift deletes it and credits its
 // AP or gold), allies (their list and status, gifting AP with its cooldown and daily cap, duels
 // between allies), the web page's reports (invites, feed posts, Kongregate purchases), Game Center
-// friends, and the stores: AP and gold bought with diamonds, Google Play diamond packs verified.
-// Prices and the gift cooldown come from the shipped config.
+// friends, and the stores: AP and gold bought with diamonds, Google Play diamond packs (unpaid
+// unless a test turns the check on). Prices and the gift cooldown come from the shipped config.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -56,6 +56,12 @@ namespace GameServer
 		/// </summary>
 		private static readonly Regex DiamondPack = new Regex(@"\.(\d+)diamonds$");
 
+		/// <summary>
+		/// Off: the billing stand-in answers unpaid and every Google Play order is refused. Only a
+		/// test turns it on.
+		/// </summary>
+		public static bool GoogleOrdersPaid;
+
 		private static readonly bool socialHandlers = Register(() =>
 		{
 			Add(CM_REQUEST_MAIL, (session, body) => SendMail(session));
@@ -108,8 +114,9 @@ namespace GameServer
 
 		/// <summary>
 		/// Signed order data (JSON with "orders", the latest last) and its signature. The stand-in
-		/// has no store key: a signature must be there, and an order id is credited once. The
-		/// pack's diamonds, SM_CHARACTER_UPDATE, then SM_PACKET_RESULT MOBILE_TRANSACTION.
+		/// has no store key: it refuses every order (ERROR) unless GoogleOrdersPaid is on; then a
+		/// signature must be there, and an order id is credited once. The pack's diamonds,
+		/// SM_CHARACTER_UPDATE, then SM_PACKET_RESULT MOBILE_TRANSACTION.
 		/// </summary>
 		private static void GoogleBillingVerify(Session session, ByteBuffer body)
 		{
@@ -120,7 +127,7 @@ namespace GameServer
 			ResponseResult result = ResponseResult.ERROR;
 			ArrayList orders = signedData.hashtableFromJson() != null ? signedData.hashtableFromJson()["orders"] as ArrayList : null;
 			Hashtable order = orders != null && orders.Count > 0 ? orders[orders.Count - 1] as Hashtable : null;
-			if (order != null && !string.IsNullOrEmpty(signature))
+			if (GoogleOrdersPaid && order != null && !string.IsNullOrEmpty(signature))
 			{
 				string orderId = Convert.ToString(order["orderId"]);
 				Match pack = DiamondPack.Match(Convert.ToString(order["productId"]));

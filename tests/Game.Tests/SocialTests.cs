@@ -283,6 +283,14 @@ namespace Game.Tests
 			IABAndroidManager.ReportBillingSupported(true);
 			try
 			{
+				// Unpaid: the server refuses the order.
+				store.PurchaseItem(MobileProductIdUtil.AndroidDiamonds55PurchaseIdStr);
+				IABAndroidManager.ReportPurchaseVerified(order, "SIGNATURE");
+				world.RunUntil(() => Shown() == Popup.ERROR);
+				Assert.Equal(diamondsBefore, Player.PlayerCommonData.Diamonds);
+				popups.CloseDisplayedPopup();
+
+				Handlers.GoogleOrdersPaid = true;
 				store.PurchaseItem(MobileProductIdUtil.AndroidDiamonds55PurchaseIdStr);
 				Assert.Equal(Popup.MSG_BLOCKING, Shown());
 				IABAndroidManager.ReportPurchaseVerified(order, "SIGNATURE");
@@ -300,6 +308,7 @@ namespace Game.Tests
 			}
 			finally
 			{
+				Handlers.GoogleOrdersPaid = false;
 				IABAndroidManager.ReportBillingSupported(false);
 			}
 		}
