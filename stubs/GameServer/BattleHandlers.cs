@@ -1,6 +1,7 @@
 // Stand-in for the game's server: the battle. It seats the account's player and the lobby's
-// opponent (an NPC challenger) on the battlefield, answers ready and each turn with the actions
-// that were sent plus the opponent's, damage from the templates; not the real server's battle.
+// opponent (an NPC challenger, the ally or the quick battle's rival) on the battlefield, answers
+// ready and each turn with the actions that were sent plus the opponent's, hits and damage from
+// the templates; not the real server's battle.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -25,9 +26,14 @@ namespace GameServer
 	{
 		public byte Index;
 		/// <summary>
-		/// 0 for the account's player; else the NPC template.
+		/// 0 for a player; else the NPC template.
 		/// </summary>
 		public int NpcId;
+		/// <summary>
+		/// The other player as the lobby holds it (the ally or the quick battle's rival); null for
+		/// the account's player and an NPC.
+		/// </summary>
+		public LobbyOpponent Character;
 		public PlayerClass PlayerClass;
 		public short Hp, MaxHp;
 		public short Ep;
@@ -116,25 +122,37 @@ namespace GameServer
 
 		/// <summary>
 		/// Seats the account's player and the opponent on the lobby's battlefield: SM_GO_TO_BATTLE_FIELD,
-		/// then SM_BATTLE_FIELD_PLAYER_INFO for the player and SM_BATTLE_FIELD_NPC_INFO for the NPC.
-		/// The battle is the player against Bob, on the lobby's battlefield (1 without a lobby).
+		/// then SM_BATTLE_FIELD_PLAYER_INFO for the player and the opponent's info. The battle is the
+		/// lobby's: its type, field and opponent (its NPC or its other player); without a lobby the
+		/// player against Bob on battlefield 1.
 		/// </summary>
 		public static void StartBattle(Session session)
 		{
 			ProtocolImpl p = session.Protocol;
 			Account account = session.Account;
 			BattleState battle = new BattleState();
-			if (account.Lobby != null)
+			LobbyState lobby = account.Lobby;
+			if (lobby != null)
 			{
-				battle.BattleFieldId = account.Lobby.BattleFieldId;
+				battle.BattleFieldId = lobby.BattleFieldId;
+				battle.Type = lobby.Type;
 			}
 			battle.Player = new Fighter { Index = 0, PlayerClass = account.PlayerClass, X = 0, Z = -5, R = 0 };
 			battle.Player.MaxHp = battle.Player.Hp = ClassMaxHp(account.PlayerClass);
 			battle.Player.Ep = 50;
-			int npcId = DefaultOpponentNpcId;
-			XElement npc = StaticData("npc_templates").Elements("npc_template").First(e => (int) e.Attribute("id") == npcId);
-			battle.Opponent = new Fighter { Index = 1, NpcId = npcId, X = 0, Z = 5, R = 180 };
-			battle.Opponent.PlayerClass = (PlayerClass) Enum.Parse(typeof(PlayerClass), (string) npc.Attribute("player_class"));
+			battle.Opponent = new Fighter { Index = 1, X = 0, Z = 5, R = 180 };
+			if (lobby != null && lobby.Opponent != null)
+			{
+				battle.Opponent.Character = lobby.Opponent;
+				battle.Opponent.PlayerClass = lobby.Opponent.PlayerClass;
+			}
+			else
+			{
+				int npcId = lobby != null && lobby.OpponentNpcId != 0 ? lobby.OpponentNpcId : DefaultOpponentNpcId;
+				XElement npc = StaticData("npc_templates").Elements("npc_template").First(e => (int) e.Attribute("id") == npcId);
+				battle.Opponent.NpcId = npcId;
+				battle.Opponent.PlayerClass = (PlayerClass) Enum.Parse(typeof(PlayerClass), (string) npc.Attribute("player_class"));
+			}
 			battle.Opponent.MaxHp = battle.Opponent.Hp = ClassMaxHp(battle.Opponent.PlayerClass);
 			battle.Opponent.Ep = 50;
 			account.Battle = battle;
@@ -153,7 +171,7 @@ namespace GameServer
 		}
 
 		/// <summary>
-		/// Both fighters' state: the player with its character info, the NPC with its template id.
+		/// Both fighters' state: a player with its character info, an NPC with its template id.
 		/// </summary>
 		private static void SendFighters(Session session)
 		{
@@ -165,6 +183,16 @@ namespace GameServer
 				p.writePacketData(b, battle.Player.ToPacketData());
 				WriteCharacterInfo(p, b, account);
 			});
+			LobbyOpponent o = battle.Opponent.Character;
+			if (o != null)
+			{
+				session.Send(SM_BATTLE_FIELD_PLAYER_INFO, b =>
+				{
+					p.writePacketData(b, battle.Opponent.ToPacketData());
+					WriteCharacterInfo(p, b, o.Id, o.PlayerClass, o.Level, o.BattlePoints, o.Worn, o.Name, o.IsMale);
+				});
+				return;
+			}
 			session.Send(SM_BATTLE_FIELD_NPC_INFO, b =>
 			{
 				p.writePacketData(b, battle.Opponent.ToPacketData());
@@ -173,22 +201,41 @@ namespace GameServer
 		}
 
 		/// <summary>
-		/// CharacterInfo in its readMe order: id, class, level, battle points, worn items, name and gender.
+		/// The account's CharacterInfo.
 		/// </summary>
 		private static void WriteCharacterInfo(ProtocolImpl p, ByteBuffer b, Account account)
 		{
-			p.writePacketData(b, new PlayerId(account.UserId, account.PlatformType, ""));
-			p.writeByte(b, (int) account.PlayerClass);
-			p.writeByte(b, account.Level);
-			p.writeInt(b, account.BattlePoints);
-			List<Item> worn = account.Items.FindAll(item => item.Slot != EquipSlot.NONE && item.EquippedFor.Contains(account.PlayerClass));
+			WriteCharacterInfo(p, b, new PlayerId(account.UserId, account.PlatformType, ""), account.PlayerClass, account.Level, account.BattlePoints,
+				WornItems(account), account.Name, account.IsMale);
+		}
+
+		/// <summary>
+		/// The items the account's class wears: template and appearance ids.
+		/// </summary>
+		private static List<int[]> WornItems(Account account)
+		{
+			return account.Items.Where(item => item.Slot != EquipSlot.NONE && item.EquippedFor.Contains(account.PlayerClass))
+				.Select(item => new[] { item.TemplateId, item.AppearanceId }).ToList();
+		}
+
+		/// <summary>
+		/// CharacterInfo in its readMe order: id, class, level, battle points, worn items (template
+		/// and appearance), name and gender.
+		/// </summary>
+		private static void WriteCharacterInfo(ProtocolImpl p, ByteBuffer b, PlayerId id, PlayerClass playerClass, byte level, int battlePoints,
+			List<int[]> worn, string name, bool isMale)
+		{
+			p.writePacketData(b, id);
+			p.writeByte(b, (int) playerClass);
+			p.writeByte(b, level);
+			p.writeInt(b, battlePoints);
 			p.writeShort(b, worn.Count);
-			foreach (Item item in worn)
+			foreach (int[] item in worn)
 			{
-				p.writeInt(b, item.TemplateId);
-				p.writeInt(b, item.AppearanceId);
+				p.writeInt(b, item[0]);
+				p.writeInt(b, item[1]);
 			}
-			p.writePacketData(b, new BaseCharacterInfo(account.Name, account.IsMale));
+			p.writePacketData(b, new BaseCharacterInfo(name, isMale));
 		}
 
 		/// <summary>

@@ -12,7 +12,6 @@ using CalvoTra.DuelingBlades.BattleRoom;
 using CalvoTra.DuelingBlades.Facebook;
 using CalvoTra.DuelingBlades.Network;
 using CalvoTra.DuelingBlades.Player;
-using CalvoTra.DuelingBlades.Player.Items;
 using CalvoTra.DuelingBlades.Player.PacketData;
 using CalvoTra.Duelingblades.Chat;
 using CalvoTra.UnityCommons.Network.Buffer;
@@ -179,16 +178,24 @@ namespace GameServer
 		}
 
 		/// <summary>
-		/// The ally's PlayerId: the stand-in ally accepts at once; the account asked, so it is the
-		/// room's master.
+		/// The ally's PlayerId: one of the account's allies accepts at once and comes with its own
+		/// name, level and BP (in the stand-in rival's looks); the account asked, so it is the room's
+		/// master. Anyone else gets no answer.
 		/// </summary>
 		private static void RequestAllyDuel(Session session, ByteBuffer body)
 		{
 			PlayerId allyId = session.Protocol.readPacketData<PlayerId>(body);
+			Ally known = session.Account.Allies.FirstOrDefault(a => a.UserId == allyId.PlatformId && a.PlatformType == allyId.PlatformType);
+			if (known == null)
+			{
+				return;
+			}
 			LobbyOpponent ally = QuickBattleOpponent();
-			ally.UserId = allyId.PlatformId;
-			ally.PlatformType = allyId.PlatformType;
-			ally.Name = "Ally " + allyId.PlatformId;
+			ally.UserId = known.UserId;
+			ally.PlatformType = known.PlatformType;
+			ally.Name = known.Name;
+			ally.Level = known.Level;
+			ally.BattlePoints = known.Bp;
 			ally.CurrentStreak = 0;
 			session.Account.Lobby = new LobbyState { Type = BattleType.NORMAL, Opponent = ally };
 			SendLobbyInfo(session, true);
@@ -217,10 +224,8 @@ namespace GameServer
 				p.writeByte(b, lobby.PlayerPosition);
 				p.writeBool(b, lobby.PlayerReady);
 				List<int> skillIds = account.EquippedSkills.Where(s => s.PlayerClass == account.PlayerClass).Select(s => s.SkillId).ToList();
-				List<int[]> worn = account.Items.Where(item => item.Slot != EquipSlot.NONE && item.EquippedFor.Contains(account.PlayerClass))
-					.Select(item => new[] { item.TemplateId, item.AppearanceId }).ToList();
 				WriteOpponentCharacterInfo(p, b, skillIds, new PlayerId(account.UserId, account.PlatformType, ""), account.PlayerClass,
-					account.Level, account.BattlePoints, worn, account.Name, account.IsMale);
+					account.Level, account.BattlePoints, WornItems(account), account.Name, account.IsMale);
 				if (lobby.Opponent != null && !opponentFirst)
 				{
 					WriteOpponentMember(p, b, lobby);
@@ -238,8 +243,7 @@ namespace GameServer
 		}
 
 		/// <summary>
-		/// OpponentCharacterInfo in its readMe order: equipped skill ids, then CharacterInfo's id,
-		/// class, level, battle points and worn items, then name and gender.
+		/// OpponentCharacterInfo in its readMe order: equipped skill ids, then CharacterInfo.
 		/// </summary>
 		private static void WriteOpponentCharacterInfo(ProtocolImpl p, ByteBuffer b, List<int> skillIds, PlayerId id, PlayerClass playerClass,
 			byte level, int battlePoints, List<int[]> worn, string name, bool isMale)
@@ -249,17 +253,7 @@ namespace GameServer
 			{
 				p.writeInt(b, skillId);
 			}
-			p.writePacketData(b, id);
-			p.writeByte(b, (int) playerClass);
-			p.writeByte(b, level);
-			p.writeInt(b, battlePoints);
-			p.writeShort(b, worn.Count);
-			foreach (int[] item in worn)
-			{
-				p.writeInt(b, item[0]);
-				p.writeInt(b, item[1]);
-			}
-			p.writePacketData(b, new BaseCharacterInfo(name, isMale));
+			WriteCharacterInfo(p, b, id, playerClass, level, battlePoints, worn, name, isMale);
 		}
 
 		/// <summary>

@@ -47,10 +47,17 @@ namespace Game.Tests
 		}
 
 		/// <summary>
-		/// The main menu's ally duel; the stand-in ally accepts and the room fills.
+		/// The main menu's ally duel with an ally of the account; it accepts and the room fills.
 		/// </summary>
 		private void EnterAllyDuel()
 		{
+			lock (Account)
+			{
+				if (!Account.Allies.Any(a => a.UserId == allyId.PlatformId))
+				{
+					Account.Allies.Add(new Ally { UserId = allyId.PlatformId, PlatformType = allyId.PlatformType, Name = "Duelist", Level = 12, Bp = 120 });
+				}
+			}
 			room.IsInLobby = true;
 			connection.RequestAllyDuel(allyId);
 			world.RunUntil(() => room.BattleRoomMembersInfo.Count == 2);
@@ -99,9 +106,14 @@ namespace Game.Tests
 				world.RunUntil(() => room.IsAllPlayersready());
 				connection.StartBattle();
 				world.RunUntil(() => battleField.BattleFieldTemplate != null && battleField.BattleFieldTemplate.Id == 2
-					&& battleField.Creatures.Count == 2 && battleField.GetNpc(1) != null);
+					&& battleField.Creatures.Count == 2);
 				Assert.Equal(2, Account.Battle.BattleFieldId);
 				Assert.Same(Player, battleField.Creatures[0]);
+				// The ally is the opponent, with its own name and level, in the lobby's type.
+				GamePlayer ally = Assert.IsType<GamePlayer>(battleField.Creatures[1]);
+				Assert.Equal("Duelist", ally.Name);
+				Assert.Equal(12, ally.PlayerCommonData.Level);
+				Assert.Equal(BattleType.NORMAL, battleField.BattleType);
 				// Leaving for the field unreadies the room, for the return to the lobby.
 				Assert.False(Member(Player.Id).IsReady || Member(allyId).IsReady);
 			}

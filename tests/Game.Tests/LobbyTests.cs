@@ -64,22 +64,24 @@ namespace Game.Tests
 		}
 
 		/// <summary>
-		/// The first challenger of the shipped data, as the main menu's training window lists it.
+		/// The last challenger of the shipped data (Hal the Hunter, not the first's Bob), as the
+		/// main menu's training window lists it.
 		/// </summary>
 		private class ChallengerInfoLike
 		{
 			public CalvoTra.DuelingBlades.Challengers.ChallengerInfo Info;
 
-			public static ChallengerInfoLike First()
+			public static ChallengerInfoLike Last()
 			{
-				return new ChallengerInfoLike { Info = DuelingBladesInjector.ChallengersManager.GetChallengers().Values.First() };
+				return new ChallengerInfoLike { Info = DuelingBladesInjector.ChallengersManager.GetChallengers().Values.Last() };
 			}
 		}
 
 		[Fact]
 		public void APracticeChallengerIsANpcBattleWithoutALobbyScreen()
 		{
-			ChallengerInfoLike challenger = ChallengerInfoLike.First();
+			ChallengerInfoLike challenger = ChallengerInfoLike.Last();
+			BattleField battleField = DuelingBladesInjector.BattleField;
 			Assert.True(MainMenu.RequestEnemyTraining(challenger.Info));
 			world.RunUntil(() => Account.Lobby != null && room.BattleRoomMembersInfo.Count == 1 && !DuelingBladesInjector.ILoadingTaskUtil.InProgress());
 			try
@@ -90,12 +92,18 @@ namespace Game.Tests
 				Assert.True(room.IsAllPlayersready());
 				Assert.False(room.IsInLobby);
 				Assert.Equal(GUIType.MainMenu, guiState.ActiveGUI);
+				// The battle seats the challenger's NPC, in the lobby's type.
+				world.RunUntil(() => battleField.GetNpc(1) != null);
+				Assert.Equal("Hal the Hunter", battleField.GetNpc(1).Template.Name);
+				Assert.Equal(BattleType.PLAYER_VS_NPC_PRACTICE, battleField.BattleType);
 			}
 			finally
 			{
 				room.ClearBattleLobbyInfo();
 				Account.Lobby = null;
 				Account.Battle = null;
+				battleField.Creatures.Clear();
+				battleField.BattleFieldInitialized = false;
 			}
 		}
 
