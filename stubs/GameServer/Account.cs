@@ -196,6 +196,15 @@ namespace GameServer
 		public int AppearanceId;
 		public EquipSlot Slot;
 		public List<PlayerClass> EquippedFor = new List<PlayerClass>();
+
+		/// <summary>
+		/// The class the item is worn under when the class wears it: hair and face are one slot
+		/// for all classes, kept under NOVICE as the game keeps them (PlayerInventory.EquipItem).
+		/// </summary>
+		public PlayerClass WornAs(PlayerClass playerClass)
+		{
+			return Slot == EquipSlot.FACE || Slot == EquipSlot.HAIR ? PlayerClass.NOVICE : playerClass;
+		}
 	}
 
 	public class ItemEffect

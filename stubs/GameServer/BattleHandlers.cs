@@ -210,11 +210,11 @@ namespace GameServer
 		}
 
 		/// <summary>
-		/// The items the account's class wears: template and appearance ids.
+		/// The items the account's class wears (Item.WornAs): template and appearance ids.
 		/// </summary>
 		private static List<int[]> WornItems(Account account)
 		{
-			return account.Items.Where(item => item.Slot != EquipSlot.NONE && item.EquippedFor.Contains(account.PlayerClass))
+			return account.Items.Where(item => item.Slot != EquipSlot.NONE && item.EquippedFor.Contains(item.WornAs(account.PlayerClass)))
 				.Select(item => new[] { item.TemplateId, item.AppearanceId }).ToList();
 		}
 

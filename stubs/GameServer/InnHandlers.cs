@@ -115,9 +115,10 @@ namespace GameServer
 		}
 
 		/// <summary>
-		/// The item's oid. Gear is worn in its slot by the character's class (taken off the item
-		/// worn there before); an AP potion adds its AP, an XP scroll starts its effect now; a
-		/// regular item is used up by one. The client applies the same on SM_PACKET_RESULT.
+		/// The item's oid. Gear is worn in its slot by the character's class, hair and face by all
+		/// classes (Item.WornAs), taken off the item worn there before; an AP potion adds its AP,
+		/// an XP scroll starts its effect now; a regular item is used up by one. The client applies
+		/// the same on SM_PACKET_RESULT.
 		/// </summary>
 		private static void UseItem(Session session, ByteBuffer body)
 		{
@@ -133,11 +134,12 @@ namespace GameServer
 
 			if (item.Slot != EquipSlot.NONE)
 			{
+				PlayerClass wearer = item.WornAs(account.PlayerClass);
 				foreach (Item worn in account.Items.Where(i => i.Slot == item.Slot))
 				{
-					worn.EquippedFor.Remove(account.PlayerClass);
+					worn.EquippedFor.Remove(wearer);
 				}
-				item.EquippedFor.Add(account.PlayerClass);
+				item.EquippedFor.Add(wearer);
 			}
 			else
 			{

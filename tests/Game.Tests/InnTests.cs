@@ -281,8 +281,24 @@ namespace Game.Tests
 			InventoryItemSliderItem newFace = shop.GetInventoryItems(MenuOptionFilter.Face)
 				.First(item => !item.IsItemEquipped() && ((EquippableItem) item.Item).Appearance.Id == face.GetEmulatedEquipableItem().Appearance.Id);
 			ResponseResult? used = null;
-			newFace.UseItem(result => used = result);
-			world.RunUntil(() => used != null);
+			// Put on as a second class (the server's, as after a switch): the face is one slot for all
+			// classes, so the old one comes off and sells.
+			lock (Account)
+			{
+				Account.PlayerClass = PlayerClass.THIEF;
+			}
+			try
+			{
+				newFace.UseItem(result => used = result);
+				world.RunUntil(() => used != null);
+			}
+			finally
+			{
+				lock (Account)
+				{
+					Account.PlayerClass = playerClass;
+				}
+			}
 
 			Assert.Equal(ResponseResult.SUCCESS, used);
 			Assert.Same(newFace.Item, Player.PlayerInventory.GetEquippedItem(playerClass, EquipSlot.FACE));
