@@ -9,6 +9,7 @@ using System.Linq;
 using System.Xml.Linq;
 using CalvoTra.DuelingBlades.BattleRoom;
 using CalvoTra.DuelingBlades.BattleRoom.PacketData;
+using CalvoTra.DuelingBlades.DataContainers;
 using CalvoTra.DuelingBlades.Network;
 using CalvoTra.DuelingBlades.Player;
 using CalvoTra.DuelingBlades.Player.Action;
@@ -316,9 +317,10 @@ namespace GameServer
 
 		/// <summary>
 		/// The player's actions as sent, then the opponent's: it attacks when the player is in its
-		/// class's range, else walks toward the player. Damage is the attacker's class strength less
-		/// half the defender's defense (player_class.xml); a skill costs its min_ep. Then
-		/// SM_TURN_RESULTS, and the next turn or the battle's results.
+		/// range, else walks toward the player. An attack or skill hits only inside its fan (InFan);
+		/// damage is the attacker's class strength less half the defender's defense
+		/// (player_class.xml); a skill costs its min_ep. Then SM_TURN_RESULTS, and the next turn or
+		/// the battle's results.
 		/// </summary>
 		private static void ResolveTurn(Session session, List<PlayerAction> playerActions)
 		{
@@ -380,7 +382,7 @@ namespace GameServer
 					{
 						actor.Ep = (short) Math.Max(0, actor.Ep - SkillMinEp(action.SkillId));
 					}
-					if (InRange(actor, target))
+					if (InFan(actor, target, action))
 					{
 						resolved.Result = SkillResult.SUCCESS;
 						resolved.Damage = Math.Max(1, ClassStat(actor.PlayerClass, "strength") - ClassStat(target.PlayerClass, "defense") / 2);
@@ -497,7 +499,47 @@ namespace GameServer
 		private static bool InRange(Fighter actor, Fighter target)
 		{
 			float dx = target.X - actor.X, dz = target.Z - actor.Z;
-			return Math.Sqrt(dx * dx + dz * dz) <= ClassAttribute(actor.PlayerClass, "attack_range");
+			return Math.Sqrt(dx * dx + dz * dz) <= (float) AttackStats(actor).Attribute("attack_range");
+		}
+
+		private static SkillData skillData;
+
+		/// <summary>
+		/// Whether the target stands in the fan the game draws for the action (AttackFanFactory):
+		/// the physical skill's range and angle worked from the attacker's (the attack is skill 1),
+		/// a grab's all round, centred on the direction sent (degrees of yaw, as SkillAction turns
+		/// the attacker). Other skills draw no fan and hit nobody.
+		/// </summary>
+		private static bool InFan(Fighter actor, Fighter target, PlayerAction action)
+		{
+			if (skillData == null)
+			{
+				SkillDataImpl data = new SkillDataImpl(new XMLParser());
+				data.LoadXMLData();
+				skillData = data;
+			}
+			Skill skill;
+			PhysicalSkill physical = skillData.SkillTemplates.TryGetValue(action.SkillId, out skill) ? skill as PhysicalSkill : null;
+			if (physical == null)
+			{
+				return false;
+			}
+			XElement stats = AttackStats(actor);
+			float range = physical.CalculateAttackRange((float) stats.Attribute("attack_range"));
+			float angle = physical.SkillType == SkillType.GRAB_SKILL ? 360 : physical.CalculateAttackAngle((short) (int) stats.Attribute("attack_angle"));
+			float dx = target.X - actor.X, dz = target.Z - actor.Z;
+			double off = Math.Abs(((Math.Atan2(dx, dz) * 180 / Math.PI - action.Direction) % 360 + 540) % 360 - 180);
+			return Math.Sqrt(dx * dx + dz * dz) <= range && off <= angle / 2;
+		}
+
+		/// <summary>
+		/// Where the fighter's attack_range and attack_angle stand: its NPC template, else its
+		/// class (as GameNpc and GamePlayer take their AttackStats).
+		/// </summary>
+		private static XElement AttackStats(Fighter fighter)
+		{
+			return fighter.NpcId != 0 ? StaticData("npc_templates").Elements("npc_template").First(e => (int) e.Attribute("id") == fighter.NpcId)
+				: StaticData("player_class").Elements("class").First(e => (string) e.Attribute("id") == fighter.PlayerClass.ToString());
 		}
 
 		private static short Facing(Fighter actor, Fighter target)

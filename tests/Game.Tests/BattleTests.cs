@@ -114,6 +114,7 @@ namespace Game.Tests
 		public void ATurnGoesOutWithItsIdTheTypeFlagAndTheActionsInTypeOrder()
 		{
 			StartBattle();
+			HoldPackets hold = new HoldPackets();
 			try
 			{
 				RequestHandler requests = DuelingBladesInjector.IRequestHandlerFactory.createRequesthandler();
@@ -136,11 +137,47 @@ namespace Game.Tests
 				Assert.Equal(new[] { ActionType.MOVE, ActionType.ATTACK }, battle.LastActions.Select(a => a.Type));
 				Assert.Equal(-3f, battle.LastActions[0].Z);
 				Assert.Equal(45, battle.LastActions[1].Direction);
+
+				// Once ready each turn is resolved; its results need the battle scene, so the client
+				// holds them as during a load and drops them. Stepped past Bob (now about 206 degrees
+				// behind), an attack at 10 misses; at 206 it hits.
+				connection.SendBattleFieldLoaded();
+				world.RunUntil(() => battle.Ready);
+				DuelingBladesInjector.ILoadingTaskUtil.ExecuteLoadingTasks(hold);
+				short hp = battle.Opponent.Hp;
+				requests.InitNewTurn();
+				requests.RequestMove(new Vector2(1, 7));
+				requests.RequestAttack(10);
+				requests.SendRequestsToServer();
+				world.RunUntil(() => battle.Turn == 1);
+				Assert.Equal(hp, battle.Opponent.Hp);
+				requests.InitNewTurn();
+				requests.RequestAttack(206);
+				requests.SendRequestsToServer();
+				world.RunUntil(() => battle.Turn == 2);
+				Assert.True(battle.Opponent.Hp < hp);
 				Object.Destroy(chooser.gameObject);
 			}
 			finally
 			{
+				// The last results arrive, then are dropped.
+				System.Threading.Thread.Sleep(200);
+				DuelingBladesInjector.ServerRequestService.clearQueue();
+				hold.Progress = 1;
 				EndBattle();
+			}
+		}
+
+		/// <summary>
+		/// A load that lasts until it is let go: meanwhile the client runs no server packet
+		/// (ServerRequestsExecutor).
+		/// </summary>
+		private class HoldPackets : CalvoTra.UnityCommons.Util.Loading.IProgressLoadingTask
+		{
+			public float Progress { get; set; }
+
+			public void Run()
+			{
 			}
 		}
 
