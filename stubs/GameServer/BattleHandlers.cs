@@ -442,7 +442,8 @@ namespace GameServer
 
 		/// <summary>
 		/// SM_BATTLE_RESULTS (winner index, -1 a tie; timed out; the reward's XP, BP and gold), the
-		/// account credited first, then SM_CHARACTER_UPDATE with the new XP and gold.
+		/// account credited and the result counted first (as PlayerBattleStats counts it), then
+		/// SM_CHARACTER_UPDATE with the new XP and gold.
 		/// </summary>
 		public static void EndBattle(Session session, sbyte winner, bool timedOut)
 		{
@@ -457,6 +458,10 @@ namespace GameServer
 			account.Gold += gold;
 			account.BattlePoints = Math.Max(0, account.BattlePoints + bp);
 			account.Battles++;
+			account.Wins += won ? 1 : 0;
+			account.Losses += won || tie ? 0 : 1;
+			account.CurrentStreak = won ? account.CurrentStreak + 1 : 0;
+			account.LongestStreak = Math.Max(account.LongestStreak, account.CurrentStreak);
 			session.Send(SM_BATTLE_RESULTS, b =>
 			{
 				p.writeByte(b, winner);

@@ -214,10 +214,11 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void ATieAddsTheRewardAndCountsOnlyInARankedBattle()
+		public void AResultAddsTheRewardAndCountsOnlyInARankedBattleOnBothSides()
 		{
 			BattleLobbyRoom room = DuelingBladesInjector.BattleLobbyRoom;
 			GamePlayer player = characters.ActivePlayer;
+			List<Object> scene = new List<Object>();
 			StartBattle();
 			try
 			{
@@ -246,6 +247,27 @@ namespace Game.Tests
 					}
 					world.RunUntil(() => rewards.Count == 2);
 					Assert.Equal(battlesBefore + 1, player.BattleStats.Battles);
+
+					// A ranked win and loss count on the account too, as a reload brings them. The
+					// result turns the battle scene's camera to the victor; nobody stands on the
+					// field to win or fall (the characters' prefab isn't written).
+					room.SameOpponentCount24h = 4;
+					battleField.Creatures.Clear();
+					GameObject cameraFsm = new GameObject("CameraController");
+					cameraFsm.AddComponent<PlayMakerFSM>();
+					CameraController camera = GameObject.Find("Main Camera").AddComponent<CameraController>();
+					scene.AddRange(new Object[] { cameraFsm, camera });
+					camera.enabled = false;
+					camera.Init();
+					lock (world.Server.Account)
+					{
+						Handlers.EndBattle(Session, 0, false);
+						Handlers.EndBattle(Session, 1, false);
+					}
+					world.RunUntil(() => rewards.Count == 4);
+					Account account = world.Server.Account;
+					Assert.Equal(new[] { account.Wins, account.Losses, account.LongestStreak, account.CurrentStreak },
+						new[] { player.BattleStats.Wins, player.BattleStats.Losses, player.BattleStats.LongestStreak, player.BattleStats.CurrentStreak });
 				}
 				finally
 				{
@@ -254,6 +276,8 @@ namespace Game.Tests
 			}
 			finally
 			{
+				scene.ForEach(Object.Destroy);
+				GameWorld.ClosePopups();
 				room.ClearBattleLobbyInfo();
 				EndBattle();
 			}
