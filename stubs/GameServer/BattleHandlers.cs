@@ -1,6 +1,7 @@
 // Stand-in for the game's server: the battle. It seats the account's player and the lobby's
-// opponent (an NPC challenger) on the battlefield, answers ready and each turn with the actions
-// that were sent plus the opponent's, damage from the templates; not the real server's battle.
+// opponent (an NPC challenger, the ally or the quick battle's rival) on the battlefield, answers
+// ready and each turn with the actions that were sent plus the opponent's, hits and damage from
+// the templates; not the real server's battle.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -8,6 +9,7 @@ using System.Linq;
 using System.Xml.Linq;
 using CalvoTra.DuelingBlades.BattleRoom;
 using CalvoTra.DuelingBlades.BattleRoom.PacketData;
+using CalvoTra.DuelingBlades.DataContainers;
 using CalvoTra.DuelingBlades.Network;
 using CalvoTra.DuelingBlades.Player;
 using CalvoTra.DuelingBlades.Player.Action;
@@ -25,9 +27,14 @@ namespace GameServer
 	{
 		public byte Index;
 		/// <summary>
-		/// 0 for the account's player; else the NPC template.
+		/// 0 for a player; else the NPC template.
 		/// </summary>
 		public int NpcId;
+		/// <summary>
+		/// The other player as the lobby holds it (the ally or the quick battle's rival); null for
+		/// the account's player and an NPC.
+		/// </summary>
+		public LobbyOpponent Character;
 		public PlayerClass PlayerClass;
 		public short Hp, MaxHp;
 		public short Ep;
@@ -116,25 +123,37 @@ namespace GameServer
 
 		/// <summary>
 		/// Seats the account's player and the opponent on the lobby's battlefield: SM_GO_TO_BATTLE_FIELD,
-		/// then SM_BATTLE_FIELD_PLAYER_INFO for the player and SM_BATTLE_FIELD_NPC_INFO for the NPC.
-		/// The battle is the player against Bob, on the lobby's battlefield (1 without a lobby).
+		/// then SM_BATTLE_FIELD_PLAYER_INFO for the player and the opponent's info. The battle is the
+		/// lobby's: its type, field and opponent (its NPC or its other player); without a lobby the
+		/// player against Bob on battlefield 1.
 		/// </summary>
 		public static void StartBattle(Session session)
 		{
 			ProtocolImpl p = session.Protocol;
 			Account account = session.Account;
 			BattleState battle = new BattleState();
-			if (account.Lobby != null)
+			LobbyState lobby = account.Lobby;
+			if (lobby != null)
 			{
-				battle.BattleFieldId = account.Lobby.BattleFieldId;
+				battle.BattleFieldId = lobby.BattleFieldId;
+				battle.Type = lobby.Type;
 			}
 			battle.Player = new Fighter { Index = 0, PlayerClass = account.PlayerClass, X = 0, Z = -5, R = 0 };
 			battle.Player.MaxHp = battle.Player.Hp = ClassMaxHp(account.PlayerClass);
 			battle.Player.Ep = 50;
-			int npcId = DefaultOpponentNpcId;
-			XElement npc = StaticData("npc_templates").Elements("npc_template").First(e => (int) e.Attribute("id") == npcId);
-			battle.Opponent = new Fighter { Index = 1, NpcId = npcId, X = 0, Z = 5, R = 180 };
-			battle.Opponent.PlayerClass = (PlayerClass) Enum.Parse(typeof(PlayerClass), (string) npc.Attribute("player_class"));
+			battle.Opponent = new Fighter { Index = 1, X = 0, Z = 5, R = 180 };
+			if (lobby != null && lobby.Opponent != null)
+			{
+				battle.Opponent.Character = lobby.Opponent;
+				battle.Opponent.PlayerClass = lobby.Opponent.PlayerClass;
+			}
+			else
+			{
+				int npcId = lobby != null && lobby.OpponentNpcId != 0 ? lobby.OpponentNpcId : DefaultOpponentNpcId;
+				XElement npc = StaticData("npc_templates").Elements("npc_template").First(e => (int) e.Attribute("id") == npcId);
+				battle.Opponent.NpcId = npcId;
+				battle.Opponent.PlayerClass = (PlayerClass) Enum.Parse(typeof(PlayerClass), (string) npc.Attribute("player_class"));
+			}
 			battle.Opponent.MaxHp = battle.Opponent.Hp = ClassMaxHp(battle.Opponent.PlayerClass);
 			battle.Opponent.Ep = 50;
 			account.Battle = battle;
@@ -153,7 +172,7 @@ namespace GameServer
 		}
 
 		/// <summary>
-		/// Both fighters' state: the player with its character info, the NPC with its template id.
+		/// Both fighters' state: a player with its character info, an NPC with its template id.
 		/// </summary>
 		private static void SendFighters(Session session)
 		{
@@ -165,6 +184,16 @@ namespace GameServer
 				p.writePacketData(b, battle.Player.ToPacketData());
 				WriteCharacterInfo(p, b, account);
 			});
+			LobbyOpponent o = battle.Opponent.Character;
+			if (o != null)
+			{
+				session.Send(SM_BATTLE_FIELD_PLAYER_INFO, b =>
+				{
+					p.writePacketData(b, battle.Opponent.ToPacketData());
+					WriteCharacterInfo(p, b, o.Id, o.PlayerClass, o.Level, o.BattlePoints, o.Worn, o.Name, o.IsMale);
+				});
+				return;
+			}
 			session.Send(SM_BATTLE_FIELD_NPC_INFO, b =>
 			{
 				p.writePacketData(b, battle.Opponent.ToPacketData());
@@ -173,22 +202,41 @@ namespace GameServer
 		}
 
 		/// <summary>
-		/// CharacterInfo in its readMe order: id, class, level, battle points, worn items, name and gender.
+		/// The account's CharacterInfo.
 		/// </summary>
 		private static void WriteCharacterInfo(ProtocolImpl p, ByteBuffer b, Account account)
 		{
-			p.writePacketData(b, new PlayerId(account.UserId, account.PlatformType, ""));
-			p.writeByte(b, (int) account.PlayerClass);
-			p.writeByte(b, account.Level);
-			p.writeInt(b, account.BattlePoints);
-			List<Item> worn = account.Items.FindAll(item => item.Slot != EquipSlot.NONE && item.EquippedFor.Contains(account.PlayerClass));
+			WriteCharacterInfo(p, b, new PlayerId(account.UserId, account.PlatformType, ""), account.PlayerClass, account.Level, account.BattlePoints,
+				WornItems(account), account.Name, account.IsMale);
+		}
+
+		/// <summary>
+		/// The items the account's class wears (Item.WornAs): template and appearance ids.
+		/// </summary>
+		private static List<int[]> WornItems(Account account)
+		{
+			return account.Items.Where(item => item.Slot != EquipSlot.NONE && item.EquippedFor.Contains(item.WornAs(account.PlayerClass)))
+				.Select(item => new[] { item.TemplateId, item.AppearanceId }).ToList();
+		}
+
+		/// <summary>
+		/// CharacterInfo in its readMe order: id, class, level, battle points, worn items (template
+		/// and appearance), name and gender.
+		/// </summary>
+		private static void WriteCharacterInfo(ProtocolImpl p, ByteBuffer b, PlayerId id, PlayerClass playerClass, byte level, int battlePoints,
+			List<int[]> worn, string name, bool isMale)
+		{
+			p.writePacketData(b, id);
+			p.writeByte(b, (int) playerClass);
+			p.writeByte(b, level);
+			p.writeInt(b, battlePoints);
 			p.writeShort(b, worn.Count);
-			foreach (Item item in worn)
+			foreach (int[] item in worn)
 			{
-				p.writeInt(b, item.TemplateId);
-				p.writeInt(b, item.AppearanceId);
+				p.writeInt(b, item[0]);
+				p.writeInt(b, item[1]);
 			}
-			p.writePacketData(b, new BaseCharacterInfo(account.Name, account.IsMale));
+			p.writePacketData(b, new BaseCharacterInfo(name, isMale));
 		}
 
 		/// <summary>
@@ -269,9 +317,10 @@ namespace GameServer
 
 		/// <summary>
 		/// The player's actions as sent, then the opponent's: it attacks when the player is in its
-		/// class's range, else walks toward the player. Damage is the attacker's class strength less
-		/// half the defender's defense (player_class.xml); a skill costs its min_ep. Then
-		/// SM_TURN_RESULTS, and the next turn or the battle's results.
+		/// range, else walks toward the player. An attack or skill hits only inside its fan (InFan);
+		/// damage is the attacker's class strength less half the defender's defense
+		/// (player_class.xml); a skill costs its min_ep. Then SM_TURN_RESULTS, and the next turn or
+		/// the battle's results.
 		/// </summary>
 		private static void ResolveTurn(Session session, List<PlayerAction> playerActions)
 		{
@@ -333,7 +382,7 @@ namespace GameServer
 					{
 						actor.Ep = (short) Math.Max(0, actor.Ep - SkillMinEp(action.SkillId));
 					}
-					if (InRange(actor, target))
+					if (InFan(actor, target, action))
 					{
 						resolved.Result = SkillResult.SUCCESS;
 						resolved.Damage = Math.Max(1, ClassStat(actor.PlayerClass, "strength") - ClassStat(target.PlayerClass, "defense") / 2);
@@ -352,7 +401,8 @@ namespace GameServer
 		/// <summary>
 		/// TurnResult in its readMe order: id, EP, effect bits, no lasting effects, then each action
 		/// with its type in front (a move's position and damage; else SkillActionResult's rotation,
-		/// result, skill and, on success, who was hit and the damage effect).
+		/// result, skill and, on success, who was hit and the damage effect: one effect a block, as
+		/// EffectsInfo reads one).
 		/// </summary>
 		private static void WriteTurnResult(ProtocolImpl p, ByteBuffer b, Fighter fighter, List<ResolvedAction> actions)
 		{
@@ -392,7 +442,8 @@ namespace GameServer
 
 		/// <summary>
 		/// SM_BATTLE_RESULTS (winner index, -1 a tie; timed out; the reward's XP, BP and gold), the
-		/// account credited first, then SM_CHARACTER_UPDATE with the new XP and gold.
+		/// account credited and the result counted first (as PlayerBattleStats counts it), then
+		/// SM_CHARACTER_UPDATE with the new XP and gold.
 		/// </summary>
 		public static void EndBattle(Session session, sbyte winner, bool timedOut)
 		{
@@ -407,6 +458,10 @@ namespace GameServer
 			account.Gold += gold;
 			account.BattlePoints = Math.Max(0, account.BattlePoints + bp);
 			account.Battles++;
+			account.Wins += won ? 1 : 0;
+			account.Losses += won || tie ? 0 : 1;
+			account.CurrentStreak = won ? account.CurrentStreak + 1 : 0;
+			account.LongestStreak = Math.Max(account.LongestStreak, account.CurrentStreak);
 			session.Send(SM_BATTLE_RESULTS, b =>
 			{
 				p.writeByte(b, winner);
@@ -449,7 +504,47 @@ namespace GameServer
 		private static bool InRange(Fighter actor, Fighter target)
 		{
 			float dx = target.X - actor.X, dz = target.Z - actor.Z;
-			return Math.Sqrt(dx * dx + dz * dz) <= ClassAttribute(actor.PlayerClass, "attack_range");
+			return Math.Sqrt(dx * dx + dz * dz) <= (float) AttackStats(actor).Attribute("attack_range");
+		}
+
+		private static SkillData skillData;
+
+		/// <summary>
+		/// Whether the target stands in the fan the game draws for the action (AttackFanFactory):
+		/// the physical skill's range and angle worked from the attacker's (the attack is skill 1),
+		/// a grab's all round, centred on the direction sent (degrees of yaw, as SkillAction turns
+		/// the attacker). Other skills draw no fan and hit nobody.
+		/// </summary>
+		private static bool InFan(Fighter actor, Fighter target, PlayerAction action)
+		{
+			if (skillData == null)
+			{
+				SkillDataImpl data = new SkillDataImpl(new XMLParser());
+				data.LoadXMLData();
+				skillData = data;
+			}
+			Skill skill;
+			PhysicalSkill physical = skillData.SkillTemplates.TryGetValue(action.SkillId, out skill) ? skill as PhysicalSkill : null;
+			if (physical == null)
+			{
+				return false;
+			}
+			XElement stats = AttackStats(actor);
+			float range = physical.CalculateAttackRange((float) stats.Attribute("attack_range"));
+			float angle = physical.SkillType == SkillType.GRAB_SKILL ? 360 : physical.CalculateAttackAngle((short) (int) stats.Attribute("attack_angle"));
+			float dx = target.X - actor.X, dz = target.Z - actor.Z;
+			double off = Math.Abs(((Math.Atan2(dx, dz) * 180 / Math.PI - action.Direction) % 360 + 540) % 360 - 180);
+			return Math.Sqrt(dx * dx + dz * dz) <= range && off <= angle / 2;
+		}
+
+		/// <summary>
+		/// Where the fighter's attack_range and attack_angle stand: its NPC template, else its
+		/// class (as GameNpc and GamePlayer take their AttackStats).
+		/// </summary>
+		private static XElement AttackStats(Fighter fighter)
+		{
+			return fighter.NpcId != 0 ? StaticData("npc_templates").Elements("npc_template").First(e => (int) e.Attribute("id") == fighter.NpcId)
+				: StaticData("player_class").Elements("class").First(e => (string) e.Attribute("id") == fighter.PlayerClass.ToString());
 		}
 
 		private static short Facing(Fighter actor, Fighter target)

@@ -11,7 +11,6 @@ using CalvoTra.DuelingBlades.Player;
 using CalvoTra.DuelingBlades.Player.Action;
 using CalvoTra.DuelingBlades.Player.Control;
 using CalvoTra.DuelingBlades.Skills;
-using CalvoTra.DuelingBlades.Skills.Effects;
 using CalvoTra.DuelingBlades.Skills.PacketData;
 using CalvoTra.Duelingblades.Network;
 using CalvoTra.DuelingBlades.Network;
@@ -160,8 +159,9 @@ namespace Game.Tests
 				// The harmless mistake: a move outside the field's square is refused, nothing queued.
 				Assert.False(chooser.RegisterMove(new Vector2(0, -12)));
 				Assert.False(requests.HasRequests());
+				short hp = battle.Opponent.Hp;
 				requests.RequestMove(new Vector2(0, -1));
-				requests.RequestAttack(45);
+				requests.RequestAttack(180);
 				requests.SendRequestsToServer();
 
 				world.RunUntil(() => battle.LastActions.Count == 2);
@@ -169,12 +169,14 @@ namespace Game.Tests
 				Assert.Equal((1 << (int) ActionType.MOVE) | (1 << (int) ActionType.ATTACK), battle.LastFlag);
 				Assert.Equal(new[] { ActionType.MOVE, ActionType.ATTACK }, battle.LastActions.Select(a => a.Type));
 				Assert.Equal(-1f, battle.LastActions[0].Z);
-				Assert.Equal(45, battle.LastActions[1].Direction);
+				Assert.Equal(180, battle.LastActions[1].Direction);
 
 				// The results play through the turn manager's steps, and the next turn's only once
 				// every step of this one has finished: Bob walked up, the player's Quick Slash (10 EP)
 				// and his attack hit.
 				world.RunUntil(() => battleField.TurnsLeft == battle.TurnsLeft && battleField.GetNpc(1).BattleInfo.Position.z == battle.Opponent.Z);
+				// The attack away from Bob, outside its fan, missed.
+				Assert.Equal(hp, battle.Opponent.Hp);
 				requests.InitNewTurn();
 				requests.RequestSkill(10001, 0);
 				requests.SendRequestsToServer();
@@ -228,10 +230,11 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void ATieAddsTheRewardAndCountsOnlyInARankedBattle()
+		public void AResultAddsTheRewardAndCountsOnlyInARankedBattleOnBothSides()
 		{
 			BattleLobbyRoom room = DuelingBladesInjector.BattleLobbyRoom;
 			GamePlayer player = characters.ActivePlayer;
+			List<Object> scene = new List<Object>();
 			StartBattle();
 			try
 			{
@@ -260,6 +263,27 @@ namespace Game.Tests
 					}
 					world.RunUntil(() => rewards.Count == 2);
 					Assert.Equal(battlesBefore + 1, player.BattleStats.Battles);
+
+					// A ranked win and loss count on the account too, as a reload brings them. The
+					// result turns the battle scene's camera to the victor; nobody stands on the
+					// field to win or fall (the characters' prefab isn't written).
+					room.SameOpponentCount24h = 4;
+					battleField.Creatures.Clear();
+					GameObject cameraFsm = new GameObject("CameraController");
+					cameraFsm.AddComponent<PlayMakerFSM>();
+					CameraController camera = GameObject.Find("Main Camera").AddComponent<CameraController>();
+					scene.AddRange(new Object[] { cameraFsm, camera });
+					camera.enabled = false;
+					camera.Init();
+					lock (world.Server.Account)
+					{
+						Handlers.EndBattle(Session, 0, false);
+						Handlers.EndBattle(Session, 1, false);
+					}
+					world.RunUntil(() => rewards.Count == 4);
+					Account account = world.Server.Account;
+					Assert.Equal(new[] { account.Wins, account.Losses, account.LongestStreak, account.CurrentStreak },
+						new[] { player.BattleStats.Wins, player.BattleStats.Losses, player.BattleStats.LongestStreak, player.BattleStats.CurrentStreak });
 				}
 				finally
 				{
@@ -268,6 +292,8 @@ namespace Game.Tests
 			}
 			finally
 			{
+				scene.ForEach(Object.Destroy);
+				GameWorld.ClosePopups();
 				room.ClearBattleLobbyInfo();
 				EndBattle();
 			}
@@ -296,23 +322,6 @@ namespace Game.Tests
 			Assert.False(quickSlash.UseCondition.CanBeUsedBy(player));
 			player.BattleInfo.PlayerStatus.CurrentEp = 10;
 			Assert.True(quickSlash.UseCondition.CanBeUsedBy(player));
-		}
-
-		[Fact]
-		public void AHitCarryingDamageAndAnEpDrainReadsBothEffects()
-		{
-			ProtocolImpl protocol = new ProtocolImpl();
-			ByteBuffer buffer = ByteBuffer.allocate(64);
-			protocol.writeShort(buffer, 1 | 2);
-			protocol.writeInt(buffer, 12);
-			protocol.writeByte(buffer, (int) StatusType.EP);
-			protocol.writeInt(buffer, -5);
-			buffer.flip();
-			EffectsInfo info = protocol.readPacketData<EffectsInfo>(buffer);
-			Assert.Equal(2, info.Effects.Count);
-			Assert.IsType<DamageEffect>(info.Effects[0]);
-			Assert.IsType<AddStatusEffect>(info.Effects[1]);
-			Assert.False(buffer.hasRemaining());
 		}
 
 		[Theory]
