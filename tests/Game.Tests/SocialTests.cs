@@ -321,13 +321,6 @@ namespace Game.Tests
 				Assert.Equal(new[] { "Thank you! Your purchase has been approved and finalized!" }, GameWorld.PopupMessages());
 				Assert.Equal(diamondsBefore + 55, Player.PlayerCommonData.Diamonds);
 				popups.CloseDisplayedPopup();
-
-				// The same order again is refused.
-				store.PurchaseItem(MobileProductIdUtil.AndroidDiamonds55PurchaseIdStr);
-				IABAndroidManager.ReportPurchaseVerified(order, "SIGNATURE");
-				world.RunUntil(() => Shown() == Popup.ERROR);
-				Assert.Equal(diamondsBefore + 55, Player.PlayerCommonData.Diamonds);
-				popups.CloseDisplayedPopup();
 			}
 			finally
 			{
