@@ -32,7 +32,7 @@ namespace GameServer
 		public void Start()
 		{
 			listener = new HttpListener();
-			listener.Prefixes.Add("http://127.0.0.1:" + new Uri(Param("ASSET_BUNDLE_URL")).Port + "/");
+			listener.Prefixes.Add("http://127.0.0.1:" + new Uri(Handlers.ConfigParam("ASSET_BUNDLE_URL")).Port + "/");
 			listener.Start();
 			Thread thread = new Thread(Serve);
 			thread.IsBackground = true;
@@ -69,11 +69,6 @@ namespace GameServer
 			}
 		}
 
-		private static string Param(string name)
-		{
-			return (string) Handlers.ResourceXml("Config/dev_config").Elements("param").First(e => (string) e.Attribute("name") == name).Attribute("value");
-		}
-
 		/// <summary>
 		/// A bundle of the config at its version, or a piece of the full patch: a zip of every
 		/// FULL_PATCH_FILE_COUNT-th bundle at its path in the cache; null for anything else.
@@ -81,13 +76,14 @@ namespace GameServer
 		private static byte[] Answer(string path)
 		{
 			XElement[] bundles = Handlers.ResourceXml("Config/dev_config").Element("asset_bundle_versions").Elements("asset_bundle").ToArray();
-			XElement asked = bundles.FirstOrDefault(b => path == new Uri(Param("ASSET_BUNDLE_URL")).AbsolutePath + BundleFile(b));
+			string bundlePath = new Uri(Handlers.ConfigParam("ASSET_BUNDLE_URL")).AbsolutePath;
+			XElement asked = bundles.FirstOrDefault(b => path == bundlePath + BundleFile(b));
 			if (asked != null)
 			{
 				return Encoding.UTF8.GetBytes(Bundle((string) asked.Attribute("name")));
 			}
-			string patch = new Uri(Param("FULL_PATCH_URL_PREFIX")).AbsolutePath + "_";
-			int pieces = int.Parse(Param("FULL_PATCH_FILE_COUNT")), piece;
+			string patch = new Uri(Handlers.ConfigParam("FULL_PATCH_URL_PREFIX")).AbsolutePath + "_";
+			int pieces = int.Parse(Handlers.ConfigParam("FULL_PATCH_FILE_COUNT")), piece;
 			if (!path.StartsWith(patch) || !int.TryParse(path.Substring(patch.Length), out piece) || piece < 0 || piece >= pieces)
 			{
 				return null;

@@ -76,9 +76,17 @@ namespace GameServer
 			Add(CM_GOOGLE_BILLING_VERIFY_TRANSACTION, GoogleBillingVerify);
 		});
 
+		/// <summary>
+		/// A param's value in the game config.
+		/// </summary>
+		internal static string ConfigParam(string name)
+		{
+			return (string) ResourceXml("Config/dev_config").Elements("param").First(e => (string) e.Attribute("name") == name).Attribute("value");
+		}
+
 		private static int ConfigInt(string name)
 		{
-			return (int) ResourceXml("Config/dev_config").Elements("param").First(e => (string) e.Attribute("name") == name).Attribute("value");
+			return int.Parse(ConfigParam(name));
 		}
 
 		/// <summary>
