@@ -19,6 +19,7 @@ public class AnimatedSprite : MonoBehaviour
 	private Vector3 tileSize;
 	private int totalTiles;
 	private float totalAnimatedTime = 0;
+	private bool completeNotified = false;
 	
 	public void Start()
 	{
@@ -37,6 +38,7 @@ public class AnimatedSprite : MonoBehaviour
 	public void ResetAnimation()
 	{
 		totalAnimatedTime = 0;
+		completeNotified = false;
 	}
 	
 	private void initializeTexture()
@@ -74,10 +76,11 @@ public class AnimatedSprite : MonoBehaviour
 	
 	private void checkCompleteDelegates(int index)
 	{
-		// This runs on every frame whose index is at or past totalTiles, whether or not the
+		// This runs on the first frame whose index is at or past totalTiles, whether or not the
 		// animation loops.
-		if(index >= totalTiles)
+		if(index >= totalTiles && !completeNotified)
 		{
+			completeNotified = true;
 			if(CompletedDelegates != null)
 			{			
 				CompletedDelegates();
@@ -97,6 +100,7 @@ public class AnimatedSprite : MonoBehaviour
 		if(ResetAnimationOnObjectEnabled)
 		{
 			totalAnimatedTime = 0f;
+			completeNotified = false;
 		}
 	}		
 }
