@@ -117,8 +117,7 @@ public class AnimationTemplateDataImpl : XMLDataImpl, AnimationTemplateData
             foreach (XMLNode skillAnimationNode in animationGroupElement.GetChildren(SKILL_ANIMATION_ELEMENT_NAME))
             {
                 Dictionary<int, List<SkillAnimationTemplate>> skillTemplates;
-                // The class map is created before parsing, because ParseAnimationNOde adds only to
-                // classes already present.
+                // The class map is created before parsing, so the templates can be stored in it.
                 if (!SkillAnimationTemplates.ContainsKey(playerClass))
                 {
                     SkillAnimationTemplates[playerClass] = skillTemplates =
@@ -128,9 +127,17 @@ public class AnimationTemplateDataImpl : XMLDataImpl, AnimationTemplateData
                 {
                     skillTemplates = SkillAnimationTemplates[playerClass];
                 }
-                // The template goes into every class map known so far, not just this group's
-                // class.
-                ParseAnimationNOde(skillAnimationNode);
+                // The template goes only into this group's class map.
+                foreach (SkillAnimationTemplate sat in CreateSkillAnimationTemplate(skillAnimationNode))
+                {
+                    List<SkillAnimationTemplate> lsat;
+                    if (!skillTemplates.TryGetValue(sat.SkillId, out lsat))
+                    {
+                        lsat = new List<SkillAnimationTemplate>();
+                        skillTemplates[sat.SkillId] = lsat;
+                    }
+                    lsat.Add(sat);
+                }
                 count++;
             }
         }
