@@ -140,6 +140,7 @@ public class AssetBundleTest : MonoBehaviour
 
     private float GenerationStartTime;
     private float timeSinceLastGeneration;
+    private bool isGenerating = true;
 
     /// <summary>
     /// Regenerates the character every RandomGenerationTime seconds. A value of zero or less turns
@@ -148,7 +149,7 @@ public class AssetBundleTest : MonoBehaviour
     private void Update()
     {
         timeSinceLastGeneration += Time.deltaTime;
-        if (RandomGenerationTime > 0.0f && timeSinceLastGeneration > RandomGenerationTime)
+        if (!isGenerating && RandomGenerationTime > 0.0f && timeSinceLastGeneration > RandomGenerationTime)
         {
             // The reuse path rebuilds from the bundles already downloaded, so StartLoadParts needs
             // them still loaded. This is why UnloadAssetBundles is skipped in this mode.
@@ -170,6 +171,7 @@ public class AssetBundleTest : MonoBehaviour
 
     private void BeginGenerateCharacter()
     {
+        isGenerating = true;
         GenerationStartTime = Time.realtimeSinceStartup;
 
         // database is assigned only here, and SetupCharacter waits on it only under the same flag.
@@ -188,6 +190,10 @@ public class AssetBundleTest : MonoBehaviour
         characterBaseDownload = null;
         availableCharacters.Clear();
         weaponElements.Clear();
+        if (database != null && database.assetBundle != null)
+        {
+            database.assetBundle.Unload(false);
+        }
         database = null;
 
         Resources.UnloadUnusedAssets();
@@ -290,6 +296,7 @@ public class AssetBundleTest : MonoBehaviour
             UnloadAssetBundles();
         }
         BuildCharacter(characterBase, animationsHolders, allParts);
+        isGenerating = false;
     }
 
     /// <summary>
