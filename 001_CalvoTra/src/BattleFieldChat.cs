@@ -83,7 +83,7 @@ public class BattleFieldChat : MonoBehaviour
         }
 
         // Typing falls back to display after 5 idle seconds, and display hides after 10;
-        // lastActiveTime is refreshed on open, send and incoming message.
+        // lastActiveTime is refreshed on open, typing, send and incoming message.
         if (state == ChatState.TYPE)
         {
             if (Time.time - lastActiveTime > 5.0f)
@@ -108,7 +108,12 @@ public class BattleFieldChat : MonoBehaviour
         if (state == ChatState.TYPE)
         {
             GUI.SetNextControlName("chat_console");
+            string previousText = messageToSend;
             messageToSend = GUI.TextField(new Rect(Position.x, Position.y + Height + 5, Width, 20), messageToSend);
+            if (messageToSend != previousText)
+            {
+                lastActiveTime = Time.time;
+            }
             // A newline in this frame's keyboard input sends the text, as the single line
             // TextField never holds one itself.
             if (Input.inputString.IndexOfAny(new[] { '\n', '\r' }) != -1)
@@ -143,7 +148,10 @@ public class BattleFieldChat : MonoBehaviour
     /// </summary>
     public void AppendConsoleMessage(string author, string message)
     {
-        state = ChatState.DISPLAY;
+        if (state != ChatState.TYPE)
+        {
+            state = ChatState.DISPLAY;
+        }
         lastActiveTime = Time.time;
         
         string display = author + ": " + message;
