@@ -260,16 +260,16 @@ public class BattleRoomHudNGUI : BattleRoomHud
     private void UpdatePlayerFrame()
     {
         playerFrame.lblName.text = GetPlayerName();
-        playerFrame.lblLevel.text = player.PlayerCommonData.Level.ToString();
-        playerFrame.lblBattlePoints.text = player.PlayerCommonData.Bp.ToString();
+        playerFrame.lblLevel.text = (player == null ? TestValues.Level : player.PlayerCommonData.Level).ToString();
+        playerFrame.lblBattlePoints.text = GetBp().ToString();
         // A max HP or EP of 0 would give NaN or infinity in the fill amount here.
         playerFrame.fillHealth.fillAmount = GetCurrentHp() / (float)GetMaxHp();
         playerFrame.fillEP.fillAmount = GetCurrentEp() / (float)GetMaxEp();
         playerFrame.fillExp.fillAmount = GetExpPercent() / 100f;
-        playerFrame.lblEPDisplay.text = player.BattleInfo.PlayerStatus.CurrentEp.ToString();
-        playerFrame.lblEPMaxDisplay.text = player.BattleInfo.PlayerStatus.MaxEp.ToString();
-        playerFrame.lblHPDisplay.text = player.BattleInfo.PlayerStatus.CurrentHp.ToString();
-        playerFrame.lblHPMaxDisplay.text = player.BattleInfo.PlayerStatus.MaxHp.ToString();
+        playerFrame.lblEPDisplay.text = GetCurrentEp().ToString();
+        playerFrame.lblEPMaxDisplay.text = GetMaxEp().ToString();
+        playerFrame.lblHPDisplay.text = GetCurrentHp().ToString();
+        playerFrame.lblHPMaxDisplay.text = GetMaxHp().ToString();
     }
 
     public override void TURN_STARTED(byte actionChooseTime)
