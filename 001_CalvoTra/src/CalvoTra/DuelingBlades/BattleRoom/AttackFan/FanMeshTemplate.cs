@@ -19,7 +19,7 @@ namespace CalvoTra.DuelingBlades.BattleRoom.AttackFan {
             this.fanAngle = fanAngle;
             this.fanDistance = fanDistance;
             // One step per 8 degrees, truncated: a 90 degree fan gives 11 steps and 13 vertices.
-            vertexCount = (int) fanAngle/DEGREE_PER_VERTICE;
+            vertexCount = Mathf.Max(1, (int) fanAngle/DEGREE_PER_VERTICE);
             // Two extra slots hold the center vertex and the closing edge vertex.
             generatedVerticiesCount = vertexCount + FAN_EXTRA_VERTEX_COUNT;
             generatedTrianglesCount = generatedVerticiesCount*TRIANGLES_PER_VERTICE;
@@ -35,7 +35,7 @@ namespace CalvoTra.DuelingBlades.BattleRoom.AttackFan {
 
                 verticies[0] = Vector3.zero;
                 // Runs vertexCount + 1 times so both fan edges are included; angles under 8
-                // degrees give 0 steps and divide by zero.
+                // degrees still get 1 step.
                 for (int i = 0; i <= vertexCount; i++) {
                     double angle = fanAngle*Mathf.Deg2Rad/(vertexCount)*i;
                     float x = (float) System.Math.Sin(angle)*fanDistance;
