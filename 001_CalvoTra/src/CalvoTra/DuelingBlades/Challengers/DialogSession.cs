@@ -104,15 +104,15 @@ namespace CalvoTra.DuelingBlades.Challengers {
 
             public override void HandleEvent() {
                 popupService.CloseDisplayedPopup();
-                // Min keeps a repeated press past the end from re-entering the other branches. The
+                // A repeated press past the end falls through to the last branch. The
                 // session advances before this group's closeup hides.
-                if (Mathf.Min(++currentDialog, dialogs.Length) == dialogs.Length) {
+                if (++currentDialog == dialogs.Length) {
                     dialogSession.onFinishedDialogEvent();   
                     HideActiveCamera();                 
                 } else if (currentDialog < dialogs.Length) {
                     showDialog();
                 } else {
-                    // Unreachable while the Min comparison stays as it is.
+                    // Reached by a repeated press after the last line.
                     Debug.LogWarning("Current dialog is greater than dialogs count?! Doube click bug?!");
                 }              
              }
