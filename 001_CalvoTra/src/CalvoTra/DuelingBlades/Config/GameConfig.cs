@@ -152,7 +152,7 @@ namespace CalvoTra.DuelingBlades.Config
 		public static float GetFloatParam(string paramName)
 		{
 			LogErrorOnInvalidParamName(paramName);
-			return float.Parse(configVariables[paramName]);
+			return float.Parse(configVariables[paramName], System.Globalization.CultureInfo.InvariantCulture);
 		}
 
 		public static T GetEnumParam<T>(string paramName)
