@@ -206,13 +206,20 @@ namespace CalvoTra.DuelingBlades.Inn
         }
 
         /// <summary>
-        /// A slot of the equipped class always sorts first, even against another such slot.
+        /// A slot of the equipped class sorts before any slot of another class.
         /// </summary>
         public int CompareTo(IClassedItem other)
         {
-            if (playerService.ActivePlayer.GetEquippedClass() == GetClass())
+            var equippedClass = playerService.ActivePlayer.GetEquippedClass();
+            bool thisEquipped = equippedClass == GetClass();
+            bool otherEquipped = other != null && equippedClass == other.GetClass();
+            if (thisEquipped && !otherEquipped)
             {
                 return -1;
+            }
+            if (otherEquipped && !thisEquipped)
+            {
+                return 1;
             }
 
             return CheckOwnedClasses(this, other);
