@@ -148,9 +148,13 @@ namespace CalvoTra.DuelingBlades.Inn.SliderItems
             {
                 if (player.GetEquippedClass() == other.GetClass())
                 {
-                    return 1;
+                    return 0;
                 }
                 return -1;
+            }
+            else if (player.GetEquippedClass() == other.GetClass())
+            {
+                return 1;
             }
 
             return CheckOwnedClasses(this, other);
