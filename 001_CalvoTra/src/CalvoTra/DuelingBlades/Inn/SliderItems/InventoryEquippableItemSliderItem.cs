@@ -126,7 +126,7 @@ namespace CalvoTra.DuelingBlades.Inn.SliderItems
             }
             else if (otherItem != null && player.GetEquippedClass() != GetClass() && GetClass() != other.GetClass())
             {
-                return CheckOwnedClasses(this, other);
+                return other.GetClass() == player.GetEquippedClass() ? 1 : CheckOwnedClasses(this, other);
             }
             else if (otherItem != null && GetClass() == other.GetClass())
             {
