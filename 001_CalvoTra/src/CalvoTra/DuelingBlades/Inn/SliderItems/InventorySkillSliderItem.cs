@@ -109,14 +109,21 @@ namespace CalvoTra.DuelingBlades.Inn.SliderItems
         }
 
         /// <summary>
-        /// A skill of the equipped class always claims to come first, even against another skill of
-        /// that class, so the order within that group is not stable.
+        /// A skill of the equipped class comes first; skills within the same group fall back to the
+        /// owned-class ordering.
         /// </summary>
         public int CompareTo(IClassedItem other)
         {
-            if (player.GetEquippedClass() == GetClass())
+            bool thisEquipped = player.GetEquippedClass() == GetClass();
+            bool otherEquipped = player.GetEquippedClass() == other.GetClass();
+            if (thisEquipped && !otherEquipped)
             {
                 return -1;
+            }
+
+            if (otherEquipped && !thisEquipped)
+            {
+                return 1;
             }
 
             return CheckOwnedClasses(this, other);
