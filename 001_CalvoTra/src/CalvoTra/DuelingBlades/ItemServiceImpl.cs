@@ -51,13 +51,13 @@ namespace CalvoTra.DuelingBlades
 		}
 		
 		/// <summary>
-		/// Returns true only when the slot is generated with a different appearance id; an empty
+		/// Returns true only when the slot is generated with the same appearance id; an empty
 		/// slot returns false and is rendered.
 		/// </summary>
 		private bool IsGeneratedOnModel (GamePlayer player, RenderItem item) {
 			var isGenerated = player.CharacterGenerator.EquippedTemplates.ContainsKey (item.EquipSlot);
 			if (isGenerated) {
-				isGenerated = !(player.CharacterGenerator.EquippedTemplates [item.EquipSlot].Appearance.Id == item.Appearance.Id);
+				isGenerated = player.CharacterGenerator.EquippedTemplates [item.EquipSlot].Appearance.Id == item.Appearance.Id;
 			}
 			return isGenerated;
 		}
