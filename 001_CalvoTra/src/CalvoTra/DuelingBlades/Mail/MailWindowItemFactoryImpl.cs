@@ -44,7 +44,11 @@ namespace CalvoTra.DuelingBlades.Mail
             List<WindowItem> mailWindowItems = new List<WindowItem>();
 
             foreach (MailData mail in charactersDataContainer.ActivePlayer.PlayerMail.Mail.Values) {
-                mailWindowItems.Add(createMailWindowItem(mail, mailWindowDrawInfo));
+                WindowItem mailWindowItem = createMailWindowItem(mail, mailWindowDrawInfo);
+                if (mailWindowItem != null)
+                {
+                    mailWindowItems.Add(mailWindowItem);
+                }
             }
 
             return mailWindowItems;
@@ -84,10 +88,9 @@ namespace CalvoTra.DuelingBlades.Mail
                     mailActionHandler = new GiftGoldMailActionHandler(mail, player, serverConnectionService, popupService);
                     break;
                 default:
-                    // Unknown types leave data and handler null, and the row will fail when drawn
-                    // or clicked.
+                    // Unknown types have no display data or handler, so no row is created for them.
                     Debug.LogError("UNHANDLED MAIL TYPE FOR DISPLAY: " + mail.Type);
-                    break;
+                    return null;
             }
 
             return new MailWindowItem(mailWindowDrawInfo, friendPicture, mailWindowData, mailActionHandler);
