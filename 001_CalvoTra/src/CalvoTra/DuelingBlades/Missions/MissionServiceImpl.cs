@@ -22,6 +22,7 @@ namespace CalvoTra.DuelingBlades.Missions {
         public event UpdateMissionCacheEvent OnUpdateMissionCacheEvent;
 
         private bool attachedLevelUpListener = false;
+        private GamePlayer levelUpListenerPlayer;
 
         /// <summary>
         /// Must be called once; a second call subscribes every handler again, so each event would
@@ -162,11 +163,16 @@ namespace CalvoTra.DuelingBlades.Missions {
                 OnUpdateMissionCacheEvent();
             }
 
-            // Hooked on the first data packet only and to the player active at that time; a later
-            // change of player keeps the old subscription.
-            if (!attachedLevelUpListener) {
+            // Hooked to the player active when the data packet arrives; a change of player moves
+            // the subscription to the new player.
+            GamePlayer activePlayer = charactersDataContainer.ActivePlayer;
+            if (!attachedLevelUpListener || levelUpListenerPlayer != activePlayer) {
+                if (attachedLevelUpListener && levelUpListenerPlayer != null) {
+                    levelUpListenerPlayer.PlayerCommonData.Exp.OnPlayerLeveledUp -= onLeveledUp;
+                }
                 attachedLevelUpListener = true;
-                charactersDataContainer.ActivePlayer.PlayerCommonData.Exp.OnPlayerLeveledUp += onLeveledUp;
+                levelUpListenerPlayer = activePlayer;
+                activePlayer.PlayerCommonData.Exp.OnPlayerLeveledUp += onLeveledUp;
             }
         }
 
