@@ -196,7 +196,8 @@ namespace CalvoTra.DuelingBlades.NewContent {
                 foreach (var skill in skillData.GetAllNonDefaultSkills()) {
                     if (skill.PlayerClass == playerClass 
                         && skill.LevelRequirement <= gamePlayer.PlayerCommonData.Level
-                        && !gamePlayer.PlayerSkills.HasSkill(skill.SkillId)) {
+                        && !gamePlayer.PlayerSkills.HasSkill(skill.SkillId)
+                        && !PlayerPrefs.HasKey(GetIgnoredSkillPref(skill.SkillId))) {
                         // Only the first matching skill is marked per call; the re-check below
                         // shows the icon again if more remain.
                         PlayerPrefs.SetInt(GetIgnoredSkillPref(skill.SkillId), 1);
