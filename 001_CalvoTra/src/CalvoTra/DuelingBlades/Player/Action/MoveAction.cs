@@ -71,9 +71,9 @@ namespace CalvoTra.DuelingBlades.Player.Action
 		private float CalculateMovementTime(GameObject gameObject, Vector2 newPosition)
 		{
 			Transform transform = gameObject.transform;
-			// Distance is taken on the xy components of the 3D position, while the target holds
+			// Distance is taken on the xz components of the 3D position, as the target holds
 			// world x and z in its x and y.
-			return (Distance(transform.position, newPosition) * 1000f / MOVEMENT_SPEED) + AFTER_MOVE_ANIMATION_DELAY;
+			return (Distance(new Vector2(transform.position.x, transform.position.z), newPosition) * 1000f / MOVEMENT_SPEED) + AFTER_MOVE_ANIMATION_DELAY;
 		}
 		
 		private float Distance(Vector2 originalPosition, Vector2 newPosition)
