@@ -50,10 +50,11 @@ namespace CalvoTra.DuelingBlades.Player.Items
 			if (durationMillis > 0) {
 				Debug.Log ("Adding item effect type:  " + durationItemTemplate.ItemType + " item id " + durationItemTemplate.ItemId +
 					" milli left " + durationMillis);
-				Effects [durationItemTemplate.ItemType] = new ItemEffect (endTime, durationItemTemplate);
-				// The removal task captures the shared dictionary and type, so it removes whatever
-				// effect holds that type when it fires, even a newer replacement.
-				TimerEventCall timerCall = new EndItemEffectTask (Effects, durationItemTemplate.ItemType).EndEffect;
+				ItemEffect itemEffect = new ItemEffect (endTime, durationItemTemplate);
+				Effects [durationItemTemplate.ItemType] = itemEffect;
+				// The removal task captures the shared dictionary, type and effect, so it removes the
+				// entry only if that same effect still holds the type when it fires.
+				TimerEventCall timerCall = new EndItemEffectTask (Effects, durationItemTemplate.ItemType, itemEffect).EndEffect;
 				globalTimer.registerTimerEvent(new TimerEventCall(timerCall), durationMillis);
 			} else {
 				Debug.Log ("Item effect attempting to load: " + durationItemTemplate.ItemType + " but negative time remaining.");
@@ -72,15 +73,28 @@ namespace CalvoTra.DuelingBlades.Player.Items
 		{
 			private readonly Dictionary<ItemType, ItemEffect> effects;
 			private readonly ItemType effectType;
+			private readonly ItemEffect effect;
 		
 			public EndItemEffectTask (Dictionary<ItemType, ItemEffect> effects, ItemType effectType)
 			{
 				this.effects = effects;
 				this.effectType = effectType;
 			}
+
+			public EndItemEffectTask (Dictionary<ItemType, ItemEffect> effects, ItemType effectType, ItemEffect effect)
+				: this (effects, effectType)
+			{
+				this.effect = effect;
+			}
 	
 			public void EndEffect()
 			{
+				if (effect != null) {
+					ItemEffect current;
+					if (!effects.TryGetValue(effectType, out current) || !object.ReferenceEquals(current, effect)) {
+						return;
+					}
+				}
 				effects.Remove(effectType);
 			}
 		}
