@@ -29,17 +29,20 @@ namespace CalvoTra.DuelingBlades.Player
 		}
 
 		/// <summary>
-		/// Level-up events fire once per call, even when several levels are gained, and never for
-		/// level loss.
+		/// OnPlayerLeveledUp fires once per level gained, the global event once per call, and
+		/// neither fires for level loss.
 		/// </summary>
 		public void SetExp(int value)
 		{
 			byte lvlPre = this.level;
 			this.RecalculateExp(value);
 			
-			if(this.level > lvlPre && this.OnPlayerLeveledUp != null)
+			if(this.OnPlayerLeveledUp != null)
 			{
-				this.OnPlayerLeveledUp();
+				for(int lvl = lvlPre; lvl < this.level; lvl++)
+				{
+					this.OnPlayerLeveledUp();
+				}
 			}
 
 			if(this.level > lvlPre)
