@@ -22,6 +22,11 @@ namespace CalvoTra.UnityCommons.Network.Server
 				// The size is read only at the start of a packet, because on Continue it was
 				// already consumed. The prefix counts its own two bytes, so a value of 12 leaves
 				// 10 body bytes.
+				if (packetBuffer.remaining() < 2)
+				{
+					// not enough data to read the size
+					return;
+				}
 				int totalPacketSize = packetBuffer.getShort();
 				readStateObject.ReadingPacketSize = totalPacketSize - 2;
 			}
