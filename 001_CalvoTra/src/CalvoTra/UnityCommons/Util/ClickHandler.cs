@@ -63,7 +63,7 @@ public class ClickHandler : MonoBehaviour {
                     popupMenu.setPopupPos(clickPos);
                 }
             }
-            else if (clickInfo.ClickableEntity is DoubleClickableEntity) {
+            else if (clickInfo.ClickCount > 1 && clickInfo.ClickableEntity is DoubleClickableEntity) {
                 Debug.Log("Performing multi-click");
                 ((DoubleClickableEntity) clickInfo.ClickableEntity).HandleDoubleClick();
             }
