@@ -22,6 +22,12 @@ namespace CalvoTra.UnityCommons.Util
             preLoadingTasks = preLoadingtasks;
             this.loadingTasks = loadingTasks;
             PostLoadingTasks = postLoadingTasks;
+            foreach (IProgressLoadingTask loadingTask in loadingTasks) {
+                if (loadingTask is LevelLoadingTask) {
+                    activeLevelLoadingTask = (LevelLoadingTask) loadingTask;
+                    break;
+                }
+            }
         }
 
         public bool HasLevelLoadingTask
