@@ -44,6 +44,9 @@ namespace CalvoTra.UnityCommons.Util.Window
             Items = windowItems;
             // Both references change together so the page count and the drawn items agree.
             this.PageInfo.items = windowItems;
+            if (PageInfo.CurrentPage > PageInfo.MaxPages) {
+                Currentpage = PageInfo.MaxPages;
+            }
         }
 
         private void goToNextPage() {
