@@ -81,8 +81,9 @@ public class CameraController : MonoBehaviour {
         if (!paused) // resuming from pause
         {
             Debug.Log("Broadcasting on APPLICATION_RESUMED to all FSMs");
-            // cameraControlFSM is set only in Init, so resuming before Init throws here.
-            cameraControlFSM.Fsm.BroadcastEvent("APPLICATION_RESUMED");
+            // cameraControlFSM is set only in Init, so nothing is broadcast before Init.
+            if (cameraControlFSM != null)
+                cameraControlFSM.Fsm.BroadcastEvent("APPLICATION_RESUMED");
         }
     }
 	void CheckCenterBetweenPlayers() {
