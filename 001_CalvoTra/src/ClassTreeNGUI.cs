@@ -90,9 +90,8 @@ public class ClassTreeNGUI : ClassTreeGUI {
 		if  (!popupService.IsDisplayingPopup()
 			&& Input.GetKeyDown(KeyCode.Escape)
 			&& !guiStateService.IsTutorialActive) { 
-            // Destroys an open unlock popup directly without calling the confirmation handler, so
-            // that callback never receives an answer.
-            if(activeUnlockClassPopupObject != null) { Destroy(activeUnlockClassPopupObject); }
+            // Cancels an open unlock popup, so the confirmation handler receives a negative answer.
+            if(activeUnlockClassPopupObject != null) { OnCancelClassUnlock(null); }
             classTreeManager.RevertChanges();
 		}
     }
