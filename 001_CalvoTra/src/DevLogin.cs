@@ -94,9 +94,9 @@ public class DevLogin : MonoBehaviour, MobileGameUpdateHandler
 
     private string getConfigURL()
     {
-        // Outside the editor the Android URL is returned on every platform; IosConfigXmlUrl is
-        // never read here.
-        return Application.isEditor ? "file://" + Application.dataPath + "/Resources/Config/" + ConfigName : this.AndroidConfigXmlUrl;
+        // Outside the editor the iOS URL is returned on iPhone and the Android URL on every other
+        // platform.
+        return Application.isEditor ? "file://" + Application.dataPath + "/Resources/Config/" + ConfigName : (Application.platform == RuntimePlatform.IPhonePlayer ? this.IosConfigXmlUrl : this.AndroidConfigXmlUrl);
     }
 
     private void CheckGameUpdates()
