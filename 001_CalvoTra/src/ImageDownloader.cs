@@ -60,6 +60,12 @@ public class ImageDownloader : MonoBehaviour
 
             yield return www;
 
+            if (!string.IsNullOrEmpty(www.error))
+            {
+                img.Texture = defaultAvatar;
+                yield break;
+            }
+
             this.cachedImages[path] = www.texture;
 
             Debug.Log("[IMAGEDOWNLOADER] Loaded Texture from web and setting!");
