@@ -1179,7 +1179,6 @@ public class InnMenuNGUI : InnMenuGUI {
         UIEventListener.Get(blacksmithTopPanel.btnTabPants.gameObject).onClick += OnClick_Blacksmith_PantsTab;
         UIEventListener.Get(blacksmithTopPanel.btnTabTop.gameObject).onClick += OnClick_Blacksmith_TopTab;
         UIEventListener.Get(blacksmithTopPanel.btnTabWeapons.gameObject).onClick += OnClick_Blacksmith_WeaponsTab;
-        UIEventListener.Get(blacksmithTopPanel.btnTabPants.gameObject).onClick += OnClick_Blacksmith_PantsTab;
         UIEventListener.Get(blacksmithTopPanel.btnTabMyEquip.gameObject).onClick += OnClick_Blacksmith_MyEquipment;
         UIEventListener.Get(blacksmithTopPanel.btnBuyGold.gameObject).onClick += OnClick_BuyWithGold;
         UIEventListener.Get(blacksmithTopPanel.btnBuyDiamond.gameObject).onClick += OnClick_BuyWithDiamond;
@@ -1189,7 +1188,6 @@ public class InnMenuNGUI : InnMenuGUI {
         UIEventListener.Get(blacksmithWeaponsPanel.btnTabPants.gameObject).onClick += OnClick_Blacksmith_PantsTab;
         UIEventListener.Get(blacksmithWeaponsPanel.btnTabTop.gameObject).onClick += OnClick_Blacksmith_TopTab;
         UIEventListener.Get(blacksmithWeaponsPanel.btnTabWeapons.gameObject).onClick += OnClick_Blacksmith_WeaponsTab;
-        UIEventListener.Get(blacksmithWeaponsPanel.btnTabPants.gameObject).onClick += OnClick_Blacksmith_PantsTab;
         UIEventListener.Get(blacksmithWeaponsPanel.btnTabMyEquip.gameObject).onClick += OnClick_Blacksmith_MyEquipment;
         UIEventListener.Get(blacksmithWeaponsPanel.btnBuyGold.gameObject).onClick += OnClick_BuyWithGold;
         UIEventListener.Get(blacksmithWeaponsPanel.btnBuyDiamond.gameObject).onClick += OnClick_BuyWithDiamond;
