@@ -145,8 +145,8 @@ public class LobbyNGUI : LobbyGUI
         bActivePlayerIsRoomMaster = activePlayerIsRoomMaster;
 
         player2Cache.battleLobbyMember  = (list.Count >= 2) ? list[1] : null;
-        // Missing members become null rather than keeping old data, but UpdatePlayerFrames skips
-        // null slots, so a player who left still shows their last values on screen.
+        // Missing members become null rather than keeping old data, and UpdatePlayerFrames clears
+        // the frame of an empty slot.
         player1Cache.battleLobbyMember  = (list.Count >= 1) ? list[0] : null;
 
         UpdatePlayerFrames();
@@ -201,6 +201,14 @@ public class LobbyNGUI : LobbyGUI
            
         }
 
+        else
+        {
+            playerFrame.lblName.text = string.Empty;
+            playerFrame.lblLevel.text = string.Empty;
+            playerFrame.lblBattlePoints.text = string.Empty;
+            playerFrame.lblWinStreak.text = string.Empty;
+        }
+
         if (player2Cache.battleLobbyMember != null)
         {
             String icon_name = GetPlayerClassIcon(player2Cache);
@@ -210,6 +218,13 @@ public class LobbyNGUI : LobbyGUI
             opponentFrame.lblLevel.text = "lvl " + player2Cache.GetPlayerLevel(bUseRealValues);
             opponentFrame.lblBattlePoints.text = "bp " + player2Cache.GetBP(bUseRealValues);
             opponentFrame.lblWinStreak.text = player2Cache.GetWinStreak(bUseRealValues);
+        }
+        else
+        {
+            opponentFrame.lblName.text = string.Empty;
+            opponentFrame.lblLevel.text = string.Empty;
+            opponentFrame.lblBattlePoints.text = string.Empty;
+            opponentFrame.lblWinStreak.text = string.Empty;
         }
     }
 
