@@ -413,17 +413,18 @@ public class MainMenuBottomGUI : MonoBehaviour
         }
         // We need to recalculate the entries
         FriendFoeEntry[] allEntries = GetAllEntries();
+        int pageSize = Math.Min(NumberOfEntries, allEntries.Length);
         if (position < 0) {
             position = 0;
         }
-        // Clamps so a full page of five entries fits; for example 12 entries allow positions 0 to
-        // 7.
-        if (position >= allEntries.Length - 5) {
-            position = allEntries.Length - 5;
+        // Clamps so a full page fits; for example 12 entries with five per page allow positions 0
+        // to 7.
+        if (position >= allEntries.Length - pageSize) {
+            position = allEntries.Length - pageSize;
         }
-        // The page size comes from NumberOfEntries, while the clamp assumes five.
-        cachedEntries = new FriendFoeEntry[NumberOfEntries];
-        for (int i = 0; i < NumberOfEntries; ++i) {
+        // The page size comes from NumberOfEntries, limited to the number of entries available.
+        cachedEntries = new FriendFoeEntry[pageSize];
+        for (int i = 0; i < pageSize; ++i) {
             cachedEntries[i] = allEntries[i + position];
         }
         modified = false;
@@ -461,7 +462,7 @@ public class MainMenuBottomGUI : MonoBehaviour
     }
 
     private FriendFoeEntry[] GetFoesEntries() {
-        // The foes array is used as given, and the clamp expects at least a full page of entries.
+        // The foes array is used as given; a shorter list yields a shorter page.
         return connector.Foes;
     }
 
