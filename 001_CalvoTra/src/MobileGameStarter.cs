@@ -122,11 +122,10 @@ public class MobileGameStarter : MonoBehaviour, MobileGameUpdateHandler
 					yield return 0;
 				}
 
-				// Read the file
-				gameConfig.Initialize(configXmlWWW.bytes, DecryptConfigKey);
-
 				if (configXmlWWW.error == null)
 				{
+					// Read the file
+					gameConfig.Initialize(configXmlWWW.bytes, DecryptConfigKey);
 					StartCoroutine(FinalizeGameSetup());
 				}
 				else
@@ -257,7 +256,11 @@ public class MobileGameStarter : MonoBehaviour, MobileGameUpdateHandler
 	private void UpdateAuthState(string message, bool showLogin)
 	{
 		SetStatusMessage(message);
-		if (showLogin) GameStarterGUI.ShowLoginOptions(true);
+		if (showLogin)
+		{
+			isConnecting = false;
+			GameStarterGUI.ShowLoginOptions(true);
+		}
 	}
 	
 	private void OnApplicationPause(bool pause)
@@ -316,7 +319,7 @@ public class MobileGameStarter : MonoBehaviour, MobileGameUpdateHandler
 
 	private string getConfigURL()
 	{
-		return Application.isEditor ? ("file://" + Application.dataPath + "/Resources/Config/" + TestConfigName) : AndroidConfigXmlUrl;
+		return Application.isEditor ? ("file://" + Application.dataPath + "/Resources/Config/" + TestConfigName) : (Application.platform == RuntimePlatform.IPhonePlayer ? IosConfigXmlUrl : AndroidConfigXmlUrl);
 	}
 
 	/// <summary>
@@ -694,6 +697,8 @@ public class MobileGameStarter : MonoBehaviour, MobileGameUpdateHandler
 	{
 		Debug.Log("Failed to login with fb");
 		SetStatusMessage("Failed to login and obtain Facebook Permissions! Please try again.");
+		isConnecting = false;
+		loginState = LoginState.NO_ATTEMPT;
 		GameStarterGUI.ShowLoginOptions(true);
 	}
 	
@@ -701,6 +706,8 @@ public class MobileGameStarter : MonoBehaviour, MobileGameUpdateHandler
 	{
 		isConnecting = false;
 		Debug.Log("Error logging into facebook: " + errorMsg);
+		SetStatusMessage("Failed to connect to facebook, Please try again!");
+		GameStarterGUI.ShowLoginOptions(true);
 	}
 
 	enum LoginState
