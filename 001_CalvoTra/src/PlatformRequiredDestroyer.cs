@@ -10,8 +10,8 @@ public class PlatformRequiredDestroyer : MonoBehaviour {
     public RuntimePlatform PlatformRequirement;
 
     private void Awake() {
-        // Every value other than Android destroys the object, whatever platform is running.
-        if (PlatformRequirement != RuntimePlatform.Android) {
+        // Destroy the object unless running on the required platform.
+        if (PlatformRequirement != Application.platform) {
             Debug.Log("[PLATFORM REQURIED DESTROYER] Destroying: " + gameObject.name);
             Destroy(gameObject);
         }
