@@ -212,7 +212,7 @@ public class PlayerControlGUI : MonoBehaviour
 		
 		if (Physics.Raycast (attackRay, out hit, Mathf.Infinity)) {
 			Vector3 lookPoint = hit.point - currentActionRequestPosition();
-			fanContainer.transform.LookAt (lookPoint * MOUSE_ACCURACY_OFFSET);
+			fanContainer.transform.LookAt (fanContainer.transform.position + lookPoint * MOUSE_ACCURACY_OFFSET);
 
 			Quaternion fanRotation = fanContainer.transform.rotation;
 			// Zeroing the x and z quaternion parts leaves only the yaw, so the fan stays flat on
