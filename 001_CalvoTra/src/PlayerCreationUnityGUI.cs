@@ -620,6 +620,10 @@ public class PlayerCreationUnityGUI : PlayerCreationGUI
     {
         ValueChooserDataProvider[] providers = CreateDataProviders(playerDataController, templates);
 
+        if (popupMessage != string.Empty)
+        {
+            properties.guiBlocked = false;
+        }
         popupMessage = string.Empty;
         Name = string.Empty;
         numOfChoosers = 0;
