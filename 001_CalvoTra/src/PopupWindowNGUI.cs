@@ -45,7 +45,7 @@ public class PopupWindowNGUI : MonoBehaviour, CloseablePopupWindow, PopupWindowG
 			popPeices.Clear();
 			Destroy(currentLoadedPopup);
             if(!PopupsToCache.Contains(currentPopupId))
-                Resources.UnloadAsset(currentLoadedPopup);
+                Resources.UnloadUnusedAssets();
 		    currentLoadedPopup = null;
 		}
 		if (pendingEnable)
