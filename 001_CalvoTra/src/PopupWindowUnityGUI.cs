@@ -20,6 +20,9 @@ public class PopupWindowUnityGUI: WindowFrameGUI, CloseablePopupWindow, PopupWin
 	// Controls the popup window life
 	private bool is_on = false;
 
+	// Counts closes, so drawing code can tell when the popup it started with has been closed
+	private int popupGeneration = 0;
+
 	public GUISkin gSkin;
 
 	public Texture2D dimImage;
@@ -108,13 +111,19 @@ public class PopupWindowUnityGUI: WindowFrameGUI, CloseablePopupWindow, PopupWin
 				}
 			}
 
-			// This runs after the options loop. A message without "{" is taken as literal text and
-			// replaces that group's whole list with a single entry. Translated messages already
+			// This runs after the options loop. A message without "{" is taken as literal text. The
+			// first literal in a group replaces that group's whole list, and later literals are
+			// appended to it. Translated messages already
 			// collected for the same group are discarded.
+			HashSet<int> literalGroups = new HashSet<int> ();
 			foreach (PopupMessageTemplate popupMessageTemplate in windowTemplate.Get_All_PopupMessageTemplates()) {
 				int id_layout = windowTemplate.Get_Id_MessageLayoutGroup (popupMessageTemplate);
 				if (!popupMessageTemplate.message.Contains ("{")) {
-					popupGuiMessagesList [id_layout] = new PopupGuiMessages (popupMessageTemplate.message);
+					if (literalGroups.Add (id_layout)) {
+						popupGuiMessagesList [id_layout] = new PopupGuiMessages (popupMessageTemplate.message);
+					} else {
+						popupGuiMessagesList [id_layout].messages.Add (popupMessageTemplate.message);
+					}
 				}
 			}
 
@@ -140,6 +149,7 @@ public class PopupWindowUnityGUI: WindowFrameGUI, CloseablePopupWindow, PopupWin
 	{
 		Debug.Log ("Disabled called!");
 		is_on = false;
+		popupGeneration++;
 		popupButtonHandlers.Clear ();
 		popupSliderHandlers.Clear ();
 		popupToggleButtonHandlers.Clear ();
@@ -450,7 +460,7 @@ public class PopupWindowUnityGUI: WindowFrameGUI, CloseablePopupWindow, PopupWin
 				content = new GUIContent ("TEST asdf #" + id);
 			} else {
 				// The message index must exist in the group's list. A group filled only from
-				// literal text holds just one entry.
+				// literal text holds one entry per literal message.
 				content = new GUIContent (popupGuiMessagesList [id].messages [i]);
 			}
 		
@@ -542,6 +552,8 @@ public class PopupWindowUnityGUI: WindowFrameGUI, CloseablePopupWindow, PopupWin
 		PopupWindowButtonsTemplate buttonsTemplate = windowTemplate.Get_ButtonsLayout (id);
 
 		LayoutButtons_Begin (buttonsTemplate);
+
+		int generation = popupGeneration;
 	
 		for (int i = 0; i < buttonsTemplate.Get_PopupButtonsCount(); i++) {
 			PopupButtonTemplate buttonTemplate = buttonsTemplate.Get_PopupButtonTemplate (i);
@@ -557,10 +569,11 @@ public class PopupWindowUnityGUI: WindowFrameGUI, CloseablePopupWindow, PopupWin
 			if (GUILayout.Button (new GUIContent (text, buttonTemplate.image), buttonTemplate.gStyle, GUILayout.Width (width), GUILayout.Height (height))) {
 			
 				buttonOption.HandleEvent ();
-				// The handler may have closed the popup and cleared the handler dictionaries. The
+				// The handler may have closed the popup and cleared the handler dictionaries, and
+				// another popup may have been opened since. The
 				// loop stops here, but LayoutButtons_End still runs afterwards, so BeginArea and
 				// EndArea stay balanced.
-				if (!is_on)
+				if (!is_on || popupGeneration != generation)
 					break;
 			}
 			if (i < buttonsTemplate.Get_PopupButtonsCount()-1) {
