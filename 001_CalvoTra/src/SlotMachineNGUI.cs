@@ -119,8 +119,8 @@ public class SlotMachineNGUI : SlotMachineGUI
     private SlotMachineSettings currentSlotMachineSettings;
 
     /// <summary>
-    /// Set when the server result arrives, but the stop animation is driven only by speed, so the
-    /// result must arrive before the interval passes StopSpinSpeed.
+    /// Set when the server result arrives; the reels keep spinning until it has arrived and the
+    /// minimum spin time has passed.
     /// </summary>
     private bool receivedSpinResult;
     private bool isSpinning;
@@ -207,8 +207,10 @@ public class SlotMachineNGUI : SlotMachineGUI
         {
             Debug.Log("Current Spin Speed: " + currentSpinSpeed + " v " + StopSpinSpeed);
             // Example: starting at 0.25, the interval grows toward 0.55 and the first tick above
-            // 0.4 ends the spin.
-            if (currentSpinSpeed > StopSpinSpeed)
+            // 0.4, once the result has arrived and the minimum time has passed, ends the spin.
+            if (currentSpinSpeed > StopSpinSpeed
+                && receivedSpinResult
+                && Time.time - startSpinTime >= MinSpinTimeSeconds)
             {
                 DisplayResult();
             }
@@ -292,6 +294,7 @@ public class SlotMachineNGUI : SlotMachineGUI
         currentSpinSpeed = SpinSpeed;
         currentVelocity = 0f;
         lastChangeTime = 0;
+        startSpinTime = Time.time;
         SpinFrame.WinObjects.ForEach(o => o.SetActiveRecursively(false));
         SpinFrame.spriteWonItem.gameObject.SetActiveRecursively(true);
         isSpinning = true;
@@ -449,8 +452,8 @@ public class SlotMachineNGUI : SlotMachineGUI
     }
 
     /// <summary>
-    /// Uses whatever reward was last received; if the server has not answered yet, this is null or
-    /// the previous spin's reward.
+    /// Uses the reward received for the current spin; it is called only after the server has
+    /// answered.
     /// </summary>
     private void DisplayResult()
     {
