@@ -259,14 +259,14 @@ public partial class MainMenuMgr : MonoBehaviour
     }
 
     /// <summary>
-    /// Always disables the battle button, but loads only scenes other than these three names, so
-    /// "BattleRoom" here is not loaded.
+    /// Loads only scenes other than these three names, so "BattleRoom" here is not loaded, and
+    /// disables the battle button only when it loads.
     /// </summary>
     public virtual void Goto_Scene(string scene)
     {
-        battleButtonDisabled = true;
         if (!(((scene == "BattleRoom"))) && !(((scene == "MainMenu"))) && !(((scene == "create_2"))))
         {
+            battleButtonDisabled = true;
             Application.LoadLevel(scene);
             // The loading bar message is sent after LoadLevel is requested. That call does not
             // switch scenes until the end of the frame, so receivers still exist.
