@@ -132,11 +132,11 @@ public partial class MainMenuSceneGUI : MonoBehaviour
 
                 // Only the width animates, so tags stretch open horizontally.
                 width = width * buildingTag.currAnimScale;
-                // A zero onOffTime would divide by zero in the grow step, so it shrinks instead.
+                // A zero onOffTime would divide by zero in the grow step, so it shows at full scale at once.
                 if (buildingTag.onOffTime != 0)
                     buildingTag.updateOnAnimScale();
                 else
-                    buildingTag.updateOffAnimScale();
+                    buildingTag.setCurrAnimScale(buildingTag.scale);
 
                 var labelStyle = new GUIStyle();
                 labelStyle.normal.background = buildingTag.tagImage;
