@@ -225,7 +225,8 @@ public class SubMenuActionButtonsGUI : MonoBehaviour {
 				//	-- The button is clicked
 				if(currActionButtonOn_index!=i)
 				{
-					Set_CurrentActionButton_On(i);
+					if(actionButton[i].isToggle)
+						Set_CurrentActionButton_On(i);
 					
 					// Sent to this GameObject and all its children with the clicked index, before
 					// the current index is updated.
