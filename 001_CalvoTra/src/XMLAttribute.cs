@@ -46,7 +46,7 @@ public struct XMLAttribute
 	
 	public float FloatValue ()
 	{
-		return float.Parse(value);
+		return float.Parse(value, System.Globalization.CultureInfo.InvariantCulture);
 	}
 
 	public T EnumValue<T> ()
