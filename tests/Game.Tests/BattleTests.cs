@@ -198,6 +198,27 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void AMoveTakesItsTimeFromTheWorldXzDistance()
+		{
+			StartBattle();
+			GameObject menuCharacter = characters.ActivePlayer.CreatureGameObject;
+			List<GameObject> scene = BattleScene(battleField.Creatures);
+			try
+			{
+				// Bob at world (0, 0, 5) walks 3 to (0, 2): 3 * 1000 / 6 + 500 ms.
+				MoveAction move = new MoveAction(battleField.GetNpc(1), new Vector2(0, 2));
+				move.executeAction();
+				Assert.Equal(1000f, move.GetActionTime(), 3);
+			}
+			finally
+			{
+				characters.ActivePlayer.CreatureGameObject = menuCharacter;
+				scene.ForEach(Object.Destroy);
+				EndBattle();
+			}
+		}
+
+		[Fact]
 		public void TheServerStartsAClashTheScoreGoesOutAndTheServerAnswersWithBothScores()
 		{
 			StartBattle();

@@ -64,6 +64,31 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void ALineFromTheRivalWhileTypingLeavesTheFieldOpenAndTheTypedLineIsSent()
+		{
+			GameObject chatObject = new GameObject("BattleFieldChat");
+			BattleFieldChat chat = chatObject.AddComponent<BattleFieldChat>();
+			try
+			{
+				Frame(null, "");
+				Handlers.LastChatReceived = default;
+
+				Frame(KeyCode.Return, "");
+				Frame(null, "gl");
+				DuelingBladesInjector.BattleRoomCallbacks.BroadcastChatMessage("Rival", "hi");
+				Frame(null, " hf\n");
+				world.RunUntil(() => chat.Message.EndsWith("\n" + world.Server.Account.Name + ": gl hf"));
+
+				Assert.Equal("gl hf", Handlers.LastChatReceived.Value);
+			}
+			finally
+			{
+				Object.Destroy(chatObject);
+				Engine.Step();
+			}
+		}
+
+		[Fact]
 		public void TheChatKeepsTheLast20Rows()
 		{
 			GameObject chatObject = new GameObject("BattleFieldChat");

@@ -370,6 +370,67 @@ namespace Game.Tests
 		}
 
 		/// <summary>
+		/// What the class chooser does: CM_SWITCH_CLASS, and on success the class made active.
+		/// </summary>
+		private void SwitchClass(PlayerClass playerClass)
+		{
+			ResponseResult? switched = null;
+			DuelingBladesInjector.IServerConnectionService.SwitchClass(playerClass, result => switched = result);
+			world.RunUntil(() => switched != null);
+			Assert.Equal(ResponseResult.SUCCESS, switched);
+			DuelingBladesInjector.PlayerService.SetActiveClass(playerClass);
+		}
+
+		/// <summary>
+		/// The trainer hall's lists (skills owned, skills for sale) sort by class: the equipped
+		/// class's skills first, with a consistent comparer; as a novice and as a warrior.
+		/// </summary>
+		[Fact]
+		public void TheSkillListsSortTheEquippedClassSkillsFirst()
+		{
+			bool ownedBefore;
+			lock (Account)
+			{
+				ownedBefore = Account.ClassProgression.ContainsKey(PlayerClass.WARRIOR);
+				Account.ClassProgression[PlayerClass.WARRIOR] = ownedBefore ? Account.ClassProgression[PlayerClass.WARRIOR] : (byte) 1;
+				GameServer.Handlers.SendClassProgressionInfo(world.Server.Sessions.Last());
+			}
+			try
+			{
+				world.RunUntil(() => Player.PlayerCommonData.OwnedClasses.Contains(PlayerClass.WARRIOR));
+				foreach (PlayerClass playerClass in new[] { PlayerClass.NOVICE, PlayerClass.WARRIOR })
+				{
+					SwitchClass(playerClass);
+					List<IClassedItem> owned = shop.GetInventorySkillItems().Cast<IClassedItem>().ToList();
+					List<IClassedItem> forSale = shop.GetBuySkillSliderItems().Cast<IClassedItem>().ToList();
+					Assert.Contains(owned.Concat(forSale), skill => skill.GetClass() == playerClass);
+					foreach (List<IClassedItem> skills in new[] { owned, forSale })
+					{
+						foreach (IClassedItem a in skills)
+						{
+							Assert.All(skills, b => Assert.Equal(System.Math.Sign(a.CompareTo(b)), -System.Math.Sign(b.CompareTo(a))));
+						}
+						skills.Sort();
+						Assert.DoesNotContain(skills.SkipWhile(skill => skill.GetClass() == playerClass), skill => skill.GetClass() == playerClass);
+					}
+				}
+			}
+			finally
+			{
+				SwitchClass(PlayerClass.NOVICE);
+				if (!ownedBefore)
+				{
+					lock (Account)
+					{
+						Account.ClassProgression.Remove(PlayerClass.WARRIOR);
+						GameServer.Handlers.SendClassProgressionInfo(world.Server.Sessions.Last());
+					}
+					world.RunUntil(() => !Player.PlayerCommonData.OwnedClasses.Contains(PlayerClass.WARRIOR));
+				}
+			}
+		}
+
+		/// <summary>
 		/// What the confirmed "buy skill slot" popup's OK does (InnMenuController's
 		/// SkillSlotConfirmedButtonOption): a diamond purchase of "skill_slot".
 		/// </summary>

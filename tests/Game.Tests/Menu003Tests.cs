@@ -48,6 +48,16 @@ namespace Game.Tests
 				// Each press shuts the popup and frees the battle button.
 				Assert.Equal((int) mainmenu_popup.NONE, menu.curr_prompt_open);
 				Assert.False(menu.IsBattleButtonDisabled());
+
+				// The pre-battle popup's CREATE_ROOM shuts it; the BattleRoom scene isn't loaded
+				// from here, so the battle button stays free.
+				string levelName = Application.loadedLevelName;
+				menu.BattleOn();
+				Assert.Equal((int) mainmenu_popup.PRE_BATTLE_ROOM, menu.curr_prompt_open);
+				menu.PopupWindow_ActionBtn_Callback((int) MainMenu_PreBattleRoom_ActnBtn.CREATE_ROOM);
+				Assert.Equal((int) mainmenu_popup.NONE, menu.curr_prompt_open);
+				Assert.False(menu.IsBattleButtonDisabled());
+				Assert.Equal(levelName, Application.loadedLevelName);
 			}
 			finally
 			{

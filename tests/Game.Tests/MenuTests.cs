@@ -214,6 +214,36 @@ namespace Game.Tests
 			world.RunUntil(() => world.Server.Account.GuiState == CalvoTra.DuelingBlades.GUIUtility.GUIType.MainMenu);
 		}
 
+		[Fact]
+		public void EscapeWithTheClassUnlockPopupOpenAnswersItNo()
+		{
+			ClassTreeScene scene = ClassTreeScene.Get(this);
+			MainMenu.GoToClassTree();
+			world.RunUntil(() => world.Server.Account.GuiState == CalvoTra.DuelingBlades.GUIUtility.GUIType.ClassTree);
+			// The unlock popup (Prefabs/ClassTree/CLASS_*) isn't written: an object with its YES and
+			// NO buttons and the handler ShowPlayerClassPopup would keep.
+			GameObject popup = new GameObject("CLASS_WARRIOR");
+			new GameObject("YES").transform.parent = popup.transform;
+			new GameObject("NO").transform.parent = popup.transform;
+			List<bool> answers = new List<bool>();
+			typeof(ClassTreeNGUI).GetField("activeUnlockClassPopupObject", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(scene.Gui, popup);
+			typeof(ClassTreeNGUI).GetField("OnConfirmationPopupResponseHandler", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(scene.Gui, new System.Action<bool>(answers.Add));
+			Input.keysDown.Add(KeyCode.Escape);
+			try
+			{
+				Engine.Step();
+				Assert.Equal(new[] { false }, answers);
+				Assert.Null(typeof(ClassTreeNGUI).GetField("activeUnlockClassPopupObject", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(scene.Gui));
+			}
+			finally
+			{
+				Input.keysDown.Remove(KeyCode.Escape);
+				Object.Destroy(popup);
+				Object.FindObjectOfType<ClassTreeController>().ExitClassTree();
+			}
+			world.RunUntil(() => world.Server.Account.GuiState == CalvoTra.DuelingBlades.GUIUtility.GUIType.MainMenu);
+		}
+
 		// ---- Helpers ----
 
 		private static byte NoviceLevel()

@@ -239,6 +239,54 @@ namespace Game.Tests
 			Assert.Equal("AnimationsHolder run", System.IO.File.ReadAllText(cache + "male_run_animation_1.assetbundle"));
 		}
 
+		private static GameObject Child(string name, GameObject parent, params System.Type[] components)
+		{
+			GameObject child = new GameObject(name, components);
+			child.transform.parent = parent.transform;
+			return child;
+		}
+
+		/// <summary>
+		/// The mobile start's login screen, built as the example builds it, with its MobileGameStarter
+		/// disabled so that its Start (the config download) doesn't run in the started game; the
+		/// listeners that Start registers first are registered by message.
+		/// </summary>
+		[Fact]
+		public void AFailedFacebookLoginOnTheMobileStartShowsTheLoginOptionsAgain()
+		{
+			GameObject screen = new GameObject("StartUpGameMobile");
+			GameObject panel = Child("BottomPanel", screen);
+			MobileGameStarterNGUI gui = screen.AddComponent<MobileGameStarterNGUI>();
+			gui.PlayButtons = new MobileGameStarterNGUI.PlayButtonInfo
+			{
+				BottomPanel = panel,
+				FacebookButton = Child("FacebookButton", panel, typeof(UIButton)),
+				GameCenterButton = Child("GameCenterButton", panel, typeof(UIButton)),
+				AndroidPlayButton = Child("AndroidPlayButton", panel, typeof(UIButton)),
+			};
+			gui.VersionText = Child("VersionText", screen).AddComponent<UILabel>();
+			gui.MessageText = Child("MessageText", screen).AddComponent<UILabel>();
+			MobileGameStarter starter = new GameObject("MobileGameStarter").AddComponent<MobileGameStarter>();
+			starter.enabled = false;
+			starter.GameStarterGUI = gui;
+			try
+			{
+				starter.SendMessage("RegisterEventListeners");
+				Engine.Step();
+				// The stand-in Facebook plug-in answers the login with OnFacebookLoginError.
+				gui.PlayButtons.FacebookButton.SendMessage("OnClick");
+				Assert.False(panel.activeInHierarchy);
+				world.RunUntil(() => panel.activeInHierarchy);
+				Assert.Equal("Failed to connect to facebook, Please try again!", gui.MessageText.text);
+			}
+			finally
+			{
+				Object.Destroy(starter.gameObject);
+				Object.Destroy(screen);
+				Engine.Step();
+			}
+		}
+
 		/// <summary>
 		/// Shows what a weapon element has loaded.
 		/// </summary>

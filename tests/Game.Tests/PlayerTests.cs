@@ -197,6 +197,51 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void TwoLevelsGainedInOneUpdateGiveClassPointsForEachLevel()
+		{
+			Account account = world.Server.Account;
+			PlayerCommonData data = Player.PlayerCommonData;
+			int expBefore = account.Exp;
+			byte levelBefore = account.Level;
+			int classPoints = account.ClassPoints;
+			List<ActiveMission> missions = account.ActiveMissions.ToList();
+			lock (account)
+			{
+				account.Exp = 0;
+				account.Level = 1;
+			}
+			Reload();
+			try
+			{
+				lock (account)
+				{
+					account.Exp = DuelingBladesInjector.PlayerExpData.GetExpForLevel(3);
+					Handlers.SendCharacterUpdate(Session, exp: true);
+				}
+				world.RunUntil(() => data.Level == 3);
+
+				// The server counts 5 per level gained; the client agrees.
+				Assert.Equal(classPoints + 10, account.ClassPoints);
+				Assert.Equal(account.ClassPoints, data.ClassPoints);
+			}
+			finally
+			{
+				// A level-up popup per level: one shown, one queued.
+				DuelingBladesInjector.PopupService.ClearPopupQueue();
+				DuelingBladesInjector.PopupService.CloseDisplayedPopup();
+				lock (account)
+				{
+					account.Exp = expBefore;
+					account.Level = levelBefore;
+					account.ClassPoints = classPoints;
+					account.ActiveMissions.Clear();
+					account.ActiveMissions.AddRange(missions);
+				}
+				Reload();
+			}
+		}
+
+		[Fact]
 		public void ItemsUpdateAddsCountsEquipsAndRemovesItemsOfTheInventory()
 		{
 			Account account = world.Server.Account;

@@ -382,6 +382,35 @@ namespace Game.Tests
 			Player.PlayerMail.MarkMailRead();
 		}
 
+		[Fact]
+		public void AnXpMailGetsNoInboxRowAndTheOtherMailsDo()
+		{
+			PlayerMail mail = Player.PlayerMail;
+			GameServer.Mail xp = Handlers.SendNewMail(world.Server, 100002, PlatformType.FACEBOOK, MailType.XP, 50);
+			GameServer.Mail gold = Handlers.SendNewMail(world.Server, 100003, PlatformType.FACEBOOK, MailType.GOLD, 20);
+			try
+			{
+				world.RunUntil(() => mail.Mail.ContainsKey(xp.MailId) && mail.Mail.ContainsKey(gold.MailId));
+				// The inbox draws each row every frame; the XP mail has nothing to show.
+				List<WindowItem> rows = DuelingBladesInjector.MailWindowItemFactory.CreateMailWindowItems(new MailWindowDrawInfo());
+				Assert.Equal(mail.Mail.Count - 1, rows.Count);
+				foreach (WindowItem row in rows)
+				{
+					row.Draw(0, 0);
+				}
+			}
+			finally
+			{
+				lock (world.Server.Account)
+				{
+					world.Server.Account.Mail.RemoveAll(m => m.MailId == xp.MailId || m.MailId == gold.MailId);
+				}
+				mail.Mail.Remove(xp.MailId);
+				mail.Mail.Remove(gold.MailId);
+				mail.MarkMailRead();
+			}
+		}
+
 		private static int nextAllyId = 200001;
 
 		private Ally NewAlly(string name, bool online, byte level)
@@ -539,6 +568,34 @@ namespace Game.Tests
 			{
 				allies.Clear();
 				allies.AddRange(saved);
+			}
+		}
+
+		[Fact]
+		public void TheBottomBarsFoesTabShowsAPageOfFewerFoesThanItHolds()
+		{
+			// The bar with its connector, switched off (its art comes from the menu scene), started
+			// as the engine starts it.
+			GameObject bar = new GameObject("MainMenuBottomGUI");
+			try
+			{
+				MainMenuBottomGUIConnector connector = bar.AddComponent<MainMenuBottomGUIConnector>();
+				MainMenuBottomGUI gui = bar.AddComponent<MainMenuBottomGUI>();
+				connector.enabled = gui.enabled = false;
+				bar.SendMessage("Start");
+				Assert.True(connector.Foes.Length < gui.NumberOfEntries);
+
+				// What the foes tab's button sets, then the entries the bar draws.
+				foreach (var field in new Dictionary<string, object> { { "isFriendTabActive", false }, { "modified", true }, { "position", 0 } })
+				{
+					typeof(MainMenuBottomGUI).GetField(field.Key, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(gui, field.Value);
+				}
+				var page = (FriendFoeEntry[]) typeof(MainMenuBottomGUI).GetMethod("GetEntriesToDisplay", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(gui, null);
+				Assert.Equal(connector.Foes, page);
+			}
+			finally
+			{
+				UnityEngine.Object.Destroy(bar);
 			}
 		}
 

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using CalvoTra.DuelingBlades.BattleRoom;
 using CalvoTra.DuelingBlades.DataContainers;
@@ -77,6 +78,25 @@ namespace Game.Tests
 			Assert.Equal(5, notifications.NotificationTemplates.Count);
 			Assert.NotEmpty(animations.GetCommonAnimationTemplates());
 			Assert.Equal(2, devices.TestedAndroidDeviceSettings.Count);
+		}
+
+		[Fact]
+		public void FloatsReadTheSameUnderACommaDecimalCulture()
+		{
+			Application.dataPath = Path.Combine(System.AppContext.BaseDirectory, "Assets");
+			PlayerClassDataImpl classes = new PlayerClassDataImpl(new XMLParser());
+			CultureInfo culture = CultureInfo.CurrentCulture;
+			try
+			{
+				CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+				classes.LoadXMLData();
+			}
+			finally
+			{
+				CultureInfo.CurrentCulture = culture;
+			}
+
+			Assert.Equal(2.5f, classes.GetPlayerClassTemplate(PlayerClass.THIEF).AttackStatsTemplate.AttackRange);
 		}
 	}
 }

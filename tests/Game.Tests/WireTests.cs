@@ -70,6 +70,24 @@ namespace Game.Tests
 			Assert.False(DuelingBladesInjector.PacketResponseService.HasPendingResponse(ResponsePacket.SELL_ITEM));
 		}
 
+		[Fact]
+		public void AReadEndingInsideTheNextSizePrefixWaitsForTheRest()
+		{
+			ResponseResult received = ResponseResult.ERROR;
+			DuelingBladesInjector.PacketResponseService.RegisterResponseListener(ResponsePacket.SELL_ITEM, result => received = result);
+			List<byte> stream = new List<byte>(Frame(49));
+			stream.AddRange(Frame(253, (byte) ResponsePacket.SELL_ITEM, (byte) ResponseResult.SUCCESS));
+			ReadStateObject state = new ReadStateObject(ByteBuffer.allocate(64).limit(0));
+
+			// The first read ends one byte into the second packet's two-byte size.
+			Feed(state, stream.GetRange(0, 4).ToArray());
+			Feed(state, stream.GetRange(4, stream.Count - 4).ToArray());
+			serverRequestService.executeRequests(null);
+
+			Assert.Equal(ResponseResult.SUCCESS, received);
+			Assert.False(DuelingBladesInjector.PacketResponseService.HasPendingResponse(ResponsePacket.SELL_ITEM));
+		}
+
 		private void Feed(ReadStateObject state, byte[] bytes)
 		{
 			ByteBuffer buffer = state.ReadBuffer;
