@@ -144,7 +144,7 @@ namespace Game.Tests
 			new GameConfig(new XMLParser()).Initialize("<config><param name=\"FACEBOOK_ITEMS_ENABLED\" value=\"" + enabled.ToString().ToLower() + "\"/></config>");
 		}
 
-		// Job 5: buy in the shops.
+		// Buy in the shops.
 
 		[Fact]
 		public void BuyingAnItemWithGoldTakesThePriceAndPutsItInTheInventory()
@@ -218,7 +218,7 @@ namespace Game.Tests
 			}
 		}
 
-		// Job 6: use, equip and sell.
+		// Use, equip and sell.
 
 		[Fact]
 		public void UsingAnApPotionAddsItsApAndUsesOneUp()
@@ -322,7 +322,7 @@ namespace Game.Tests
 			Assert.False(shop.GetInventoryItems(MenuOptionFilter.Face).First(item => item.Item == newFace.Item).SellItem(), "worn gear is not sold");
 		}
 
-		// Job 7: skills and skill slots.
+		// Skills and skill slots.
 
 		[Fact]
 		public void BuyingASkillThenEquippingAndUnequippingItInASlot()

@@ -46,7 +46,7 @@ namespace Game.Tests
 			get { return Object.FindObjectOfType<MainMenuGUIConnector>(); }
 		}
 
-		// ---- Job 3: the main menu ----
+		// ---- the main menu ----
 
 		[Fact]
 		public void TheMainMenuKeepsLockedMenusShutAndConfirmsExitOnEscape()
@@ -91,7 +91,7 @@ namespace Game.Tests
 			AssertPopups(GameWorld.ClosePopups(), "Are you sure you want to exit Dueling Blades?");
 		}
 
-		// ---- Job 8: the stats page's rank ----
+		// ---- the stats page's rank ----
 
 		[Fact]
 		public void TheStatsPageAsksTheServerForTheRank()
@@ -132,7 +132,7 @@ namespace Game.Tests
 			Assert.Equal(account.LongestStreak, Player.BattleStats.LongestStreak);
 		}
 
-		// ---- Job 9: the class tree ----
+		// ---- the class tree ----
 
 		[Fact]
 		public void TheClassTreeSpendsPointsUndoesUnlocksAClassAndSaves()

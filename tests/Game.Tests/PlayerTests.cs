@@ -47,7 +47,7 @@ namespace Game.Tests
 			get { return world.Server.Sessions.Last(); }
 		}
 
-		// ---- Job 1: character creation ----
+		// ---- character creation ----
 
 		[Fact]
 		public void CreatingACharacterTheAccountHasNoRoomForShowsTheErrorAndGivesCreateBack()
@@ -129,7 +129,7 @@ namespace Game.Tests
 			}
 		}
 
-		// ---- Job 2: the player's data from the server ----
+		// ---- the player's data from the server ----
 
 		[Fact]
 		public void TheServersCharacterUpdateChangesThePlayerAndALevelUpShowsItsPopupAndStartsMissions()
@@ -274,7 +274,7 @@ namespace Game.Tests
 			Assert.Equal(potions.Count, inventory.Items[potions.Oid].Count);
 		}
 
-		// ---- Job 4: the top bar and the class switch ----
+		// ---- the top bar and the class switch ----
 
 		[Fact]
 		public void TheTopBarShowsThePlayerAndSwitchingClassMakesTheOwnedClassActive()
