@@ -101,8 +101,7 @@ public partial class MainMenuMgr : MonoBehaviour
         if (!(is_smenu_active))
         {
             print("prebattle room button clicked");
-            // 5 equals mainmenu_popup.PRE_BATTLE_ROOM.
-            curr_prompt_open = 5;
+            curr_prompt_open = (int)mainmenu_popup.PRE_BATTLE_ROOM;
             is_smenu_active = true;
         }
     }
