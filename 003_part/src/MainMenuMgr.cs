@@ -134,16 +134,7 @@ public partial class MainMenuMgr : MonoBehaviour
     /// </summary>
     public virtual bool IsBattleButtonDisabled()
     {
-        var __result__ = battleButtonDisabled;
-        if (!(__result__))
-        {
-            __result__ = is_smenu_active;
-        }
-        if (!(__result__))
-        {
-            __result__ = isPopupActive;
-        }
-        return __result__;
+        return battleButtonDisabled || is_smenu_active || isPopupActive;
     }
 
     public virtual void SetIsPopupActive(bool active)
