@@ -189,29 +189,26 @@ public partial class MainMenuMgr : MonoBehaviour
     /// </summary>
     public virtual void PopupWindow_ActionBtn_Callback(int index_btn)
     {
-        int current;
-        current = curr_prompt_open;
-
-        if (current == (int)mainmenu_popup.BLACKSMITH)
+        if (curr_prompt_open == (int)mainmenu_popup.BLACKSMITH)
         {
             curr_prompt_open = (int)mainmenu_popup.NONE;
             SendMessage("GoToBlacksmithShop");
         }
-        else if (current == (int)mainmenu_popup.INN)
+        else if (curr_prompt_open == (int)mainmenu_popup.INN)
         {
             curr_prompt_open = (int)mainmenu_popup.NONE;
             SendMessage("GoToInn");
         }
-        else if (current == (int)mainmenu_popup.ITEMSHOP)
+        else if (curr_prompt_open == (int)mainmenu_popup.ITEMSHOP)
         {
             curr_prompt_open = (int)mainmenu_popup.NONE;
             SendMessage("GoToItemShop");
         }
-        else if (current == (int)mainmenu_popup.PRE_BATTLE_ROOM)
+        else if (curr_prompt_open == (int)mainmenu_popup.PRE_BATTLE_ROOM)
         {
             Pre_BattleRoom_ActionBtn_Callback(index_btn);
         }
-        else if (current == (int)mainmenu_popup.TRAINERHALL)
+        else if (curr_prompt_open == (int)mainmenu_popup.TRAINERHALL)
         {
             curr_prompt_open = (int)mainmenu_popup.NONE;
             // The trainer hall reuses the pre-battle button values: SEARCH_BATTLE (1) opens the
@@ -228,23 +225,19 @@ public partial class MainMenuMgr : MonoBehaviour
 
     public virtual void Pre_BattleRoom_ActionBtn_Callback(int index_btn)
     {
-        int current;
-        current = index_btn;
-
-
-        if (current == (int)MainMenu_PreBattleRoom_ActnBtn.QUICK_BATTLE)
+        if (index_btn == (int)MainMenu_PreBattleRoom_ActnBtn.QUICK_BATTLE)
         {
             curr_prompt_open = (int)mainmenu_popup.NONE;
             SendMessage("RequestJoinQuickBattle");
         }
-        else if (current == (int)MainMenu_PreBattleRoom_ActnBtn.SEARCH_BATTLE)
+        else if (index_btn == (int)MainMenu_PreBattleRoom_ActnBtn.SEARCH_BATTLE)
             return;
-        else if (current == (int)MainMenu_PreBattleRoom_ActnBtn.CREATE_ROOM)
+        else if (index_btn == (int)MainMenu_PreBattleRoom_ActnBtn.CREATE_ROOM)
         {
             curr_prompt_open = (int)mainmenu_popup.NONE;
             Goto_Scene("BattleRoom");
         }
-        else if (current == (int)MainMenu_PreBattleRoom_ActnBtn.JOIN_ROOM)
+        else if (index_btn == (int)MainMenu_PreBattleRoom_ActnBtn.JOIN_ROOM)
             curr_prompt_open = (int)mainmenu_popup.NONE;
     }
 
@@ -273,9 +266,7 @@ public partial class MainMenuMgr : MonoBehaviour
 
     public virtual void DrawLayerGUI(int layer)
     {
-        int current;
-        current = layer;
-        if (current == (int)mainmenu_layerGUI.SCENE_MENU)
+        if (layer == (int)mainmenu_layerGUI.SCENE_MENU)
             mainMenuSceneGUI.DrawGUI();
 
     }
@@ -286,10 +277,9 @@ public partial class MainMenuMgr : MonoBehaviour
     /// </summary>
     public virtual void SetTutorialButtonId(int buttonId)
     {
-        int current = curr_prompt_open;
-        if (current == (int)mainmenu_popup.BLACKSMITH)
+        if (curr_prompt_open == (int)mainmenu_popup.BLACKSMITH)
             prompt_blacksmith.SetTutorialButtonId(buttonId);
-        else if (current == (int)mainmenu_popup.TRAINERHALL)
+        else if (curr_prompt_open == (int)mainmenu_popup.TRAINERHALL)
             prompt_trainerHall.SetTutorialButtonId(buttonId);
     }
 
@@ -310,20 +300,18 @@ public partial class MainMenuMgr : MonoBehaviour
         for (; index < length; index++)
             this.DrawLayerGUI(index);
 
-        int current = curr_prompt_open;
-
         // The popup is drawn after the scene layer so it appears on top.
-        if (current == (int)mainmenu_popup.BLACKSMITH)
+        if (curr_prompt_open == (int)mainmenu_popup.BLACKSMITH)
             prompt_blacksmith.DrawGUI();
-        else if (current == (int)mainmenu_popup.INN)
+        else if (curr_prompt_open == (int)mainmenu_popup.INN)
             prompt_inn.DrawGUI();
-        else if (current == (int)mainmenu_popup.ITEMSHOP)
+        else if (curr_prompt_open == (int)mainmenu_popup.ITEMSHOP)
             prompt_itemShop.DrawGUI();
-        else if (current == (int)mainmenu_popup.PRE_BATTLE_ROOM)
+        else if (curr_prompt_open == (int)mainmenu_popup.PRE_BATTLE_ROOM)
             prompt_preBattleRoom.DrawGUI();
-        else if (current == (int)mainmenu_popup.HQ)
+        else if (curr_prompt_open == (int)mainmenu_popup.HQ)
             BroadcastMessage("DrawHeadQuarters");
-        else if (current == (int)mainmenu_popup.TRAINERHALL)
+        else if (curr_prompt_open == (int)mainmenu_popup.TRAINERHALL)
             prompt_trainerHall.DrawGUI();
     
     }
