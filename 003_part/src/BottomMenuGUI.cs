@@ -82,9 +82,9 @@ public class BottomMenuGUI : MonoBehaviour{
 		// height.
 		float image_thickness_scale = 0;
 		if (isThicknessScaleBaseOnImage == true)
-			image_thickness_scale = ((Texture)backgroundImage).height * thicknessScale;
+			image_thickness_scale = backgroundImage.height * thicknessScale;
 		else
-			image_thickness_scale = ((Texture)backgroundImage).width * thicknessScale;
+			image_thickness_scale = backgroundImage.width * thicknessScale;
 		//-----------------------------------------------------
 		
 		float sScreenY = (float)Screen.height - image_thickness_scale;
@@ -92,10 +92,10 @@ public class BottomMenuGUI : MonoBehaviour{
 		GUI.Label(new Rect(0, sScreenY, Screen.width, image_thickness_scale),  string.Empty, bottom_image_template);
 		
 		// For 'addAlly' text button.
-		float allyButton_width = ((Texture)gSkin.GetStyle(allyButtonGuiStyle).normal.background).width;
+		float allyButton_width = gSkin.GetStyle(allyButtonGuiStyle).normal.background.width;
 		// Button size comes from the style's normal background texture, so that style must have
 		// one or this throws.
-		float allyButton_height = ((Texture)gSkin.GetStyle(allyButtonGuiStyle).normal.background).height;
+		float allyButton_height = gSkin.GetStyle(allyButtonGuiStyle).normal.background.height;
 		// Subtracting half the width makes addAllyButtonXpos the button's centre; at 1024 wide and
 		// a 100 px button, x = 107.5 - 50 = 57.5.
 		float addAllyButton_Xpos = Screen.width * addAllyButtonXpos - (allyButton_width/2);
@@ -151,12 +151,12 @@ public class BottomMenuGUI : MonoBehaviour{
 		}
 		
 		// Page navigation browse buttons.
-		float prevButton_width = ((Texture)gSkin.GetStyle(prevButtonGuiStyle).normal.background).width;
+		float prevButton_width = gSkin.GetStyle(prevButtonGuiStyle).normal.background.width;
 		// Next and End reuse the Prev and Beg sizes, so all four page-button textures are expected
 		// to match in pairs.
-		float prevButton_height = ((Texture)gSkin.GetStyle(prevButtonGuiStyle).normal.background).height;
-		float begButton_width = ((Texture)gSkin.GetStyle(begButtonGuiStyle).normal.background).width;
-		float begButton_height = ((Texture)gSkin.GetStyle(begButtonGuiStyle).normal.background).height;
+		float prevButton_height = gSkin.GetStyle(prevButtonGuiStyle).normal.background.height;
+		float begButton_width = gSkin.GetStyle(begButtonGuiStyle).normal.background.width;
+		float begButton_height = gSkin.GetStyle(begButtonGuiStyle).normal.background.height;
 		
 		float prevButton_Xpos = Screen.width * prevBegButtonXpos - (prevButton_width/2);
 		float begButton_Xpos = Screen.width * prevBegButtonXpos - (begButton_width/2);

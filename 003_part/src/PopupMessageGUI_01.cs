@@ -105,8 +105,8 @@ public class PopupMessageGUI_01 : MonoBehaviour
 		
 		// -- For confirm Button part. --------------------------------
 		if (numOf_confrmBtn > 0) {
-			float confButton_Width = ((Texture)gSkin.GetStyle(popupMessageButtonGstyle).normal.background).width;
-			float confButton_Height = ((Texture)gSkin.GetStyle(popupMessageButtonGstyle).normal.background).height;
+			float confButton_Width = gSkin.GetStyle(popupMessageButtonGstyle).normal.background.width;
+			float confButton_Height = gSkin.GetStyle(popupMessageButtonGstyle).normal.background.height;
 
 			// Computed but not used for placing the buttons.
 			float confirmButton_XGap = (confButton_Width) + 2 * (popupMessageButtonGapOffset * popupWidth);

@@ -67,9 +67,9 @@ public class PopupWindowBodyGUI : MonoBehaviour
 		btnCloseXscreenpos = bgXscreenpos + btnCloseXpos * bgScreenWidth;
 		btnCloseYscreenpos = bgYscreenpos + btnCloseYpos * bgScreenHeight;
 		GUIStyle btn_CloseStyle = gSkin.GetStyle("Btn_SubMenuCloseStyle");
-		btnCloseScreenWidth = ((Texture)btn_CloseStyle.normal.background).width
+		btnCloseScreenWidth = btn_CloseStyle.normal.background.width
 							* btnCloseWidthScale;
-		btnCloseScreenHeight = ((Texture)btn_CloseStyle.normal.background).height
+		btnCloseScreenHeight = btn_CloseStyle.normal.background.height
 							 * btnCloseHeightScale;
 
 		bgRect = new Rect(bgXscreenpos, bgYscreenpos, bgScreenWidth, bgScreenHeight);

@@ -67,9 +67,9 @@ public class PopupWindowBodyGUI_02 : MonoBehaviour
 		// corner.
 		btnCloseYscreenpos = bgYscreenpos + btnCloseYpos * bgScreenHeight;
 		GUIStyle btn_CloseStyle = gSkin.GetStyle("Btn_SubMenuCloseStyle");
-		btnCloseScreenWidth = ((Texture)btn_CloseStyle.normal.background).width
+		btnCloseScreenWidth = btn_CloseStyle.normal.background.width
 							* btnCloseWidthScale;
-		btnCloseScreenHeight = ((Texture)btn_CloseStyle.normal.background).height
+		btnCloseScreenHeight = btn_CloseStyle.normal.background.height
 							 * btnCloseHeightScale;
 
 		// Builds the same rect as the assignment above; it uses unchanged values.
