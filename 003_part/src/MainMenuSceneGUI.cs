@@ -74,7 +74,7 @@ public partial class MainMenuSceneGUI : MonoBehaviour
 
     public virtual void Start()
     {
-        mainMenuMgr = ((MainMenuMgr)(((MonoBehaviour)this).GetComponent(typeof(MainMenuMgr))));
+        mainMenuMgr = ((MainMenuMgr)(GetComponent(typeof(MainMenuMgr))));
 
         // With showAllBuildingTags, every tag starts fully shown. Hover turn-offs still reset
         // them.
