@@ -97,12 +97,12 @@ public class SubmenuActionButton {
 		//	-- Draw the LOCKED COMING SOON image
 		if(isLockedComingSoon && lockedComingSoonImage != null)
 		{
-			GUIStyle clockStyle = new GUIStyle();
-				clockStyle.normal.background = lockedComingSoonImage;
+			GUIStyle lockedComingSoonStyle = new GUIStyle();
+				lockedComingSoonStyle.normal.background = lockedComingSoonImage;
 				
 			
 			
-			GUI.Label(btn_rect, "", clockStyle);
+			GUI.Label(btn_rect, "", lockedComingSoonStyle);
 		}
 
 		
