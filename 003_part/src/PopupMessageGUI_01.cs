@@ -92,13 +92,13 @@ public class PopupMessageGUI_01 : MonoBehaviour
 		
 		// -- For campaign Description Text part. --------------------------------
 		// Display text on the box (if any), and make it centered.
-		float Txt_width_scale = popupWidth * popupMessageTextWidthScale;
-		float Txt_height_scale = popupHeight * popupMessageTextHeightScale;
+		float txtWidth = popupWidth * popupMessageTextWidthScale;
+		float txtHeight = popupHeight * popupMessageTextHeightScale;
 		// Text box is centred horizontally in the popup.
-		float Txt_Xpos = popupXpos + ( (popupWidth/2) - (Txt_width_scale/2) );
-		float Txt_Ypos = popupYpos + ( Txt_height_scale * popupMessageTextYoffset );
+		float Txt_Xpos = popupXpos + ( (popupWidth/2) - (txtWidth/2) );
+		float Txt_Ypos = popupYpos + ( txtHeight * popupMessageTextYoffset );
 		
-		Rect popupMsgRect = new Rect(Txt_Xpos, Txt_Ypos, Txt_width_scale, Txt_height_scale);
+		Rect popupMsgRect = new Rect(Txt_Xpos, Txt_Ypos, txtWidth, txtHeight);
 		
 		GUI.Label(popupMsgRect, popupMessageText, popupMessageTextGstyle);
 		// --------------------------------------------------------
