@@ -80,16 +80,16 @@ public class BottomMenuGUI : MonoBehaviour{
 		bottom_image_template.normal.background = backgroundImage;		
 		// Thickness is in pixels of the source image, so the bar does not scale with screen
 		// height.
-		float image_thickness_scale = 0;
+		float barThickness = 0;
 		if (isThicknessScaleBaseOnImage == true)
-			image_thickness_scale = backgroundImage.height * thicknessScale;
+			barThickness = backgroundImage.height * thicknessScale;
 		else
-			image_thickness_scale = backgroundImage.width * thicknessScale;
+			barThickness = backgroundImage.width * thicknessScale;
 		//-----------------------------------------------------
 		
-		float sScreenY = (float)Screen.height - image_thickness_scale;
+		float sScreenY = (float)Screen.height - barThickness;
 		// Menu BG image.
-		GUI.Label(new Rect(0, sScreenY, Screen.width, image_thickness_scale),  string.Empty, bottom_image_template);
+		GUI.Label(new Rect(0, sScreenY, Screen.width, barThickness),  string.Empty, bottom_image_template);
 		
 		// For 'addAlly' text button.
 		float allyButton_width = gSkin.GetStyle(allyButtonGuiStyle).normal.background.width;
@@ -99,7 +99,7 @@ public class BottomMenuGUI : MonoBehaviour{
 		// Subtracting half the width makes addAllyButtonXpos the button's centre; at 1024 wide and
 		// a 100 px button, x = 107.5 - 50 = 57.5.
 		float addAllyButton_Xpos = Screen.width * addAllyButtonXpos - (allyButton_width/2);
-		float addAllyButton_Ypos = sScreenY + (image_thickness_scale * allyButtonYpos) - (allyButton_height/2);
+		float addAllyButton_Ypos = sScreenY + (barThickness * allyButtonYpos) - (allyButton_height/2);
 		float allyButtonTxt_width = allyButton_width * allyButtonTextWidth;
 		float allyButtonTxt_height = allyButton_height * allyButtonTextHeight;
 		
@@ -166,8 +166,8 @@ public class BottomMenuGUI : MonoBehaviour{
 		
 		// Prev/Next and Beg/End sit on two rows inside the bar, placed by their own fractions of
 		// the bar thickness.
-		float prev_next_buttonYpos = sScreenY + (image_thickness_scale * prevNextButtonYpos) - (prevButton_height/2);
-		float beg_end_buttonYpos = sScreenY + (image_thickness_scale * begEndButtonYpos) - (begButton_height/2);
+		float prev_next_buttonYpos = sScreenY + (barThickness * prevNextButtonYpos) - (prevButton_height/2);
+		float beg_end_buttonYpos = sScreenY + (barThickness * begEndButtonYpos) - (begButton_height/2);
 		
 		// For 'Prev', 'Next' button.
 		if (GUI.Button(new Rect(prevButton_Xpos, prev_next_buttonYpos, prevButton_width, prevButton_height), string.Empty, prevButtonGuiStyle)) {
