@@ -214,7 +214,7 @@ namespace GameServer
 			Account account = session.Account;
 			PlayerClass playerClass = (PlayerClass) p.readByte(body);
 			int skillId = p.readInt(body);
-			byte slot = (byte) p.readByte(body);
+			byte slot = p.readByte(body);
 			if (!account.Skills.Any(s => s.SkillId == skillId) || slot > account.SkillEquipLevel)
 			{
 				SendPacketResult(session, ResponsePacket.EQUIP_SKILL, ResponseResult.ERROR);
