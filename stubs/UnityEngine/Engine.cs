@@ -200,10 +200,10 @@ namespace UnityEngine
 				routines.RemoveAll(r => r.owner == behaviour);
 				invocations.RemoveAll(i => i.owner == behaviour);
 			}
-			Component component2 = obj as Component;
-			if (component2 != null && !(component2 is Transform))
+			Component destroyedComponent = obj as Component;
+			if (destroyedComponent != null && !(destroyedComponent is Transform))
 			{
-				component2.gameObject.components.Remove(component2);
+				destroyedComponent.gameObject.components.Remove(destroyedComponent);
 			}
 			obj.destroyed = true;
 		}
