@@ -151,7 +151,7 @@ namespace Game.Tests
 		private void SendShutdown(bool inShutdown)
 		{
 			ProtocolImpl p = new ProtocolImpl();
-			world.Server.SendToAll(50, b => p.writeBool(b, inShutdown));
+			world.Server.SendToAll(Handlers.SM_SET_SHUTDOWN_STATE, b => p.writeBool(b, inShutdown));
 			world.RunUntil(() => ServerShutdownState.IsInShutdown == inShutdown);
 		}
 
