@@ -132,19 +132,19 @@ namespace CalvoTra.DuelingBlades.NewContent {
             // An item is new when the player's level reaches its unlock level and it has not been
             // viewed yet; for example at level 4 character and item shop are new, ranking and
             // training not until 5.
-            isCharacterMenuItemNew = playerLevel >= 4
+            isCharacterMenuItemNew = playerLevel >= MainMenuLockManager.STATS_UNLOCK_LEVEL
                 && !PlayerPrefs.HasKey(CHARACTER_MENU_ITEM_PREF);
             
-            isAlliesMenuItemNew = playerLevel >= 3
+            isAlliesMenuItemNew = playerLevel >= MainMenuLockManager.FRIENDS_UNLOCK_LEVEL
                 && !PlayerPrefs.HasKey(ALLIES_MENU_ITEM_PREF);
             
-            isRankingMenuItemNew = playerLevel >= 5
+            isRankingMenuItemNew = playerLevel >= MainMenuLockManager.RANKING_UNLOCK_LEVEL
                 && !PlayerPrefs.HasKey(RANKING_MENU_ITEM_PREF);
             
-            isItemShopMenuItemNew = playerLevel >= 4
+            isItemShopMenuItemNew = playerLevel >= MainMenuLockManager.ITEM_SHOP_UNLOCK_LEVEL
                 && !PlayerPrefs.HasKey(ITEM_SHOP_MENU_ITEM_PREF);
             
-            isTrainingMenuItemNew = playerLevel >= 5
+            isTrainingMenuItemNew = playerLevel >= MainMenuLockManager.ENEMIES_UNLOCK_LEVEL
                 && !PlayerPrefs.HasKey(ENEMIES_MENU_ITEM_PREF);
         }
 
