@@ -46,18 +46,19 @@ namespace CalvoTra.Duelingblades.BattleLobby.SM
                 MiniGameStarter miniGameStarter = batldfieldManager.GetComponentInChildren<MiniGameStarter>();
                 if (miniGameStarter != null)
                 {
-                    // A score of -1 sends nothing and keeps the clash going; -2 sends nothing but
-                    // still ends the clash unless the server says one is in progress.
+                    // An undefined score sends nothing and keeps the clash going; a game still in
+                    // progress sends nothing but still ends the clash unless the server says one is
+                    // in progress.
                     int mingGameScore = miniGameStarter.Score;
-                    if (mingGameScore != -2)
+                    if (mingGameScore != MiniGameStarter.MINIGAME_SCORE_UNDEFINED_GAME_IN_PROGRESS)
                     {
-                        if (mingGameScore != -1)
+                        if (mingGameScore != MiniGameStarter.MINIGAME_SCORE_UNDEFINED)
                         {
                             serverConnection.SendClashGameScore(mingGameScore);
                         }
                     }
                
-                    if(mingGameScore != -1 && !serverPacket.ClashInProgress)
+                    if(mingGameScore != MiniGameStarter.MINIGAME_SCORE_UNDEFINED && !serverPacket.ClashInProgress)
                     {
                         battleRoomCallbacks.ForceEndClash();
                     }
