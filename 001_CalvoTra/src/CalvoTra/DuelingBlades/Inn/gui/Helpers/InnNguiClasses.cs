@@ -703,7 +703,7 @@ namespace CalvoTra.DuelingBlades.Inn.gui.Helpers
         public static readonly string SPRITE_SKILL_LOCKED = "Skill_icon_locked";
         public static readonly string SPRITE_SKILL_UNLOCKED = "Skill_icon_empty";
 
-        private States state = 0;
+        private States state = States.NONE;
         public byte skillSlotToRemove;
 
         public int SelectedIndex
