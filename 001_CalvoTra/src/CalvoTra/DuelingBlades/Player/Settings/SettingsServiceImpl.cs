@@ -61,7 +61,7 @@ namespace CalvoTra.DuelingBlades.Player.Settings {
 				Debug.LogError("A setting was attempted to be set that did not have a default/existing value!");
 			}
 			// set the enum
-			Settings[(Setting)setting.SettingId] = setting.SettingValue;
+			Settings[setting.SettingId] = setting.SettingValue;
 		}
 		
 		/// <summary>
