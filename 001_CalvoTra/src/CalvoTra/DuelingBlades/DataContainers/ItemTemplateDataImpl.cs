@@ -77,7 +77,7 @@ namespace CalvoTra.DuelingBlades.DataContainers
 
         private bool meetsEquippableFilter(EquipableItemTemplate equippableItemTemplate, EquipSlot equipSlot, PlayerClass playerClass)
         {
-            return equippableItemTemplate.PlayerClass == (PlayerClass) playerClass
+            return equippableItemTemplate.PlayerClass == playerClass
                 && equippableItemTemplate.Slot == equipSlot;
         }
 
