@@ -32,7 +32,7 @@ namespace CalvoTra.DuelingBlades.Items
 		/// </summary>
 		public CalvoTra.DuelingBlades.Items.ItemTemplate Template {
 			get {
-				return (ItemTemplate)ItemTemplate;
+				return ItemTemplate;
 			}
 		}
 		
