@@ -57,7 +57,7 @@ namespace CalvoTra.UnityCommons.Network.Server
 			// The slice cannot read past this packet. The outer position then advances by
 			// packetSize whatever the handler consumed, so a misread packet does not shift the
 			// next one.
-			ByteBuffer packetBytes = (ByteBuffer) readBuffer.slice().limit(packetSize);
+			ByteBuffer packetBytes = readBuffer.slice().limit(packetSize);
 			handlePacket(connection, packetBytes);
 			if (packetBytes.hasRemaining())
 			{
