@@ -47,7 +47,7 @@ namespace CalvoTra.DuelingBlades.Skills
 			short attackAngle = (short)(AttackAngle == -1 ? defaultAngle + AttackAngleAdd : AttackAngle);
 			if (attackAngle > 360)
 			{
-				attackAngle = (short)360;
+				attackAngle = 360;
 			}
 			if (attackAngle < 0)
 			{
