@@ -37,7 +37,7 @@ namespace CalvoTra.UnityCommons.Util
         /// Lower-cases everything, then upper-cases the first character; an empty string throws.
         /// </summary>
         public static string FormatFirstUpperCaseOnly(String value) {
-            var val = value.ToString().ToLower();
+            var val = value.ToLower();
             return char.ToUpper(val[0]) + val.Substring(1);
         }
 
