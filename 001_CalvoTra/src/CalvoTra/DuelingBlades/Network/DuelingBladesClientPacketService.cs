@@ -10,8 +10,7 @@ namespace CalvoTra.DuelingBlades.Network
         /// is.
         /// </summary>
         public override IClientPacket generatePacket(IClientPacketTemplate clientPacketTemplate) {
-            IClientPacket test = base.generatePacket(clientPacketTemplate);
-            return test;
+            return base.generatePacket(clientPacketTemplate);
         }
     }
 }
