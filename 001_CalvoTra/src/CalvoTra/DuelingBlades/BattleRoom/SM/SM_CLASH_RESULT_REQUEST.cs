@@ -20,8 +20,8 @@ namespace CalvoTra.Duelingblades.BattleRoom.SM
 
 		protected override void run(SM_CLASH_RESULT serverPacket) {
 			// Equal scores leave both flags false, which passes a draw on.
-			bool EnemyWon = serverPacket.OponentScore > serverPacket.PlayerScore ? true : false;
-			bool ContestantWon = serverPacket.PlayerScore > serverPacket.OponentScore ? true : false;
+			bool EnemyWon = serverPacket.OponentScore > serverPacket.PlayerScore;
+			bool ContestantWon = serverPacket.PlayerScore > serverPacket.OponentScore;
 
 			turnManager.ExecuteClashEnd(ContestantWon, EnemyWon, serverPacket.PlayerScore, serverPacket.OponentScore);
 		}
