@@ -57,7 +57,6 @@ namespace CalvoTra.DuelingBlades.Player
 		public void AddExp(int value)
 		{
 			int newExp = this.exp + value;
-			byte lvlPre = this.level;
 			this.SetExp(newExp);
 		}
 		private void ProcessLevelUpCallbacks(byte lvlPre)
