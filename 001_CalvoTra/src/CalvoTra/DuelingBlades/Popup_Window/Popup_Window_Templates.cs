@@ -306,10 +306,7 @@ namespace CalvoTra.DuelingBlades.Popup_Window {
             this.is_disableFrame = is_disableFrame;
         }
 
-        /// <summary>
-        /// The argument is_closeButton_enable is stored as it stands in is_buttonClose_disable.
-        /// </summary>
-        public PopupWindowBaseTemplate(float x, float y, float width, float height, string bgImagePath, int bgImageLayer, bool is_size_based_on_bg_image_size, bool is_disableFrame, bool is_closeButton_enable) {
+        public PopupWindowBaseTemplate(float x, float y, float width, float height, string bgImagePath, int bgImageLayer, bool is_size_based_on_bg_image_size, bool is_disableFrame, bool is_closeButton_disable) {
             this.x = x;
             this.y = y;
             this.width = width;
@@ -322,10 +319,10 @@ namespace CalvoTra.DuelingBlades.Popup_Window {
 
             this.is_size_based_on_bg_image_size = is_size_based_on_bg_image_size;
             this.is_disableFrame = is_disableFrame;
-            this.is_buttonClose_disable = is_closeButton_enable;
+            this.is_buttonClose_disable = is_closeButton_disable;
         }
 
-        public PopupWindowBaseTemplate(float x, float y, float width, float height, string bgImagePath, int bgImageLayer, bool is_size_based_on_bg_image_size, bool is_disableFrame, bool is_closeButton_enable, bool is_dimBackground_disable) {
+        public PopupWindowBaseTemplate(float x, float y, float width, float height, string bgImagePath, int bgImageLayer, bool is_size_based_on_bg_image_size, bool is_disableFrame, bool is_closeButton_disable, bool is_dimBackground_disable) {
             this.x = x;
             this.y = y;
             this.width = width;
@@ -338,7 +335,7 @@ namespace CalvoTra.DuelingBlades.Popup_Window {
 
             this.is_size_based_on_bg_image_size = is_size_based_on_bg_image_size;
             this.is_disableFrame = is_disableFrame;
-            this.is_buttonClose_disable = is_closeButton_enable;
+            this.is_buttonClose_disable = is_closeButton_disable;
             this.is_dimBackground_disable = is_dimBackground_disable;
         }
 
