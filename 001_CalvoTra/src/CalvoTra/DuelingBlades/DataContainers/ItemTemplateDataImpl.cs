@@ -17,7 +17,7 @@ namespace CalvoTra.DuelingBlades.DataContainers
     {
         #region Static strings
 
-        private static readonly string APPEARANCE_TEMPLATE_DATA_XML_FILE = "StaticData/item_templates";
+        private static readonly string ITEM_TEMPLATE_DATA_XML_FILE = "StaticData/item_templates";
         private static readonly string ITEM_TEMPLATE_NODE_NAME = "item_template";
         private static readonly string ITEM_ID_ATTRIBUTE_NAME = "id";
         private static readonly string ITEM_NAME_ATTRIBUTE_NAME = "name";
@@ -83,7 +83,7 @@ namespace CalvoTra.DuelingBlades.DataContainers
 
         protected override string GetXmlFilePath()
         {
-            return APPEARANCE_TEMPLATE_DATA_XML_FILE;
+            return ITEM_TEMPLATE_DATA_XML_FILE;
         }
         
         /// <inheritdoc />
