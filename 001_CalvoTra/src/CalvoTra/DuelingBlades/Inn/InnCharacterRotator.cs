@@ -10,10 +10,7 @@ namespace CalvoTra.DuelingBlades.Inn
   /// </summary>
   public class InnCharacterRotator
   {
-    /// <summary>
-    /// Despite the name, button 0 is the primary mouse button.
-    /// </summary>
-    private const byte RIGHT_MOUSE_BUTTON_ID = 0;
+    private const byte LEFT_MOUSE_BUTTON_ID = 0;
     private const float MIN_MOVEMENT_FOR_ROTATION = 0.01f;
     private const float SMOOTH_SPEED = 0.67f;
     private const float MAX_DAMP_SPEED = 10f;
@@ -106,15 +103,15 @@ namespace CalvoTra.DuelingBlades.Inn
     /// </summary>
     private void HandleMouseMomentumUpdate()
     {
-      if (Input.GetMouseButtonDown(RIGHT_MOUSE_BUTTON_ID))
+      if (Input.GetMouseButtonDown(LEFT_MOUSE_BUTTON_ID))
       {
         HandleStartCharacterRotation();
       }
-      else if (Input.GetMouseButton(RIGHT_MOUSE_BUTTON_ID) && rotatingCharacter)
+      else if (Input.GetMouseButton(LEFT_MOUSE_BUTTON_ID) && rotatingCharacter)
       {
         HandleContinueCharacterRotation();
       }
-      else if (Input.GetMouseButtonUp(RIGHT_MOUSE_BUTTON_ID) && rotatingCharacter)
+      else if (Input.GetMouseButtonUp(LEFT_MOUSE_BUTTON_ID) && rotatingCharacter)
       {
         FinalizeCharacterRotation(Input.mousePosition.x - lastPositionX);
       }
