@@ -49,14 +49,14 @@ namespace CalvoTra.DuelingBlades.Inn.gui.ActionHandler
 		/// Only unequipped equippable items are sold; anything else returns false and sends
 		/// nothing. The whole stack, item.Count, is sold at once.
 		/// </summary>
-		public bool SellItem (Item item, ReceivedResponse onUseItemResponse = null)
+		public bool SellItem (Item item, ReceivedResponse onSellItemResponse = null)
 		{
 			bool success = false;
 			if (!itemsWaitingActionResponse.Contains (item)) {
-                EquippableItem equiperable = item as EquippableItem;
-				if (null != equiperable && !equiperable.IsEquipped) {
+                EquippableItem equippableItem = item as EquippableItem;
+				if (null != equippableItem && !equippableItem.IsEquipped) {
 					itemsWaitingActionResponse.Add (item);
-					serverConnectionService.SellItem (item.UniqueId, item.Count, new ReceivedResponse (new SellItemHandler (gamePlayer, item, this, onUseItemResponse).OnSellResponse));
+					serverConnectionService.SellItem (item.UniqueId, item.Count, new ReceivedResponse (new SellItemHandler (gamePlayer, item, this, onSellItemResponse).OnSellResponse));
 					success = true;
 				}
 
@@ -71,14 +71,14 @@ namespace CalvoTra.DuelingBlades.Inn.gui.ActionHandler
 			private readonly GamePlayer gamePlayer;
 			private readonly Item item;
 			private readonly InventoryActionHandler inventoryActionHandler;
-			private readonly ReceivedResponse onUseItemResponse;
+			private readonly ReceivedResponse onSellItemResponse;
 	
-			public SellItemHandler (GamePlayer gamePlayer, Item item, InventoryActionHandler inventoryActionHandler, ReceivedResponse onUseItemResponse)
+			public SellItemHandler (GamePlayer gamePlayer, Item item, InventoryActionHandler inventoryActionHandler, ReceivedResponse onSellItemResponse)
 			{
 				this.item = item;
 				this.gamePlayer = gamePlayer;
 				this.inventoryActionHandler = inventoryActionHandler;
-				this.onUseItemResponse = onUseItemResponse;
+				this.onSellItemResponse = onSellItemResponse;
 			}
 	
 			/// <summary>
@@ -93,8 +93,8 @@ namespace CalvoTra.DuelingBlades.Inn.gui.ActionHandler
 					Debug.Log ("Success sell !");
 					gamePlayer.PlayerInventory.RemoveItem (item.UniqueId);
 					gamePlayer.PlayerCommonData.Gold += item.Template.SellPrice;
-					if (onUseItemResponse != null) {
-						onUseItemResponse (responseType);
+					if (onSellItemResponse != null) {
+						onSellItemResponse (responseType);
 					}
 				}
 			}
