@@ -16,7 +16,7 @@ namespace CalvoTra.DuelingBlades.Account.SM
 		private readonly PlatformService platformService = DuelingBladesInjector.PlatformService;
 		private readonly IServerConnectionService serverConnectionService = DuelingBladesInjector.IServerConnectionService;
 		
-		private static readonly byte[] randomCrap = new byte[37];
+		private static readonly byte[] EMPTY_ENCRYPTED_DATA = new byte[37];
 		
 		/// <summary>
 		/// Runs once the server sends SM_INIT. Connected-to-server listeners are broadcast last,
@@ -29,7 +29,7 @@ namespace CalvoTra.DuelingBlades.Account.SM
 			if (realAuthorization){
 				IConnection connection = serverPacket.Connection;
 				
-				connection.SendPacket(new CM_AUTH_ENCRYPTED_TEMPLATE(randomCrap, 
+				connection.SendPacket(new CM_AUTH_ENCRYPTED_TEMPLATE(EMPTY_ENCRYPTED_DATA, 
 					platformService.UserName, 
 					platformService.facebookAccessToken, 
 					PlatformService.platformType,
