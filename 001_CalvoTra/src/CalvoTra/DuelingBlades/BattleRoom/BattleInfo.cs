@@ -29,10 +29,10 @@ namespace CalvoTra.DuelingBlades.BattleRoom
 
         public int HideDuration = 0;
 
-        public BattleInfo(byte playerId, PlayerStatus playerStatus,
+        public BattleInfo(byte battlefieldCharIndex, PlayerStatus playerStatus,
             Vector3 position, Quaternion rotation, BattleField battleField)
         {
-            BattlefieldCharIndex = playerId;
+            BattlefieldCharIndex = battlefieldCharIndex;
             PlayerStatus = playerStatus;
             // The start pose is kept apart from Position and Rotation so the outro dialogue can
             // put a creature back where it began.
