@@ -517,7 +517,7 @@ namespace CalvoTra.DuelingBlades.Inn.gui.Helpers
             // gives null and throws on the calls below.
             InventoryEquippableItemSliderItem invItem = sliderItem as InventoryEquippableItemSliderItem;
 
-            UpdateBuyButton(invItem);
+            UpdateEquipButton(invItem);
 
             lblSkillName.text = invItem.GetNameToDisplay();
             lblItemDescription.text = invItem.GetDescription();
@@ -529,7 +529,7 @@ namespace CalvoTra.DuelingBlades.Inn.gui.Helpers
         /// The button shows only when the item can be used; its label switches between "Unequip"
         /// and "Equip" from the current equipped state.
         /// </summary>
-        private void UpdateBuyButton(InventoryItemSliderItem item)
+        private void UpdateEquipButton(InventoryItemSliderItem item)
         {
             if (item.CanUseItem())
             {
