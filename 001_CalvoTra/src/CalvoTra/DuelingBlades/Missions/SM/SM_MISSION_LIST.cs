@@ -20,17 +20,17 @@ namespace CalvoTra.DuelingBlades.Missions.SM
 		{
 			// Each list has a 16-bit count prefix. All active entries must be read before the
 			// completed count.
-			short num = readShort();
+			short activeMissionCount = readShort();
 			// A zero count gives an empty array, not null. A negative count throws
 			// OverflowException.
-			ActiveMissionData = new ActiveMissionPacketData[num];
-			for (int i = 0; i < num; i++)
+			ActiveMissionData = new ActiveMissionPacketData[activeMissionCount];
+			for (int i = 0; i < activeMissionCount; i++)
 			{
 				ActiveMissionData[i] = readPacketData<ActiveMissionPacketData>();
 			}
-			short num2 = readShort();
-			CompletedMissionData = new CompletedMissionPacketData[num2];
-			for (int j = 0; j < num2; j++)
+			short completedMissionCount = readShort();
+			CompletedMissionData = new CompletedMissionPacketData[completedMissionCount];
+			for (int j = 0; j < completedMissionCount; j++)
 			{
 				CompletedMissionData[j] = readPacketData<CompletedMissionPacketData>();
 			}
