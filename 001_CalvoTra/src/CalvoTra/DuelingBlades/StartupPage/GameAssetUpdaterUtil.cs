@@ -57,10 +57,10 @@ namespace CalvoTra.DuelingBlades.StartupPage
 
         private static bool BundleNeedsUpdate(string fileName, AssetBundleInfo assetBundleInfo)
         {
-            string[] splt = fileName.Split('_');
+            string[] nameParts = fileName.Split('_');
             // Takes the text after the last underscore and before the first dot, so
             // "sword_12.assetbundle" gives 12. int.Parse throws if it is not a number.
-            string fileVersion = splt[splt.Length - 1].Split('.')[0];
+            string fileVersion = nameParts[nameParts.Length - 1].Split('.')[0];
             int version = int.Parse(fileVersion);
 
             return version != assetBundleInfo.Version;
