@@ -28,11 +28,11 @@ namespace CalvoTra.DuelingBlades.GUIUtility.Tooltip
                 string[] splitString = tooltip.Split('|');
                 // Throws when the tag is not a TooltipType name; the dictionary lookup below
                 // throws when Init has not run.
-                TooltipType tooltipRenderer = (TooltipType) Enum.Parse(typeof (TooltipType), splitString[0]);
+                TooltipType tooltipType = (TooltipType) Enum.Parse(typeof (TooltipType), splitString[0]);
                 
                 // Input.mousePosition counts from the bottom and GUI from the top, so y is flipped
                 // against Screen.height.
-                TooltipEntities[tooltipRenderer].Draw(Input.mousePosition.x, Screen.height - Input.mousePosition.y, splitString);
+                TooltipEntities[tooltipType].Draw(Input.mousePosition.x, Screen.height - Input.mousePosition.y, splitString);
             }
         }
 
