@@ -1,4 +1,3 @@
-using valteren = CalvoTra.DuelingBlades.Injection.DuelingBladesInjector;
 using db = CalvoTra.DuelingBlades;
 using CalvoTra.UnityCommons.Util;
 using CalvoTra.UnityCommons.Util.Window;
