@@ -111,9 +111,8 @@ public class MainMenuGUIConnector : GUIController
         }
         else
         {
-            // The level in these messages is a literal and must be kept in step with
-            // MainMenuLockManager's unlock rules by hand.
-            popupService.DisplayError(string.Format("Item Shop Locked Until Level {0}!", 4));
+            // The level in these messages comes from MainMenuLockManager's unlock constants.
+            popupService.DisplayError(string.Format("Item Shop Locked Until Level {0}!", MainMenuLockManager.ITEM_SHOP_UNLOCK_LEVEL));
         }
     }
     
@@ -126,7 +125,7 @@ public class MainMenuGUIConnector : GUIController
             MainMenuTutorial.NotifyClickAction(MenuClickAction.TRAINERHALL_BUY_SKILLS);
         } else
         {
-            popupService.DisplayError(string.Format("Trainer Hall Locked Until Level {0}!", 2));
+            popupService.DisplayError(string.Format("Trainer Hall Locked Until Level {0}!", MainMenuLockManager.TRAINER_HALL_UNLOCK_LEVEL));
         }
     }    
 
@@ -139,7 +138,7 @@ public class MainMenuGUIConnector : GUIController
             MainMenuTutorial.NotifyClickAction(MenuClickAction.BLACKSMITH_BUY_ITEM);
         } else
         {
-            popupService.DisplayError(string.Format("Blacksmith Locked Until Level {0}!", 3));
+            popupService.DisplayError(string.Format("Blacksmith Locked Until Level {0}!", MainMenuLockManager.BLACKSMITH_UNLOCK_LEVEL));
         }
     }    
 
@@ -151,7 +150,7 @@ public class MainMenuGUIConnector : GUIController
         }
         else
         {
-            popupService.DisplayError(string.Format("Character Info Locked Until Level {0}!", 4));
+            popupService.DisplayError(string.Format("Character Info Locked Until Level {0}!", MainMenuLockManager.STATS_UNLOCK_LEVEL));
         }
     }    
 
@@ -172,7 +171,7 @@ public class MainMenuGUIConnector : GUIController
         }
         else
         {
-            popupService.DisplayError(string.Format("Class Tree Locked Until Level {0}!", 2));
+            popupService.DisplayError(string.Format("Class Tree Locked Until Level {0}!", MainMenuLockManager.CLASS_TREE_UNLOCK_LEVEL));
         }
     }    
 

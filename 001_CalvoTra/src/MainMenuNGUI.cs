@@ -535,7 +535,7 @@ public class MainMenuNGUI : MonoBehaviour {
         } 
         else 
         {
-            popupService.DisplayError(string.Format("Ranking Locked Until Level {0}!", 5));
+            popupService.DisplayError(string.Format("Ranking Locked Until Level {0}!", MainMenuLockManager.RANKING_UNLOCK_LEVEL));
         }
     }
 
@@ -552,7 +552,7 @@ public class MainMenuNGUI : MonoBehaviour {
         }
         else 
         {
-            popupService.DisplayError(string.Format("Allies Locked Until Level {0}!", 3));
+            popupService.DisplayError(string.Format("Allies Locked Until Level {0}!", MainMenuLockManager.FRIENDS_UNLOCK_LEVEL));
         }
     }
 
@@ -565,7 +565,7 @@ public class MainMenuNGUI : MonoBehaviour {
         }
         else 
         {
-            popupService.DisplayError(string.Format("Training Locked Until Level {0}!", 5));
+            popupService.DisplayError(string.Format("Training Locked Until Level {0}!", MainMenuLockManager.ENEMIES_UNLOCK_LEVEL));
         }
     }
 
@@ -658,7 +658,7 @@ public class MainMenuNGUI : MonoBehaviour {
         }
         else 
         {
-            popupService.DisplayError(string.Format("PvP Locked Until Level {0}!", 5));
+            popupService.DisplayError(string.Format("PvP Locked Until Level {0}!", MainMenuLockManager.PVP_UNLOCK_LEVEL));
         }
     }
 
