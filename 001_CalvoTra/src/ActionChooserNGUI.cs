@@ -1,4 +1,5 @@
 using CalvoTra.DuelingBlades.BattleRoom.ActionChoosingGUI;
+using CalvoTra.DuelingBlades.Skills;
 using System.Collections.Generic;
 using UnityEngine;
 using System;
@@ -13,7 +14,7 @@ public class ActionChooserNGUI : ActionChooserGUI
     /// <summary>
     /// Starts as Confirm so the first Show(true) shows the default start-of-turn prompt.
     /// </summary>
-    private int lastActionId = -4; /* CONFIRM */
+    private int lastActionId = ActionIds.CONFIRM_ACTION_ID;
 
     public override void SetActive(bool active)
     {
@@ -33,24 +34,24 @@ public class ActionChooserNGUI : ActionChooserGUI
         ConfirmPanel.ConfirmPanel.SetActiveRecursively(true);
         foreach (ActionItemHolder a in regularActionItemHolders) {
             switch (a.actionId) {
-                case -1: /* ATTACK */
+                case ActionIds.ATTACK_ACTION_ID:
                     // Attack and no-attack buttons sit in the skill bar, so they show and hide
                     // with the skills.
                     PrepareRegularActionItem(a, SkillActionObjects.btnAttackAction);
                     break;
-                case -2: /* MOVE */
+                case ActionIds.MOVE_ACTION_ID:
                     PrepareRegularActionItem(a, RegularActionObjects.btnMoveAction);
                     break;
-                case -3: /* CHARGE */
+                case ActionIds.CHARGE_ACTION_ID:
                     PrepareRegularActionItem(a, RegularActionObjects.btnChargeAction);
                     break;
-                case -4: /* CONFIRM */
+                case ActionIds.CONFIRM_ACTION_ID:
                     PrepareRegularActionItem(a, ConfirmPanel.ConfirmButton);
                     break;
-                case -5: /* RESET */
+                case ActionIds.RESET_ACTION_ID:
                     PrepareResetActionItem(a, RegularActionObjects.btnResetAction);
                     break;
-                case -6: /* NO_ATTACK */
+                case ActionIds.NO_ATTACK_ACTION_ID:
                     PrepareRegularActionItem(a, SkillActionObjects.btnNoAttackAction);
                     break;
             }
@@ -109,19 +110,19 @@ public class ActionChooserNGUI : ActionChooserGUI
     {
         lastActionId = actionId;
         switch (actionId) {
-            case -2: /* MOVE */
+            case ActionIds.MOVE_ACTION_ID:
                 TurnHintObjects.movePrompt.SetActiveRecursively(true);
                 break;
-            case -4: /* CONFIRM */
+            case ActionIds.CONFIRM_ACTION_ID:
                 ConfirmPanel.ConfirmPanel.SetActiveRecursively(false);
                 HideDisplayMessages();
                 break;
-            case -6: /* NO_ATTACK */
+            case ActionIds.NO_ATTACK_ACTION_ID:
             // Charge and no-attack change no hint here; the confirm panel prompt is handled by the
             // controller.
-            case -3: /* CHARGE*/
+            case ActionIds.CHARGE_ACTION_ID:
                 break;
-            case -5: /*  RESET */
+            case ActionIds.RESET_ACTION_ID:
                 ConfirmPanel.ConfirmPanel.SetActiveRecursively(false);
                 HideDisplayMessages();
                 TurnHintObjects.defaultStartTurnPrompt.SetActiveRecursively(true);
@@ -143,11 +144,11 @@ public class ActionChooserNGUI : ActionChooserGUI
         Debug.LogWarning("Handling display msg update: " + baseGuiActive + " + lastAction : " + lastActionId);
         // Reopening after Confirm starts a new turn; reopening after a move swaps the move hint
         // for the attack hint.
-        if (baseGuiActive && lastActionId == -4)
+        if (baseGuiActive && lastActionId == ActionIds.CONFIRM_ACTION_ID)
         {
             TurnHintObjects.defaultStartTurnPrompt.SetActiveRecursively(true);
         }
-        else if(baseGuiActive && lastActionId == -2) {
+        else if(baseGuiActive && lastActionId == ActionIds.MOVE_ACTION_ID) {
             TurnHintObjects.movePrompt.SetActiveRecursively(false);
             TurnHintObjects.attackPrompt.SetActiveRecursively(true);
         }

@@ -189,12 +189,12 @@ public class PlayerControlGUI : MonoBehaviour
 	{
 		if (actionChooseTimerActive) {
 			// The remaining time is ActionChooseTime seconds minus the elapsed time, and at zero
-			// or below the menu resets and -4 is reported as the chosen action.
+			// or below the menu resets and Confirm is reported as the chosen action.
 			float timePassed = ActionChooseTime - (Time.time - turnStartTime);
 			if (timePassed <= 0) {
                 actionChooseTimerActive = false;
                 ResetRequestMenu();
-				acg.ActionChoosed (-4);
+				acg.ActionChoosed (ActionIds.CONFIRM_ACTION_ID);
 			}
 		}
 	} 
