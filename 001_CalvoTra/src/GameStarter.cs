@@ -44,7 +44,7 @@ public class GameStarter : MonoBehaviour
             gameConfig.Initialize(configXmlWWW.bytes, DecryptConfigKey);     // INFO: making this call sets the game config
 
             GameObject mainCamera = GameObject.Find("Main Camera");
-            var splash = mainCamera.GetComponent<SplashPage>() as SplashPage;
+            var splash = mainCamera.GetComponent<SplashPage>();
             splash.LoadedConfig();
 
             // Initialize Facebook
@@ -58,7 +58,7 @@ public class GameStarter : MonoBehaviour
             WWW configXmlWWW = new WWW(configPath);
             yield return configXmlWWW;
             GameObject mainCamera = GameObject.Find("Main Camera");
-            var splash = mainCamera.GetComponent<SplashPage>() as SplashPage;
+            var splash = mainCamera.GetComponent<SplashPage>();
 
             gameConfig.Initialize(configXmlWWW.bytes, DecryptConfigKey);
             splash.LoadedConfig();
@@ -148,7 +148,7 @@ public class GameStarter : MonoBehaviour
     private void OnKongregateGuestUser(string msg)
     {
         GameObject mainCamera = GameObject.Find("Main Camera");
-        var splash = mainCamera.GetComponent<SplashPage>() as SplashPage;
+        var splash = mainCamera.GetComponent<SplashPage>();
         splash.ReceivedGuestUser();
     }
 
@@ -156,7 +156,7 @@ public class GameStarter : MonoBehaviour
     private void OnKongregateUserLogIn(string userInfoString)
     {
         GameObject mainCamera = GameObject.Find("Main Camera");
-        var splash = mainCamera.GetComponent<SplashPage>() as SplashPage;
+        var splash = mainCamera.GetComponent<SplashPage>();
         splash.ReceivedNonGuestUser();
         Debug.Log("KONGREGATE: " + userInfoString);
         string[] strSplit = userInfoString.Split('|');
@@ -167,7 +167,7 @@ public class GameStarter : MonoBehaviour
         string gameToken = strSplit[2];
 
         GameObject platformConnector = GameObject.Find("FacebookConnector");
-        platformConnector.SendMessage("SetPlatformType", (PlatformType)Enum.Parse(typeof(PlatformType), PlatformType.KONGREGATE.ToString()));
+        platformConnector.SendMessage("SetPlatformType", PlatformType.KONGREGATE);
         platformConnector.SendMessage("SetUserId", userId);
         platformConnector.SendMessage("SetFacebookAccessToken", gameToken);
 

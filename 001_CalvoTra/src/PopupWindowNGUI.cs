@@ -119,7 +119,7 @@ public class PopupWindowNGUI : MonoBehaviour, CloseablePopupWindow, PopupWindowG
 		popPeices.goRoot.layer = LayerMask.NameToLayer("GUI");
 		popPeices.goRoot.SetActiveRecursively(true);
 
-		var camera = ui2DCamera.gameObject.GetComponent<Camera>() as Camera;
+		var camera = ui2DCamera.gameObject.GetComponent<Camera>();
 		var uiAnchors = popPeices.goRoot.GetComponentsInChildren<UIAnchor>(true);
 		foreach(var anc in uiAnchors)
 		{
