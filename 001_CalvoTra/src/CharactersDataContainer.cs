@@ -45,13 +45,13 @@ public class CharactersDataContainer
         // deregister from old player object
         UnregisterLevelUpListener();
 
-        bool newCharacter = true;
+        bool playerAlreadyExisted = true;
         //Create player object
         if (ActivePlayer == null)
         {
-            // False means this is the first call, which creates the player. The one-time setup
-            // below depends on this inverted flag.
-            newCharacter = false;
+            // This is the first call, which creates the player; the one-time setup below runs
+            // only then.
+            playerAlreadyExisted = false;
             ActivePlayer = playerFactory.CreatePlayer(fullCharacterInfo);
         }
 
@@ -89,7 +89,7 @@ public class CharactersDataContainer
         // register in the new player 
         RegisterLevelUpListener();
 
-        if (!newCharacter)
+        if (!playerAlreadyExisted)
         {
             if (PlatformService.platformType == PlatformType.GAMECENTER)
             {
