@@ -156,10 +156,9 @@ public class MainMenuBottomGUI : MonoBehaviour
     }
 
     private void DrawScrollButtons() {
-        // Despite its name, this is true when no tutorial object exists, so scrolling works only
-        // outside the tutorial.
-        bool tutorialActive = GameObject.Find("MainMenuTutorial") == null;
-        if (GUI.Button(new Rect(Positions.PrevButtonsOffset.x, Positions.PrevButtonsOffset.y, 36f, 36f), "", GuiStyles.PrevBtnGuiStyle) && tutorialActive)
+        // Scrolling works only when no tutorial object exists.
+        bool noTutorialRunning = GameObject.Find("MainMenuTutorial") == null;
+        if (GUI.Button(new Rect(Positions.PrevButtonsOffset.x, Positions.PrevButtonsOffset.y, 36f, 36f), "", GuiStyles.PrevBtnGuiStyle) && noTutorialRunning)
         {
             // PrevBox
             --position;
@@ -168,20 +167,20 @@ public class MainMenuBottomGUI : MonoBehaviour
             modified = true;
         }
         
-        if (GUI.Button(new Rect(Positions.PrevButtonsOffset.x, Positions.PrevButtonsOffset.y + Positions.ScrollButtonsVerticalGap, 36f, 36f), "", GuiStyles.BegButtonGuiStyle) && tutorialActive)
+        if (GUI.Button(new Rect(Positions.PrevButtonsOffset.x, Positions.PrevButtonsOffset.y + Positions.ScrollButtonsVerticalGap, 36f, 36f), "", GuiStyles.BegButtonGuiStyle) && noTutorialRunning)
         {
             // Prev5Box
             position -= 5;
             modified = true;
         }
 
-        if (GUI.Button(new Rect(Positions.NextButtonsOffset.x, Positions.NextButtonsOffset.y, 36f, 36f), "", GuiStyles.NextButtonGuiStyle) && tutorialActive)
+        if (GUI.Button(new Rect(Positions.NextButtonsOffset.x, Positions.NextButtonsOffset.y, 36f, 36f), "", GuiStyles.NextButtonGuiStyle) && noTutorialRunning)
         {
             // NextBox
             ++position;
             modified = true;
         }
-        if (GUI.Button(new Rect(Positions.NextButtonsOffset.x, Positions.NextButtonsOffset.y + Positions.ScrollButtonsVerticalGap, 36f, 36f), "", GuiStyles.EndButtonGuiStyle) && tutorialActive)
+        if (GUI.Button(new Rect(Positions.NextButtonsOffset.x, Positions.NextButtonsOffset.y + Positions.ScrollButtonsVerticalGap, 36f, 36f), "", GuiStyles.EndButtonGuiStyle) && noTutorialRunning)
         {
             // Nex5Box
             position += 5;
