@@ -40,7 +40,7 @@ public class ReconnectionController : MonoBehaviour
     /// Counts failed reconnect attempts about one second apart, so the thresholds 3 and 60 work out
     /// to about 3 seconds and one minute.
     /// </summary>
-    private int reconnectionWaitTime;
+    private int failedReconnectAttempts;
 
     private readonly string POPUP_SOMEBODY_LOGGED_INTO_YOUR_ACCOUNT = "You have been disconnected from the server because somebody logged into this account with another device.";
     private readonly string POPUP_CANNOT_CONNECT_TO_SERVER = "Cannot connect to the server.Please, try later.";
@@ -80,7 +80,7 @@ public class ReconnectionController : MonoBehaviour
             Debug.Log("Game paused. Disconnecting from server");
             this.connected = false;
             // Resets the attempt count so the popups after resuming start from zero again.
-            reconnectionWaitTime = 0;
+            failedReconnectAttempts = 0;
             // Runs before the state is set to PAUSED; connected is already false, so
             // DetectDisconnection will not treat this as a lost connection.
             connection.Disconnect(false);
@@ -132,7 +132,7 @@ public class ReconnectionController : MonoBehaviour
             if (JustDisconnected()) 
             {
                 connected = false;
-                reconnectionWaitTime = 0;
+                failedReconnectAttempts = 0;
                 connection.Disconnect(false);
                 Debug.Log("Detected disconnection step 1 running packets");
                 // Queued packets run before reconnecting, so those received before the drop are
@@ -187,7 +187,7 @@ public class ReconnectionController : MonoBehaviour
     private void HandleConnectionResult(bool success) 
     {
         // The popup is only closed if it was shown, which happens once 3 attempts have failed.
-        if (success && reconnectionWaitTime >= 3)
+        if (success && failedReconnectAttempts >= 3)
         {
             //succeded in reconnecting
             popupDisplayed = false;
@@ -195,8 +195,8 @@ public class ReconnectionController : MonoBehaviour
         } 
         else if (!success)
         {
-            reconnectionWaitTime++;
-            if (reconnectionWaitTime == 3)
+            failedReconnectAttempts++;
+            if (failedReconnectAttempts == 3)
             {
                 //after 3 seconds in reconnecting mode, show the alert
                 popupService.ClearPopupQueue();
@@ -205,7 +205,7 @@ public class ReconnectionController : MonoBehaviour
                 popupService.DisplayBlockingMessage("You have been disconnected from the server. Reconnecting...");
             }
             // At 60 failures the retry loop keeps running, but the error offers to close the game.
-            if (reconnectionWaitTime == 60) {
+            if (failedReconnectAttempts == 60) {
                 // After one minute will display the cannot connect popup
                 popupService.CloseDisplayedPopup();
                 popupService.DisplayError(POPUP_CANNOT_CONNECT_TO_SERVER, new CloseGameButtonConfirmation());
