@@ -190,8 +190,8 @@ public class PlayerControlGUI : MonoBehaviour
 		if (actionChooseTimerActive) {
 			// The remaining time is ActionChooseTime seconds minus the elapsed time, and at zero
 			// or below the menu resets and Confirm is reported as the chosen action.
-			float timePassed = ActionChooseTime - (Time.time - turnStartTime);
-			if (timePassed <= 0) {
+			float timeRemaining = ActionChooseTime - (Time.time - turnStartTime);
+			if (timeRemaining <= 0) {
                 actionChooseTimerActive = false;
                 ResetRequestMenu();
 				acg.ActionChoosed (ActionIds.CONFIRM_ACTION_ID);
