@@ -119,7 +119,7 @@ public class CombatTutorialManager : TutorialManager, TutorialRequestValidator
 	{
 		// Logs the time elapsed since the tutorial started for each state, then defers to the base
 		// class.
-		analyticService.LogTutorialState("CombatTutorial", startStateName, Time.realtimeSinceStartup - timeSinceTutorialStart);
+		analyticService.LogTutorialState("CombatTutorial", startStateName, Time.realtimeSinceStartup - tutorialStartTime);
 		return base.startState(startStateName, delayTime);
 	}
 

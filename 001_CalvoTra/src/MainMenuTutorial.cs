@@ -220,7 +220,7 @@ public class MainMenuTutorial : TutorialManager {
 
         // Reports the seconds since the tutorial began, from real time that is unaffected by time
         // scale.
-        analyticsService.LogTutorialState("MainMenuTutorial", mainMenuTutorialState.ToString(), Time.realtimeSinceStartup - timeSinceTutorialStart);
+        analyticsService.LogTutorialState("MainMenuTutorial", mainMenuTutorialState.ToString(), Time.realtimeSinceStartup - tutorialStartTime);
 
         if (destroy) {
             Destroy(gameObject);

@@ -22,7 +22,7 @@ public abstract class TutorialManager : MonoBehaviour
     /// <summary>
     /// Real time at Init, so logged state times count from the start of the tutorial.
     /// </summary>
-    protected float timeSinceTutorialStart;
+    protected float tutorialStartTime;
 
     /// <summary>
     /// Adds the click and dialog states of the containers on this object, after any states that
@@ -30,7 +30,7 @@ public abstract class TutorialManager : MonoBehaviour
     /// </summary>
     protected virtual void Init()
     {
-        timeSinceTutorialStart = Time.realtimeSinceStartup;
+        tutorialStartTime = Time.realtimeSinceStartup;
 
         ClickActionContainer clickActionContainer = GetComponent<ClickActionContainer>();
         if (clickActionContainer != null)
