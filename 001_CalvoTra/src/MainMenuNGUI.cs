@@ -381,7 +381,7 @@ public class MainMenuNGUI : MonoBehaviour {
     private void FightAlly(GameObject buttonGameObject) {
         Debug.Log("Clicked Fight Ally Request!");
 
-        FbAlly fbAlly = GetPlayerIdOfGameObjectButton(buttonGameObject).fbAlly;
+        FbAlly fbAlly = GetAllyContainerOfButton(buttonGameObject).fbAlly;
         // Checks run in order: friend online, friend level 5 or above, then own level 5 or above.
         // Only the first failing rule is reported.
         if (!fbAlly.Online) {
@@ -401,7 +401,7 @@ public class MainMenuNGUI : MonoBehaviour {
     private void GiftAlly(GameObject buttonGameObject) {
         Debug.Log("Gift Ally Request!");
 
-        AllyItemContainer container = GetPlayerIdOfGameObjectButton(buttonGameObject);
+        AllyItemContainer container = GetAllyContainerOfButton(buttonGameObject);
 
         // The daily limit is checked before the per-ally cooldown, so the daily message takes
         // precedence.
@@ -423,7 +423,7 @@ public class MainMenuNGUI : MonoBehaviour {
         }
     }
 
-    private AllyItemContainer GetPlayerIdOfGameObjectButton(GameObject buttonGameObject) {
+    private AllyItemContainer GetAllyContainerOfButton(GameObject buttonGameObject) {
         // The Fight and Gift buttons sit at "Panel/Button_*" under the item, so the grandparent is
         // the ally item. Its name ends in the platform id, so "Friend_Item_0_12_98765" gives
         // 98765.
@@ -473,7 +473,7 @@ public class MainMenuNGUI : MonoBehaviour {
             allyItemContainer.fbAlly = ally;
 
             // The name encodes online flag (0 online, 1 offline), level and platform id.
-            // GetPlayerIdOfGameObjectButton relies on the platform id staying the last "_" part.
+            // GetAllyContainerOfButton relies on the platform id staying the last "_" part.
             allyItemObject.name = "Friend_Item_" + (ally.Online ? "0_": "1_") + ally.Level + "_" + ally.FriendInfo.PlayerId.PlatformId;
 
             var onlineStatusLabel = allyItemObject.transform.FindChild("Panel/Label_OnlineStatus").GetComponent<UILabel>();
