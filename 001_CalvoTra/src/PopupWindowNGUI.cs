@@ -76,7 +76,7 @@ public class PopupWindowNGUI : MonoBehaviour, CloseablePopupWindow, PopupWindowG
             // This check runs after Instantiate, which has already thrown if the prefab was
             // missing.
             Debug.Log("Attempting to load popup: " + path + " found prefab? : " + (currentLoadedPopup != null));
-            popPeices.goRoot = SearchForPopupWindow(popupIdToEnable.ToString(), currentLoadedPopup);
+            popPeices.goRoot = AttachPopupToUICamera(popupIdToEnable.ToString(), currentLoadedPopup);
 		    ProcessOptions(optionsToEnable);
 		}
 	}
@@ -110,7 +110,7 @@ public class PopupWindowNGUI : MonoBehaviour, CloseablePopupWindow, PopupWindowG
 	/// Parents the instance under the 2D UI camera on the GUI layer and points every anchor,
 	/// including inactive ones, at that camera.
 	/// </summary>
-	private GameObject SearchForPopupWindow(string name, GameObject popupInstance)
+	private GameObject AttachPopupToUICamera(string name, GameObject popupInstance)
 	{
 		var ui2DCamera = Locate2DCamera();
 		popPeices.goRoot = popupInstance;
