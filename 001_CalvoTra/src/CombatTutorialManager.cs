@@ -145,7 +145,7 @@ public class CombatTutorialManager : TutorialManager, TutorialRequestValidator
 		registerMoveAttackTutorial();
 		registerChargeTutorial();
 		registerSkillTutorial();
-		registerSTSExampleTutorial();
+		registerFlankTutorial();
 		registerClashTutorialActions();
 		registerFuryAttackTutorial();
 		registerTutorialState(new CreateCharacterEntity(createCharacterTemplate, loadLevelUtil));
@@ -160,7 +160,7 @@ public class CombatTutorialManager : TutorialManager, TutorialRequestValidator
 													requestHandler, sidPlayer, imperialGuardNpc, acg));
 	}
 
-	private void registerSTSExampleTutorial()
+	private void registerFlankTutorial()
 	{
 		// Move twice
 		registerTutorialState(new ClickActionGuiEntity(clickFankMoveGuiAction, acg, this));
