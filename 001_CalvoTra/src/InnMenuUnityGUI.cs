@@ -1,7 +1,7 @@
 using System;
 using System.Linq;
 using System.Collections.Generic;
-using valteren = CalvoTra.DuelingBlades.Injection.DuelingBladesInjector;
+using CalvoTra.DuelingBlades.Injection;
 using CalvoTra.UnityCommons.Util;
 using db = CalvoTra.DuelingBlades;
 using CalvoTra.DuelingBlades.Inn.gui.SliderItems;
@@ -74,9 +74,9 @@ public class InnMenuUnityGUI : InnMenuGUI
 
 	private float viewPosition;
 
-	private DragManager dragManager = valteren.DragManager;
-	private ClickHandler clickHandler = valteren.ClickHandler;
-	private TooltipHandler tooltipHandler = valteren.TooltipHandler;
+	private DragManager dragManager = DuelingBladesInjector.DragManager;
+	private ClickHandler clickHandler = DuelingBladesInjector.ClickHandler;
+	private TooltipHandler tooltipHandler = DuelingBladesInjector.TooltipHandler;
 
 	private bool showGUI = true;
 
