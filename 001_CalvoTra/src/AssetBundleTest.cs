@@ -405,8 +405,8 @@ public class AssetBundleTest : MonoBehaviour
         // version to force a fresh download.
         characterBaseDownload = WWW.LoadFromCacheOrDownload(downloadPath + charBaseName, version);
         foreach (var characterPartName in CharacterPartNames) {
-            string d = GameCharacter.Gender.ToString().ToLower() + "_" + characterPartName + ".assetbundle";
-            characterPartDownloads.Add(new CharacterPartDownload(WWW.LoadFromCacheOrDownload(downloadPath + d, version), characterPartName + "-01"));
+            string partBundleFileName = GameCharacter.Gender.ToString().ToLower() + "_" + characterPartName + ".assetbundle";
+            characterPartDownloads.Add(new CharacterPartDownload(WWW.LoadFromCacheOrDownload(downloadPath + partBundleFileName, version), characterPartName + "-01"));
         }
 
         animationLoader.LoadBattleAnimations(new GameCreature[] { GameCharacter });
