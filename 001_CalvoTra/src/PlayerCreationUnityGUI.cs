@@ -399,17 +399,17 @@ public class PlayerCreationUnityGUI : PlayerCreationGUI
 
     private class GenderDataProvider : ValueChooserDataProvider
     {
-        private readonly PlayerDataController pdh;
+        private readonly PlayerDataController playerDataController;
 
 
-        public GenderDataProvider(PlayerDataController pdh)
+        public GenderDataProvider(PlayerDataController playerDataController)
         {
-            this.pdh = pdh;
+            this.playerDataController = playerDataController;
         }
 
         public string GetValue()
         {
-            return pdh.PlayerGender == Gender.MALE ? "Male" : "Female";
+            return playerDataController.PlayerGender == Gender.MALE ? "Male" : "Female";
         }
 
         /// <summary>
@@ -417,11 +417,11 @@ public class PlayerCreationUnityGUI : PlayerCreationGUI
         /// </summary>
         public void Next()
         {
-            if (pdh.blockGUI) return;
+            if (playerDataController.blockGUI) return;
 
-            pdh.PlayerGender = pdh.PlayerGender == Gender.MALE ? Gender.FEMALE : Gender.MALE;
+            playerDataController.PlayerGender = playerDataController.PlayerGender == Gender.MALE ? Gender.FEMALE : Gender.MALE;
             // The connector rebuilds the preview character for the new gender.
-            pdh.contrl.GenerateNewGenderCharacter();
+            playerDataController.contrl.GenerateNewGenderCharacter();
         }
 
         public void Previous()
@@ -432,7 +432,7 @@ public class PlayerCreationUnityGUI : PlayerCreationGUI
         internal void GenerateRandomValue()
         {
             // Only the gender is set; the preview is not rebuilt here.
-            pdh.PlayerGender = UnityEngine.Random.value < 0.5 ? Gender.MALE : Gender.FEMALE;
+            playerDataController.PlayerGender = UnityEngine.Random.value < 0.5 ? Gender.MALE : Gender.FEMALE;
         }
     }
     /**
@@ -447,15 +447,15 @@ public class PlayerCreationUnityGUI : PlayerCreationGUI
         /// </summary>
         private Dictionary<Gender, List<EmulatedEquipableItem>> dictionary;
         private Gender lastGender;
-        private PlayerDataController pdh;
+        private PlayerDataController playerDataController;
         private int index;
 
         private readonly int defaultIndex;
 
-        public EquippableItemTemplateDataProvider(PlayerDataController pdh, Dictionary<Gender, List<EmulatedEquipableItem>> dictionary)
+        public EquippableItemTemplateDataProvider(PlayerDataController playerDataController, Dictionary<Gender, List<EmulatedEquipableItem>> dictionary)
         {
-            this.pdh = pdh;
-            this.lastGender = pdh.PlayerGender;
+            this.playerDataController = playerDataController;
+            this.lastGender = playerDataController.PlayerGender;
             this.dictionary = dictionary;
         }
 
@@ -470,7 +470,7 @@ public class PlayerCreationUnityGUI : PlayerCreationGUI
 
         public void Next()
         {
-            if (pdh.blockGUI) return;
+            if (playerDataController.blockGUI) return;
             checkGenderChange();
 
             index++;
@@ -479,12 +479,12 @@ public class PlayerCreationUnityGUI : PlayerCreationGUI
                 index = 0;
             }
 
-            pdh.contrl.UpdateApperanceTemplate(GetEquippableItemTemplate());
+            playerDataController.contrl.UpdateApperanceTemplate(GetEquippableItemTemplate());
         }
 
         public void Previous()
         {
-            if (pdh.blockGUI) return;
+            if (playerDataController.blockGUI) return;
             checkGenderChange();
 
             index--;
@@ -492,7 +492,7 @@ public class PlayerCreationUnityGUI : PlayerCreationGUI
             {
                 index = dictionary[lastGender].Count - 1;
             }
-            pdh.contrl.UpdateApperanceTemplate(GetEquippableItemTemplate());
+            playerDataController.contrl.UpdateApperanceTemplate(GetEquippableItemTemplate());
         }
 
         //in case the player changes gender. called everywhere, because at the first moment of
@@ -502,10 +502,10 @@ public class PlayerCreationUnityGUI : PlayerCreationGUI
         {
             // A gender change resets the index to 0, because the lists for each gender can differ
             // in length.
-            if (lastGender != pdh.PlayerGender)
+            if (lastGender != playerDataController.PlayerGender)
             {
                 index = 0;
-                lastGender = pdh.PlayerGender;
+                lastGender = playerDataController.PlayerGender;
             }
         }
 
@@ -519,21 +519,21 @@ public class PlayerCreationUnityGUI : PlayerCreationGUI
             // list would fail on the next line.
             index = UnityEngine.Random.Range(0, list.Count);
 
-            EmulatedEquipableItem eimp = list[index];
-            UnityEngine.Debug.Log("Setting info: " + eimp.Appearance.DisplayName);
-            pdh.EquippableItemTemplates[eimp.EquippableItemTemplate.Slot] = eimp;
+            EmulatedEquipableItem item = list[index];
+            UnityEngine.Debug.Log("Setting info: " + item.Appearance.DisplayName);
+            playerDataController.EquippableItemTemplates[item.EquippableItemTemplate.Slot] = item;
         }
 
         internal void SetDefaultValue()
         {
             // defaultIndex is never assigned, so this always selects the first template.
             index = defaultIndex;
-            lastGender = pdh.PlayerGender;
+            lastGender = playerDataController.PlayerGender;
 
-            EmulatedEquipableItem eiimp = GetEquippableItemTemplate();
-            pdh.EquippableItemTemplates[eiimp.EquipSlot] = eiimp;
+            EmulatedEquipableItem item = GetEquippableItemTemplate();
+            playerDataController.EquippableItemTemplates[item.EquipSlot] = item;
 
-            pdh.EquippableItemTemplates[eiimp.EquipSlot] = eiimp;
+            playerDataController.EquippableItemTemplates[item.EquipSlot] = item;
         }
 
         private EmulatedEquipableItem GetEquippableItemTemplate()
