@@ -20,7 +20,7 @@ using Xunit;
 namespace Game.Tests
 {
 	/// <summary>
-	/// Notifications and shutdown, tutorials, options, the asset update, the 003 menu and the
+	/// Notifications and shutdown, tutorials, options, the asset update, the building menu and the
 	/// weapon element, as the started game runs them against the stand-in server (and its asset
 	/// server).
 	/// </summary>

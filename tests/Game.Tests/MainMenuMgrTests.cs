@@ -9,18 +9,18 @@ using Xunit;
 namespace Game.Tests
 {
 	/// <summary>
-	/// The 003 menu: MainMenuMgr's building popups route their action buttons by SendMessage into
-	/// the 001 main menu connector on the same object. The menu scene (the "MenuTop" object, the
+	/// The building menu: MainMenuMgr's building popups route their action buttons by SendMessage
+	/// into the main menu connector on the same object. The menu scene (the "MenuTop" object, the
 	/// popup prefabs, the buildings' colliders) isn't written, so the manager is put beside the
 	/// World's connector, switched off (no Start, Update or OnGUI), and driven where the popup's
 	/// buttons call it.
 	/// </summary>
 	[Collection("World")]
-	public class Menu003Tests
+	public class MainMenuMgrTests
 	{
 		private readonly GameWorld world;
 
-		public Menu003Tests(GameWorld world)
+		public MainMenuMgrTests(GameWorld world)
 		{
 			this.world = world;
 		}
