@@ -200,7 +200,6 @@ public class LobbyNGUI : LobbyGUI
             playerFrame.lblWinStreak.text = player1Cache.GetWinStreak(bUseRealValues);
            
         }
-
         else
         {
             playerFrame.lblName.text = string.Empty;
