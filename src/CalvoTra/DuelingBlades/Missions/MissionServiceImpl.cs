@@ -22,7 +22,6 @@ namespace CalvoTra.DuelingBlades.Missions {
         public event UpdateMissionCacheEvent OnUpdateMissionCacheEvent;
 
         private bool attachedLevelUpListener = false;
-        private GamePlayer levelUpListenerPlayer;
 
         /// <summary>
         /// Must be called once; a second call subscribes every handler again, so each event would
@@ -163,16 +162,11 @@ namespace CalvoTra.DuelingBlades.Missions {
                 OnUpdateMissionCacheEvent();
             }
 
-            // Hooked to the player active when the data packet arrives; a change of player moves
-            // the subscription to the new player.
-            GamePlayer activePlayer = charactersDataContainer.ActivePlayer;
-            if (!attachedLevelUpListener || levelUpListenerPlayer != activePlayer) {
-                if (attachedLevelUpListener && levelUpListenerPlayer != null) {
-                    levelUpListenerPlayer.PlayerCommonData.Exp.OnPlayerLeveledUp -= onLeveledUp;
-                }
+            // Hooked on the first data packet, to the container's level-up event, which follows
+            // whichever player is active.
+            if (!attachedLevelUpListener) {
                 attachedLevelUpListener = true;
-                levelUpListenerPlayer = activePlayer;
-                activePlayer.PlayerCommonData.Exp.OnPlayerLeveledUp += onLeveledUp;
+                charactersDataContainer.OnPlayerLeveledUp += onLeveledUp;
             }
         }
 
