@@ -75,27 +75,19 @@ namespace CalvoTra.DuelingBlades.Player.Items
 			private readonly ItemType effectType;
 			private readonly ItemEffect effect;
 		
-			public EndItemEffectTask (Dictionary<ItemType, ItemEffect> effects, ItemType effectType)
+			public EndItemEffectTask (Dictionary<ItemType, ItemEffect> effects, ItemType effectType, ItemEffect effect)
 			{
 				this.effects = effects;
 				this.effectType = effectType;
-			}
-
-			public EndItemEffectTask (Dictionary<ItemType, ItemEffect> effects, ItemType effectType, ItemEffect effect)
-				: this (effects, effectType)
-			{
 				this.effect = effect;
 			}
 	
 			public void EndEffect()
 			{
-				if (effect != null) {
-					ItemEffect current;
-					if (!effects.TryGetValue(effectType, out current) || !object.ReferenceEquals(current, effect)) {
-						return;
-					}
+				ItemEffect current;
+				if (effects.TryGetValue(effectType, out current) && object.ReferenceEquals(current, effect)) {
+					effects.Remove(effectType);
 				}
-				effects.Remove(effectType);
 			}
 		}
 
