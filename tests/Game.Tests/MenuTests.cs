@@ -203,6 +203,10 @@ namespace Game.Tests
 				Assert.True(tree.IsActiveUpgrade(PlayerClass.WARRIOR, 4));
 				Assert.True(tree.IsActiveUpgrade(PlayerClass.NOVICE, 3));
 				Assert.False(tree.IsActiveUpgrade(PlayerClass.KNIGHT, 2));
+
+				// HOLY_KNIGHT level 1 also fills its parent KNIGHT, at 1, to the top.
+				tree.DisplayedClassPoints = 5;
+				Assert.False(tree.CanUpgradeClassTree(PlayerClass.HOLY_KNIGHT, 1));
 			}
 			finally
 			{

@@ -38,16 +38,28 @@ namespace CalvoTra.DuelingBlades.Player
                 return PlayerClass.NOVICE;
             case PlayerClass.KNIGHT:
                 return PlayerClass.WARRIOR;
+            case PlayerClass.HOLY_KNIGHT:
+                return PlayerClass.KNIGHT;
             case PlayerClass.SAMURAI:
                 return PlayerClass.WARRIOR;
+            case PlayerClass.KENGO:
+                return PlayerClass.SAMURAI;
             case PlayerClass.ROGUE:
                 return PlayerClass.THIEF;
+            case PlayerClass.ASSASSIN:
+                return PlayerClass.ROGUE;
             case PlayerClass.NINJA:
                 return PlayerClass.THIEF;
+            case PlayerClass.SHADOW:
+                return PlayerClass.NINJA;
             case PlayerClass.HUNTER:
                 return PlayerClass.ARCHER;
+            case PlayerClass.BEAST_MASTER:
+                return PlayerClass.HUNTER;
             case PlayerClass.MUSKETEER:
                 return PlayerClass.ARCHER;
+            case PlayerClass.SHARP_SHOOTER:
+                return PlayerClass.MUSKETEER;
             default:
                 Debug.LogError("Unhandled GetPlayerClassParent for class: " + playerClass);
                 return PlayerClass.NOVICE;
