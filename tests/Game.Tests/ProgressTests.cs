@@ -407,7 +407,7 @@ namespace Game.Tests
 		{
 			FriendsManager friends = new FriendsManager { friendCallbacks = new FriendCallbacks() };
 			int bp = Player.PlayerCommonData.Bp;
-			friends.AddAllies(new[] { Ally("Ann", bp + 10), Ally("Bob", bp - 10), Ally("Cid", bp + 20) });
+			friends.AddAllies(new[] { Ally("Ann", bp + 10), Ally("Bob", bp - 10), Ally("Cid", bp + 20), Ally("Dan", bp - 20) });
 			RankServiceImpl ranks = new RankServiceImpl
 			{
 				rankServiceCallbacks = new RankServiceCallbacks(), friendsManager = friends,
@@ -418,12 +418,20 @@ namespace Game.Tests
 			ranks.OnReceivedLeaderboardInfo += (infos, updated) => page = infos;
 
 			Assert.False(ranks.RequestLeaderboardPage(RankInfoType.FRIENDS, 0, 10));
-			Assert.Equal(new[] { "Cid", "Ann", Player.Name, "Bob" }, page.Select(r => r.Name));
-			Assert.Equal(new long[] { 1, 2, 3, 4 }, page.Select(r => r.Rank));
+			Assert.Equal(new[] { "Cid", "Ann", Player.Name, "Bob", "Dan" }, page.Select(r => r.Name));
+			Assert.Equal(new long[] { 1, 2, 3, 4, 5 }, page.Select(r => r.Rank));
+
+			// In pages of three the player stands on the first page alone, and a page past the last
+			// ally is empty.
+			ranks.RequestLeaderboardPage(RankInfoType.FRIENDS, 1, 3);
+			Assert.Equal(new[] { "Dan" }, page.Select(r => r.Name));
+			Assert.Equal(new long[] { 5 }, page.Select(r => r.Rank));
+			ranks.RequestLeaderboardPage(RankInfoType.FRIENDS, 2, 3);
+			Assert.Empty(page);
 
 			// Below every ally: the player's rank from the server's rank answer, and the board, put
 			// the player last.
-			friends.GetAllies().Remove(friends.GetAllies().Single(a => a.FriendInfo.Name == "Bob"));
+			friends.GetAllies().RemoveAll(a => a.Bp < bp);
 			ranks = new RankServiceImpl
 			{
 				rankServiceCallbacks = new RankServiceCallbacks(), friendsManager = friends,
@@ -438,6 +446,8 @@ namespace Game.Tests
 			Assert.False(ranks.RequestLeaderboardPage(RankInfoType.FRIENDS, 0, 10));
 			Assert.Equal(new[] { "Cid", "Ann", Player.Name }, page.Select(r => r.Name));
 			Assert.Equal(new long[] { 1, 2, 3 }, page.Select(r => r.Rank));
+			ranks.RequestLeaderboardPage(RankInfoType.FRIENDS, 1, 2);
+			Assert.Empty(page);
 		}
 
 		private static FbAlly Ally(string name, int bp)

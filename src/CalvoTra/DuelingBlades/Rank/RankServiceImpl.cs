@@ -220,11 +220,14 @@ namespace CalvoTra.DuelingBlades.Rank {
                 // The player's extra entry can make the returned page one longer than endIndex
                 // minus startIndex.
                 endIndex = Math.Min(endIndex, ranking.Count); // Ensure that we do not request cards that do not exist
-                // Ranks continue from the page start, so the second page of 20 starts at rank 21.
-                int rank = startIndex + 1;
-
-                bool isPlayerDisplayed = false; // Check if the player has been added to the return list
+                startIndex = Math.Min(startIndex, endIndex); // A page past the last ally is empty
                 var player = charactersDataContainer.ActivePlayer.PlayerCommonData;
+
+                // The player stands on an earlier page when the ally before this page has no more Bp.
+                bool isPlayerDisplayed = startIndex > 0 && player.Bp >= ranking[startIndex - 1].Bp; // Check if the player has been added to the return list
+                // Ranks continue from the page start, one further after the player, so the second
+                // page of 20 starts at rank 21, or 22 when the player stood on the first.
+                int rank = isPlayerDisplayed ? startIndex + 2 : startIndex + 1;
 
                 foreach (var ally in ranking.GetRange(startIndex, endIndex - startIndex)) {
                     if (!isPlayerDisplayed && player.Bp >= ally.Bp) {
@@ -236,7 +239,7 @@ namespace CalvoTra.DuelingBlades.Rank {
                     TopRankInfo topRankInfo = new TopRankInfo{Bp = ally.Bp, Level = ally.Level, Name = ally.FriendInfo.Name, Rank = rank++};
                     topRankInfos.Add(topRankInfo);
                 }
-                if (endIndex == ranking.Count && player.Bp < ranking[endIndex - 1].Bp) {
+                if (startIndex < endIndex && endIndex == ranking.Count && player.Bp < ranking[endIndex - 1].Bp) {
                     playerRankInfo.FriendsRank = rank;
                     topRankInfos.Add(new TopRankInfo {Bp = player.Bp, Level = player.Level, Name = player.Name, Rank = rank, WinPercentage = (byte) charactersDataContainer.ActivePlayer.BattleStats.WinPercent});
                 }
