@@ -118,6 +118,7 @@ public class MainMenuNGUI : MonoBehaviour {
     private class AllyItemContainer {
         public GameObject allyItemObject;
         public FbAlly fbAlly;
+        public FriendCallbacks.FbFriendStatusChanged statusListener;
     }
 
     public BottomMenuBar bottomMenuBar;
@@ -245,6 +246,10 @@ public class MainMenuNGUI : MonoBehaviour {
     }
 
     void OnDestroy() {
+        // The allies' status listeners go with the labels they write to.
+        foreach (AllyItemContainer allyItemContainer in allyItemContainers.Values) {
+            friendCallbacks.OnFbFriendStatusChanged -= allyItemContainer.statusListener;
+        }
         // Remove all my click listeners
         try {
             UIEventListener.Get(bottomMenuBar.btnStats).onClick -= OnClick_Stats;
@@ -481,7 +486,7 @@ public class MainMenuNGUI : MonoBehaviour {
             // This listener and the button hooks are added only when the item object is first
             // created. Reused items keep their original subscriptions and only get fbAlly
             // replaced.
-            friendCallbacks.OnFbFriendStatusChanged += new AllyStatusListener(allyItemContainer, onlineStatusLabel).OnOnlineStatusChanged;
+            friendCallbacks.OnFbFriendStatusChanged += allyItemContainer.statusListener = new AllyStatusListener(allyItemContainer, onlineStatusLabel).OnOnlineStatusChanged;
 
             UIEventListener.Get(allyItemObject.transform.FindChild("Panel/Button_Fight").gameObject).onClick += FightAlly;
             UIEventListener.Get(allyItemObject.transform.FindChild("Panel/Button_Gift").gameObject).onClick += GiftAlly;

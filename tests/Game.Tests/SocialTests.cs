@@ -517,10 +517,18 @@ namespace Game.Tests
 			List<string> rows = OpenAllies(menu);
 			Assert.Equal(friends.GetAllies().Select(a => a.FriendInfo.Name).OrderBy(n => n), rows.OrderBy(n => n));
 			Assert.Contains("Newcomer", rows);
+			UILabel lowStatus = menu.alliesWindow.AllieItemsGrid.transform.Cast<Transform>().Single(row => row.FindChild("Panel/Label_name").GetComponent<UILabel>().text == "Lowly").FindChild("Panel/Label_OnlineStatus").GetComponent<UILabel>();
+			Assert.Equal("Offline", lowStatus.text);
 			foreach (GameObject shown in new[] { menu.alliesWindow.AlliesWindowGUI, menu.alliesWindow.AllyItemTemplate, menu.alliesWindow.DragableCamera.gameObject, menu.gameObject })
 			{
 				UnityEngine.Object.Destroy(shown);
 			}
+
+			// With the menu gone, a status change leaves its rows alone.
+			world.RunUntil(() => !menu);
+			Handlers.SetAllyStatus(world.Server, low, true);
+			world.RunUntil(() => Known(low).Online);
+			Assert.Equal("Offline", lowStatus.text);
 		}
 
 		[Fact]
