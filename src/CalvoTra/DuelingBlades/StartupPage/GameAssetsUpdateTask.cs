@@ -102,10 +102,10 @@ namespace CalvoTra.DuelingBlades.StartupPage
             if (info.Name.Contains("animation"))
             {
                 cachePath += "animations/";
-                if(!Directory.Exists(cachePath))
-                {
-                    Directory.CreateDirectory(cachePath);
-                }
+            }
+            if(!Directory.Exists(cachePath))
+            {
+                Directory.CreateDirectory(cachePath);
             }
             cachePath = cachePath + info.Name + "_" + info.Version + ".assetbundle";
             // Written as name_version.assetbundle, the format that GetBundlesNeedingUpdates
