@@ -13,11 +13,12 @@ namespace CalvoTra.UnityCommons.Util.Window
         }
 
         /// <summary>
-        /// Begins a GUI group sized to the item and returns true, which the grid treats as the item
-        /// it returns.
+        /// Opens and closes a GUI group sized to the item and returns true, which the grid treats
+        /// as the item it returns.
         /// </summary>
         public virtual bool Draw(float x, float y) {
             GUI.BeginGroup(new Rect(x, y, Width, Height));
+            GUI.EndGroup();
             return true;
         }
     }
